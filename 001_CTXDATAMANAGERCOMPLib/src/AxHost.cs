@@ -6,7 +6,7 @@ namespace CTXDATAMANAGERCOMPLib {
     /// </summary>
     [System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.TypeLibType(System.Runtime.InteropServices.TypeLibTypeFlags.FHidden)]
-    public sealed class ICtxImageSink_SinkHelper : MiroNex.ICtxImageSink {
+    public sealed class ICtxImageSink_SinkHelper : MiroNex.IGalretiaImageSink {
         
         /// <summary>
         /// Each helper carries one delegate, set by the provider's matching add method. The other
@@ -30,7 +30,7 @@ namespace CTXDATAMANAGERCOMPLib {
         /// Every callback returns without effect while its delegate is null. That includes calls
         /// arriving between Advise and the delegate being assigned.
         /// </summary>
-        public void ImageTransferOpen(MiroNex.CtxImageHeader a) {
+        public void ImageTransferOpen(MiroNex.GalretiaImageHeader a) {
             if ((this.m_ImageTransferOpenDelegate != null)) {
                 this.m_ImageTransferOpenDelegate(a);
             }

@@ -22,10 +22,10 @@ namespace CTXDATAMANAGERCOMPLib
         [Guid("0401DB93-F5BF-4145-BFCD-749164F27DB1")]
         [TypeLibType(((short)(2)))]
         [ComSourceInterfaces(("CTXDATAMANAGERCOMPLib._ICtxDataManagerEvents\0" +
-            "MiroNex.ICtxImageSink, Interop.MiroNex, Versio" +
+            "MiroNex.IGalretiaImageSink, Interop.MiroNex, Versio" +
             "n=1.0.0.0, Culture=neutral, PublicKeyToken=null\0\0"))]
         [ClassInterface(ClassInterfaceType.None)]
-        public class CtxDataManagerClass : ICtxDataManager, CtxDataManager, _ICtxDataManagerEvents_Event, MiroNex.ICtxImageConsumer, MiroNex.ICtxImageSink, ICtxImageSink_Event {
+        public class CtxDataManagerClass : ICtxDataManager, CtxDataManager, _ICtxDataManagerEvents_Event, MiroNex.IGalretiaImageConsumer, MiroNex.IGalretiaImageSink, ICtxImageSink_Event {
             
             /// <summary>
             /// InternalCall externs have no managed body; the runtime forwards each call to the
@@ -122,17 +122,17 @@ namespace CTXDATAMANAGERCOMPLib
             /// separately from the public members of the same names that serve ICtxDataManager.
             /// </summary>
             [MethodImpl(MethodImplOptions.InternalCall)]
-            extern void MiroNex.ICtxImageConsumer.SetImageDataProvider([In()] [MarshalAs(UnmanagedType.IUnknown)] object pUnknown);
+            extern void MiroNex.IGalretiaImageConsumer.SetImageDataProvider([In()] [MarshalAs(UnmanagedType.IUnknown)] object pUnknown);
             
             [MethodImpl(MethodImplOptions.InternalCall)]
-            extern void MiroNex.ICtxImageConsumer.RemoveImageDataProvider();
+            extern void MiroNex.IGalretiaImageConsumer.RemoveImageDataProvider();
             
             /// <summary>
             /// These members implement ICtxImageSink on the class itself. They are distinct from
             /// the notifications the sink helpers receive through the connection point.
             /// </summary>
             [MethodImpl(MethodImplOptions.InternalCall)]
-            public virtual extern void ImageTransferOpen([In()] [MarshalAs(UnmanagedType.Interface)] MiroNex.CtxImageHeader pImgHdr);
+            public virtual extern void ImageTransferOpen([In()] [MarshalAs(UnmanagedType.Interface)] MiroNex.GalretiaImageHeader pImgHdr);
             
             [MethodImpl(MethodImplOptions.InternalCall)]
             public virtual extern void ImageTransfer([In()] int lBufSize, [In()] ref byte pBuf, [In()] [MarshalAs(UnmanagedType.BStr)] string Id);
@@ -217,7 +217,7 @@ namespace CTXDATAMANAGERCOMPLib
         /// matching ICtxImageSink methods.
         /// </summary>
         [ComVisible(false)]
-        public delegate void ICtxImageSink_ImageTransferOpenEventHandler([In()] [MarshalAs(UnmanagedType.Interface)] MiroNex.CtxImageHeader pImgHdr);
+        public delegate void ICtxImageSink_ImageTransferOpenEventHandler([In()] [MarshalAs(UnmanagedType.Interface)] MiroNex.GalretiaImageHeader pImgHdr);
 
         [ComVisible(false)]
         public delegate void ICtxImageSink_ImageTransferCloseEventHandler([In()] [MarshalAs(UnmanagedType.BStr)] string Id);

@@ -18,7 +18,7 @@ namespace DalneRio {
 		/// <param name="mode">The mode.</param>
 		/// <param name="maxFileLength">Length of the max file.</param>
 		public FileStreamWithBackup (string path, long maxFileLength, System.IO.FileMode mode) :
-			base (path, BaseFileMode (mode), FileAccess.Write) {
+			base (path, BaseFileMode (mode), FileAccess.Write, FileShare.Read) {
 			// set local variables
 			Init (path, maxFileLength, mode);
 		}

@@ -18,7 +18,7 @@ namespace MiroNex
     [global::System.Runtime.InteropServices.Guid("F7203A5A-8510-43A8-A5BF-0709A1D05D98")]
     [global::System.Runtime.InteropServices.ComSourceInterfaces("MiroNex.IGalretiaImageSink\0\0")]
     [global::System.Runtime.InteropServices.ClassInterface((short)0)]
-    public class DummyClass : IGalretiaImageControl, Dummy, IGalretiaImageSink_Event, IGalretiaImageConsumer
+    public partial class DummyClass : IGalretiaImageControl, Dummy, IGalretiaImageSink_Event, IGalretiaImageConsumer
     {
         /// <summary>
         /// InternalCall externs have no managed body; COM interop forwards each call to the native

@@ -13,7 +13,7 @@ namespace EvveTec
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("9F62F998-BCA2-4F78-BC93-A062DAD54886")]
-    public class GalretiaNextImageViewerControlClass : IGalretiaNextImageViewerControl, GalretiaNextImageViewerControl, _IGalretiaNextImageViewerControlEvents_Event
+    public partial class GalretiaNextImageViewerControlClass : IGalretiaNextImageViewerControl, GalretiaNextImageViewerControl, _IGalretiaNextImageViewerControlEvents_Event
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(1)]

@@ -9,7 +9,7 @@ namespace EvveTec {
     /// members breaks callers that bind through IDispatch or the vtable.
     /// </summary>
     [ComImport, Guid("C95765E7-F399-49D1-942C-401B99EA14E1"), TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
-    public interface ICtxNextImageViewerControl {
+    public partial interface IGalretiaNextImageViewerControl {
         /// <summary>
         /// InternalCall with no body is the usual shape of an imported COM method. The runtime
         /// routes the call to the native object, so no managed implementation may be added here.
@@ -41,7 +41,7 @@ namespace EvveTec {
         [MethodImpl(MethodImplOptions.InternalCall), DispId(14)]
         void IccOutputSet([In, MarshalAs(UnmanagedType.BStr)] string bstrIccName);
         [MethodImpl(MethodImplOptions.InternalCall), DispId(15)]
-        void IccRenderMethodSet([In, ComAliasName("EvveTec.eCtxNextImageViewer_IccRender")] eCtxNextImageViewer_IccRender eIccRenderMethod);
+        void IccRenderMethodSet([In, ComAliasName("EvveTec.eGalretiaNextImageViewer_IccRender")] eGalretiaNextImageViewer_IccRender eIccRenderMethod);
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x10)]
         void ImageCenterGet(out int px, out int py);
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x11)]
@@ -49,13 +49,13 @@ namespace EvveTec {
         [MethodImpl(MethodImplOptions.InternalCall), DispId(100)]
         void ToolRemove([In] int lID);
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x65)]
-        void ToolModeSet([In] int lID, [In, ComAliasName("EvveTec.eCtxNextImageViewer_ToolMode")] eCtxNextImageViewer_ToolMode eToolMode);
+        void ToolModeSet([In] int lID, [In, ComAliasName("EvveTec.eGalretiaNextImageViewer_ToolMode")] eGalretiaNextImageViewer_ToolMode eToolMode);
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x66)]
-        void ToolModeGet([In] int lID, [ComAliasName("EvveTec.eCtxNextImageViewer_ToolMode")] out eCtxNextImageViewer_ToolMode peToolMode);
+        void ToolModeGet([In] int lID, [ComAliasName("EvveTec.eGalretiaNextImageViewer_ToolMode")] out eGalretiaNextImageViewer_ToolMode peToolMode);
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x67)]
-        void ToolClipToSet([In] int lID, [In, ComAliasName("EvveTec.eCtxNextImageViewer_ToolClipTo")] eCtxNextImageViewer_ToolClipTo eToolClipTo);
+        void ToolClipToSet([In] int lID, [In, ComAliasName("EvveTec.eGalretiaNextImageViewer_ToolClipTo")] eGalretiaNextImageViewer_ToolClipTo eToolClipTo);
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x68)]
-        void ToolClipToGet([In] int lID, [ComAliasName("EvveTec.eCtxNextImageViewer_ToolClipTo")] out eCtxNextImageViewer_ToolClipTo peToolClipTo);
+        void ToolClipToGet([In] int lID, [ComAliasName("EvveTec.eGalretiaNextImageViewer_ToolClipTo")] out eGalretiaNextImageViewer_ToolClipTo peToolClipTo);
         /// <summary>
         /// Creates a tool and returns its id through plID. The caller keeps the id for later Set,
         /// Get and ToolRemove calls.
@@ -121,7 +121,7 @@ namespace EvveTec {
     /// DispId, so these numbers must stay as they are even though the method names are free.
     /// </summary>
     [ComImport(), Guid("9CE3E664-EDB2-480D-9DEA-23FEB46B49F7"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FDispatchable)]
-    public interface _ICtxNextImageViewerControlEvents {
+    public interface _IGalretiaNextImageViewerControlEvents {
         [MethodImpl(MethodImplOptions.InternalCall), DispId(1)]
         void OnLButtonDown(int lID);
         [MethodImpl(MethodImplOptions.InternalCall), DispId(2)]
@@ -147,151 +147,151 @@ namespace EvveTec {
     /// them, and each signature mirrors its event method.
     /// </summary>
     [ComVisible(false)]
-    public delegate void _ICtxNextImageViewerControlEvents_OnActiveToolChangedEventHandler(int lID);
+    public delegate void _IGalretiaNextImageViewerControlEvents_OnActiveToolChangedEventHandler(int lID);
 
     [ComVisible(false)]
-    public delegate void _ICtxNextImageViewerControlEvents_OnFlipHorizontalChangedEventHandler();
+    public delegate void _IGalretiaNextImageViewerControlEvents_OnFlipHorizontalChangedEventHandler();
 
     [ComVisible(false)]
-    public delegate void _ICtxNextImageViewerControlEvents_OnLButtonDownEventHandler(int lID);
+    public delegate void _IGalretiaNextImageViewerControlEvents_OnLButtonDownEventHandler(int lID);
 
     [ComVisible(false)]
-    public delegate void _ICtxNextImageViewerControlEvents_OnLButtonUpEventHandler(int lID);
+    public delegate void _IGalretiaNextImageViewerControlEvents_OnLButtonUpEventHandler(int lID);
 
     [ComVisible(false)]
-    public delegate void _ICtxNextImageViewerControlEvents_OnLastActiveFrameToolChangedEventHandler(int lID);
+    public delegate void _IGalretiaNextImageViewerControlEvents_OnLastActiveFrameToolChangedEventHandler(int lID);
 
     [ComVisible(false)]
-    public delegate void _ICtxNextImageViewerControlEvents_OnMouseMoveEventHandler(int lID);
+    public delegate void _IGalretiaNextImageViewerControlEvents_OnMouseMoveEventHandler(int lID);
 
     [ComVisible(false)]
-    public delegate void _ICtxNextImageViewerControlEvents_OnRotationChangedEventHandler();
+    public delegate void _IGalretiaNextImageViewerControlEvents_OnRotationChangedEventHandler();
 
     [ComVisible(false)]
-    public delegate void _ICtxNextImageViewerControlEvents_OnScrollChangedEventHandler();
+    public delegate void _IGalretiaNextImageViewerControlEvents_OnScrollChangedEventHandler();
 
     [ComVisible(false)]
-    public delegate void _ICtxNextImageViewerControlEvents_OnZoomChangedEventHandler();
+    public delegate void _IGalretiaNextImageViewerControlEvents_OnZoomChangedEventHandler();
 
     /// <summary>
     /// This enum and the next four keep the type library's generated names and repeat, value for
     /// value, the named enums below. Any change must be made in both copies, since the values cross
     /// the COM boundary as ints.
     /// </summary>
-    public enum __MIDL___MIDL_itf_CtxNextImageViewer_0000_0000_0001 {
+    public enum __MIDL___MIDL_itf_GalretiaNextImageViewer_0000_0000_0001 {
         /// <summary>
         /// The values are single bits: 1, 2, 4, 8 and 0x10. There is no zero member, so
-        /// default(eCtxNextImageViewer_ToolMode) is not a named mode.
+        /// default(eGalretiaNextImageViewer_ToolMode) is not a named mode.
         /// </summary>
-        eCtxNextImageViewer_ToolMode_Disabled = 1,
-        eCtxNextImageViewer_ToolMode_Static = 2,
-        eCtxNextImageViewer_ToolMode_Change = 4,
-        eCtxNextImageViewer_ToolMode_Draw = 8,
-        eCtxNextImageViewer_ToolMode_Place = 0x10
+        eGalretiaNextImageViewer_ToolMode_Disabled = 1,
+        eGalretiaNextImageViewer_ToolMode_Static = 2,
+        eGalretiaNextImageViewer_ToolMode_Change = 4,
+        eGalretiaNextImageViewer_ToolMode_Draw = 8,
+        eGalretiaNextImageViewer_ToolMode_Place = 0x10
     }
 
-    public enum __MIDL___MIDL_itf_CtxNextImageViewer_0000_0000_0002 {
-        eCtxNextImageViewer_ToolClipTo_Nothing = 0,
-        eCtxNextImageViewer_ToolClipTo_Window = 1,
-        eCtxNextImageViewer_ToolClipTo_Image = 2
+    public enum __MIDL___MIDL_itf_GalretiaNextImageViewer_0000_0000_0002 {
+        eGalretiaNextImageViewer_ToolClipTo_Nothing = 0,
+        eGalretiaNextImageViewer_ToolClipTo_Window = 1,
+        eGalretiaNextImageViewer_ToolClipTo_Image = 2
     }
 
-    public enum __MIDL___MIDL_itf_CtxNextImageViewer_0000_0000_0003 {
-        eCtxNextImageViewer_IccRender_Image = 0,
-        eCtxNextImageViewer_IccRender_Graphics = 1,
-        eCtxNextImageViewer_IccRender_Business = 2,
-        eCtxNextImageViewer_IccRender_AbsoluteColorimetric = 3
+    public enum __MIDL___MIDL_itf_GalretiaNextImageViewer_0000_0000_0003 {
+        eGalretiaNextImageViewer_IccRender_Image = 0,
+        eGalretiaNextImageViewer_IccRender_Graphics = 1,
+        eGalretiaNextImageViewer_IccRender_Business = 2,
+        eGalretiaNextImageViewer_IccRender_AbsoluteColorimetric = 3
     }
 
-    public enum __MIDL___MIDL_itf_CtxNextImageViewer_0000_0000_0004 {
-        eCtxNextImageViewer_Cursor_WindowsArrow = 0,
-        eCtxNextImageViewer_Cursor_WindowsIBeam = 1,
-        eCtxNextImageViewer_Cursor_WindowsWait = 2,
-        eCtxNextImageViewer_Cursor_WindowsCross = 3,
-        eCtxNextImageViewer_Cursor_WindowsUpArrow = 4,
-        eCtxNextImageViewer_Cursor_WindowsSizeAll = 5,
-        eCtxNextImageViewer_Cursor_WindowsSizeNWSE = 6,
-        eCtxNextImageViewer_Cursor_WindowsSizeNESW = 7,
-        eCtxNextImageViewer_Cursor_WindowsSizeWE = 8,
-        eCtxNextImageViewer_Cursor_WindowsSizeNS = 9,
-        eCtxNextImageViewer_Cursor_WindowsNo = 10,
-        eCtxNextImageViewer_Cursor_WindowsHand = 11,
-        eCtxNextImageViewer_Cursor_WindowsAppStarting = 12,
-        eCtxNextImageViewer_Cursor_WindowsHelp = 13,
-        eCtxNextImageViewer_Cursor_ResourceNone = 14,
-        eCtxNextImageViewer_Cursor_ResourceHand = 15,
-        eCtxNextImageViewer_Cursor_ResourceColorPicker = 0x10
+    public enum __MIDL___MIDL_itf_GalretiaNextImageViewer_0000_0000_0004 {
+        eGalretiaNextImageViewer_Cursor_WindowsArrow = 0,
+        eGalretiaNextImageViewer_Cursor_WindowsIBeam = 1,
+        eGalretiaNextImageViewer_Cursor_WindowsWait = 2,
+        eGalretiaNextImageViewer_Cursor_WindowsCross = 3,
+        eGalretiaNextImageViewer_Cursor_WindowsUpArrow = 4,
+        eGalretiaNextImageViewer_Cursor_WindowsSizeAll = 5,
+        eGalretiaNextImageViewer_Cursor_WindowsSizeNWSE = 6,
+        eGalretiaNextImageViewer_Cursor_WindowsSizeNESW = 7,
+        eGalretiaNextImageViewer_Cursor_WindowsSizeWE = 8,
+        eGalretiaNextImageViewer_Cursor_WindowsSizeNS = 9,
+        eGalretiaNextImageViewer_Cursor_WindowsNo = 10,
+        eGalretiaNextImageViewer_Cursor_WindowsHand = 11,
+        eGalretiaNextImageViewer_Cursor_WindowsAppStarting = 12,
+        eGalretiaNextImageViewer_Cursor_WindowsHelp = 13,
+        eGalretiaNextImageViewer_Cursor_ResourceNone = 14,
+        eGalretiaNextImageViewer_Cursor_ResourceHand = 15,
+        eGalretiaNextImageViewer_Cursor_ResourceColorPicker = 0x10
     }
 
-    public enum __MIDL___MIDL_itf_CtxNextImageViewer_0000_0000_0005 {
+    public enum __MIDL___MIDL_itf_GalretiaNextImageViewer_0000_0000_0005 {
         /// <summary>
         /// The values skip 8, so RollViewer_DataPull is 0x10 and not 8. They are bit values, so
         /// combining them, for example RollViewer | RollViewer_Wrap, gives 6.
         /// </summary>
-        eCtxNextImageViewer_ToolImageMode_Regular = 1,
-        eCtxNextImageViewer_ToolImageMode_RollViewer = 2,
-        eCtxNextImageViewer_ToolImageMode_RollViewer_Wrap = 4,
-        eCtxNextImageViewer_ToolImageMode_RollViewer_DataPull = 0x10,
-        eCtxNextImageViewer_ToolImageMode_RollViewer_DataPush = 0x20
+        eGalretiaNextImageViewer_ToolImageMode_Regular = 1,
+        eGalretiaNextImageViewer_ToolImageMode_RollViewer = 2,
+        eGalretiaNextImageViewer_ToolImageMode_RollViewer_Wrap = 4,
+        eGalretiaNextImageViewer_ToolImageMode_RollViewer_DataPull = 0x10,
+        eGalretiaNextImageViewer_ToolImageMode_RollViewer_DataPush = 0x20
     }
 
     /// <summary>
     /// Members 0 to 13 name standard Windows cursors, and 14 to 16 name resource cursors. The
     /// numbers must stay in step with the native control.
     /// </summary>
-    public enum eCtxNextImageViewer_Cursor {
-        eCtxNextImageViewer_Cursor_WindowsArrow = 0,
-        eCtxNextImageViewer_Cursor_WindowsIBeam = 1,
-        eCtxNextImageViewer_Cursor_WindowsWait = 2,
-        eCtxNextImageViewer_Cursor_WindowsCross = 3,
-        eCtxNextImageViewer_Cursor_WindowsUpArrow = 4,
-        eCtxNextImageViewer_Cursor_WindowsSizeAll = 5,
-        eCtxNextImageViewer_Cursor_WindowsSizeNWSE = 6,
-        eCtxNextImageViewer_Cursor_WindowsSizeNESW = 7,
-        eCtxNextImageViewer_Cursor_WindowsSizeWE = 8,
-        eCtxNextImageViewer_Cursor_WindowsSizeNS = 9,
-        eCtxNextImageViewer_Cursor_WindowsNo = 10,
-        eCtxNextImageViewer_Cursor_WindowsHand = 11,
-        eCtxNextImageViewer_Cursor_WindowsAppStarting = 12,
-        eCtxNextImageViewer_Cursor_WindowsHelp = 13,
-        eCtxNextImageViewer_Cursor_ResourceNone = 14,
-        eCtxNextImageViewer_Cursor_ResourceHand = 15,
-        eCtxNextImageViewer_Cursor_ResourceColorPicker = 0x10
+    public enum eGalretiaNextImageViewer_Cursor {
+        eGalretiaNextImageViewer_Cursor_WindowsArrow = 0,
+        eGalretiaNextImageViewer_Cursor_WindowsIBeam = 1,
+        eGalretiaNextImageViewer_Cursor_WindowsWait = 2,
+        eGalretiaNextImageViewer_Cursor_WindowsCross = 3,
+        eGalretiaNextImageViewer_Cursor_WindowsUpArrow = 4,
+        eGalretiaNextImageViewer_Cursor_WindowsSizeAll = 5,
+        eGalretiaNextImageViewer_Cursor_WindowsSizeNWSE = 6,
+        eGalretiaNextImageViewer_Cursor_WindowsSizeNESW = 7,
+        eGalretiaNextImageViewer_Cursor_WindowsSizeWE = 8,
+        eGalretiaNextImageViewer_Cursor_WindowsSizeNS = 9,
+        eGalretiaNextImageViewer_Cursor_WindowsNo = 10,
+        eGalretiaNextImageViewer_Cursor_WindowsHand = 11,
+        eGalretiaNextImageViewer_Cursor_WindowsAppStarting = 12,
+        eGalretiaNextImageViewer_Cursor_WindowsHelp = 13,
+        eGalretiaNextImageViewer_Cursor_ResourceNone = 14,
+        eGalretiaNextImageViewer_Cursor_ResourceHand = 15,
+        eGalretiaNextImageViewer_Cursor_ResourceColorPicker = 0x10
     }
 
-    public enum eCtxNextImageViewer_IccRender {
-        eCtxNextImageViewer_IccRender_Image = 0,
-        eCtxNextImageViewer_IccRender_Graphics = 1,
-        eCtxNextImageViewer_IccRender_Business = 2,
-        eCtxNextImageViewer_IccRender_AbsoluteColorimetric = 3
+    public enum eGalretiaNextImageViewer_IccRender {
+        eGalretiaNextImageViewer_IccRender_Image = 0,
+        eGalretiaNextImageViewer_IccRender_Graphics = 1,
+        eGalretiaNextImageViewer_IccRender_Business = 2,
+        eGalretiaNextImageViewer_IccRender_AbsoluteColorimetric = 3
     }
 
-    public enum eCtxNextImageViewer_ToolClipTo {
-        eCtxNextImageViewer_ToolClipTo_Nothing = 0,
-        eCtxNextImageViewer_ToolClipTo_Window = 1,
-        eCtxNextImageViewer_ToolClipTo_Image = 2
+    public enum eGalretiaNextImageViewer_ToolClipTo {
+        eGalretiaNextImageViewer_ToolClipTo_Nothing = 0,
+        eGalretiaNextImageViewer_ToolClipTo_Window = 1,
+        eGalretiaNextImageViewer_ToolClipTo_Image = 2
     }
 
     /// <summary>
     /// No member of the interface shown takes this enum.
     /// </summary>
-    public enum eCtxNextImageViewer_ToolImageMode {
-        eCtxNextImageViewer_ToolImageMode_Regular = 1,
-        eCtxNextImageViewer_ToolImageMode_RollViewer = 2,
-        eCtxNextImageViewer_ToolImageMode_RollViewer_Wrap = 4,
-        eCtxNextImageViewer_ToolImageMode_RollViewer_DataPull = 0x10,
-        eCtxNextImageViewer_ToolImageMode_RollViewer_DataPush = 0x20
+    public enum eGalretiaNextImageViewer_ToolImageMode {
+        eGalretiaNextImageViewer_ToolImageMode_Regular = 1,
+        eGalretiaNextImageViewer_ToolImageMode_RollViewer = 2,
+        eGalretiaNextImageViewer_ToolImageMode_RollViewer_Wrap = 4,
+        eGalretiaNextImageViewer_ToolImageMode_RollViewer_DataPull = 0x10,
+        eGalretiaNextImageViewer_ToolImageMode_RollViewer_DataPush = 0x20
     }
 
     /// <summary>
     /// There is no Flags attribute, so combined values such as Change | Draw, which is 12, show as
     /// plain numbers in ToString.
     /// </summary>
-    public enum eCtxNextImageViewer_ToolMode {
-        eCtxNextImageViewer_ToolMode_Disabled = 1,
-        eCtxNextImageViewer_ToolMode_Static = 2,
-        eCtxNextImageViewer_ToolMode_Change = 4,
-        eCtxNextImageViewer_ToolMode_Draw = 8,
-        eCtxNextImageViewer_ToolMode_Place = 0x10
+    public enum eGalretiaNextImageViewer_ToolMode {
+        eGalretiaNextImageViewer_ToolMode_Disabled = 1,
+        eGalretiaNextImageViewer_ToolMode_Static = 2,
+        eGalretiaNextImageViewer_ToolMode_Change = 4,
+        eGalretiaNextImageViewer_ToolMode_Draw = 8,
+        eGalretiaNextImageViewer_ToolMode_Place = 0x10
     }
 }
