@@ -29,7 +29,7 @@ namespace Galretia.Logic.Features
         public DetectionResults(BasePropertyInterface propertyInterface)
         {
             this.propertyInterface = propertyInterface;
-            CurrentAnalysis = TaskType.NONE;
+            CurrentAnalysis = TaskType.None;
         }
 
         public TaskType CurrentAnalysis { get; set; }
@@ -183,7 +183,7 @@ namespace Galretia.Logic.Features
             int autoSizeTop, autoSizeBottom;
             switch (scannerType)
             {
-                case ScannerType.Roll:
+                case ScannerType.WideFormat:
                     autoSizeTop = (int)propertyInterface.GetValue("galretiaScannerProp_propAutoSizeFoundTop");
                     autoSizeBottom = (int)propertyInterface.GetValue("galretiaScannerProp_propAutoSizeFoundBottom");
                     if (autoSizeTop >= 0 && autoSizeBottom >= 0)
@@ -195,7 +195,7 @@ namespace Galretia.Logic.Features
                         // zero length.
                         if (0 >= size.Length)
                         {
-                            size.Length = GalretiaUnits.Convert(1, unitType.Inches, GalretiaUnits.CurrentUnits, activeDpi);
+                            size.Length = GalretiaUnits.Convert(1, unitType.Inch, GalretiaUnits.CurrentUnits, activeDpi);
                         }
                     }
                     break;
@@ -209,7 +209,7 @@ namespace Galretia.Logic.Features
                 size.Length = GalretiaUnits.Convert(imageLength, unitType.Pixels, GalretiaUnits.CurrentUnits, activeDpi);
                 if (0 >= size.Length)
                 {
-                    size.Length = GalretiaUnits.Convert(1, unitType.Inches, GalretiaUnits.CurrentUnits, activeDpi);
+                    size.Length = GalretiaUnits.Convert(1, unitType.Inch, GalretiaUnits.CurrentUnits, activeDpi);
                 }
             }
         }

@@ -137,13 +137,13 @@ namespace Galretia.Logic.TaskEngine
 
             if (UnmanagedProperties != null)
             {
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(UnmanagedProperties);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(UnmanagedProperties)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(UnmanagedProperties);
                 UnmanagedProperties = null;
             }
 
             if (UnmanagedEngine != null)
             {
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(UnmanagedEngine);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(UnmanagedEngine)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(UnmanagedEngine);
                 UnmanagedEngine = null;
             }
 
@@ -165,13 +165,13 @@ namespace Galretia.Logic.TaskEngine
         /// Gets the data manager.
         /// </summary>
         /// <value>The data manager.</value>
-        public CTXDATAMANAGERCOMPLib.IGalretiaDataManager DataManager
+        public CTXDATAMANAGERCOMPLib.ICtxDataManager DataManager
         {
             get
             {
                 object manager;
                 this.UnmanagedEngine.GetDataManager(out manager);
-                return (CTXDATAMANAGERCOMPLib.IGalretiaDataManager)manager;
+                return (CTXDATAMANAGERCOMPLib.ICtxDataManager)manager;
             }
         }
 
@@ -179,13 +179,13 @@ namespace Galretia.Logic.TaskEngine
         /// Gets the data manager for the progress image.
         /// </summary>
         /// <value>The data manager for the progress image.</value>
-        public CTXDATAMANAGERCOMPLib.IGalretiaDataManager DataManagerProgress
+        public CTXDATAMANAGERCOMPLib.ICtxDataManager DataManagerProgress
         {
             get
             {
                 object manager;
                 this.UnmanagedEngine.GetProgressDataManager(out manager);
-                return (CTXDATAMANAGERCOMPLib.IGalretiaDataManager)manager;
+                return (CTXDATAMANAGERCOMPLib.ICtxDataManager)manager;
             }
         }
 
@@ -220,7 +220,7 @@ namespace Galretia.Logic.TaskEngine
                     newtype = GalretiaImageDataProviderType.IMG_PROGRESS;
                     break;
                 default:
-                    DalneRio.Log.WriteLine(Log.Level.ERROR, String.Format(CultureInfo.InvariantCulture, "Invalid type ({0})", type));
+                    DalneRio.Log.WriteLine(Log.Level.Error, String.Format(CultureInfo.InvariantCulture, "Invalid type ({0})", type));
                     newtype = GalretiaImageDataProviderType.IMG_PROGRESS;
                     break;
             }
@@ -267,7 +267,7 @@ namespace Galretia.Logic.TaskEngine
             // Frame 1 is the caller of this method, so the log names the method that caught the
             // exception rather than HandleException itself.
             MethodBase method = new StackTrace().GetFrame(1).GetMethod();
-            DalneRio.Log.WriteLine(DalneRio.Log.Level.ERROR, String.Format("{0}{1} - {2}", method.Name, string.IsNullOrEmpty(info) ? "" : " - " + info, exception.ToString()));
+            DalneRio.Log.WriteLine(DalneRio.Log.Level.Error, String.Format("{0}{1} - {2}", method.Name, string.IsNullOrEmpty(info) ? "" : " - " + info, exception.ToString()));
             // The handler is copied to a local first so that a handler removed on another thread
             // between the null check and the call cannot cause a null call.
             ErrorMessageDelegate errorHandler = this.Error;

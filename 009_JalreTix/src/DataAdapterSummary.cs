@@ -336,7 +336,7 @@ namespace JalreTix
                 summaryData.PrimaryProperties.TotalCountScansAndCopies.Resolution.Above600Dpi++;
             }
 
-            if (data.SizeMethod != Galretia.Logic.Primitives.SizeMethodType.None)
+            if (data.SizeMethod != Galretia.Logic.Primitives.SizeMethodType.SizeIsMinimumSize)
             {
                 summaryData.Features.ScanFeatures.AutoFeatures.AutoSize++;
             }

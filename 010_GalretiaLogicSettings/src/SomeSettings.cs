@@ -151,14 +151,14 @@ namespace Galretia.Logic.Settings
             }
         
             /// <summary>
-            /// SizeMethod starts at PAGE and Scan replaces it with ADF_PRESET. ScanEdit sets no
+            /// SizeMethod starts at SizeIsMinimumSize and Scan replaces it with KeepOriginalSize. ScanEdit sets no
             /// size or offset defaults here. File takes its sizes from the file reader.
             /// </summary>
             public void SetDefaults()
             {
                 OverSize.SetDefault(0D);
                 OverSize.SetRange(0.0, 10.0, 1.0);
-                SizeMethod.SetDefault(SizeMethodType.PAGE);
+                SizeMethod.SetDefault(SizeMethodType.SizeIsMinimumSize);
                 OffsetLoad.SetDefault(false);
 
                 switch (setup.Mode)
@@ -171,7 +171,7 @@ namespace Galretia.Logic.Settings
                         Length.SetDefault(setup.ScannerInterface.MaxWidth);
                         Width.SetDefault(setup.ScannerInterface.MaxWidth);
 
-                        SizeMethod.SetDefault(SizeMethodType.ADF_PRESET);
+                        SizeMethod.SetDefault(SizeMethodType.KeepOriginalSize);
 
                         break;
 
@@ -228,7 +228,7 @@ namespace Galretia.Logic.Settings
             }
         
             /// <summary>
-            /// Scan allows every SizeMethodType value. ScanEdit and File allow only PAGE. Reset
+            /// Scan allows every SizeMethodType value. ScanEdit and File allow only SizeIsMinimumSize. Reset
             /// calls this before SetDefaults so that the validity check sees the right list.
             /// </summary>
             public void UpdateValidSizeMethods()
@@ -243,7 +243,7 @@ namespace Galretia.Logic.Settings
 
                     case ModeType.ScanEdit:
                     case ModeType.File:
-                        sizeMethods.Add(SizeMethodType.PAGE);
+                        sizeMethods.Add(SizeMethodType.SizeIsMinimumSize);
                         break;
                 }
 
@@ -251,12 +251,12 @@ namespace Galretia.Logic.Settings
             }
 
             /// <summary>
-            /// The default is always SW. With forceReset set, the value is reset and listeners are
+            /// The default is always Software. With forceReset set, the value is reset and listeners are
             /// notified even when it did not change.
             /// </summary>
             public void UpdateAutoSizeMethodsDefault(bool forceReset)
             {
-                AutoSizeMethod.SetDefault(AutoSizeMethodType.SW);
+                AutoSizeMethod.SetDefault(AutoSizeMethodType.Software);
 
                 if (forceReset || !AutoSizeMethod.ValidEnums.Contains(AutoSizeMethod.Value))
                 {
@@ -277,7 +277,7 @@ namespace Galretia.Logic.Settings
                 autosizeMethods.Add(AutoSizeMethodType.SnapToArch);
                 autosizeMethods.Add(AutoSizeMethodType.SnapToIsoA);
                 autosizeMethods.Add(AutoSizeMethodType.SnapToIsoB);
-                autosizeMethods.Add(AutoSizeMethodType.SW);
+                autosizeMethods.Add(AutoSizeMethodType.Software);
 
                 List<string> autosizeDescriptors = new List<string>();
 
@@ -297,7 +297,7 @@ namespace Galretia.Logic.Settings
                         case AutoSizeMethodType.SnapToIsoB:
                             autosizeDescriptors.Add(Resource.AutoSizeMethod_SnapToIsoB);
                             break;
-                        case AutoSizeMethodType.SW:
+                        case AutoSizeMethodType.Software:
                             autosizeDescriptors.Add(Resource.AutoSizeMethod_Software);
                             break;
                     }

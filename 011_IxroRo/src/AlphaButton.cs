@@ -255,15 +255,15 @@ namespace IxroRo
             Graphics g = e.Graphics;
             if (Function == KeyButtonFunction.SwitchEnglish)
             {
-                // Towed outlines the upper half of the key and Falled the lower half; Towed wins
+                // Top outlines the upper half of the key and Bottom the lower half; Top wins
                 // if both flags are set. Each box is inset 7 pixels on the sides.
-                if ((State & KeyState.Towed) > 0)
+                if ((State & KeyState.Top) > 0)
                 {
                     Rectangle rect = new Rectangle(this.DisplayRectangle.X + 7, this.DisplayRectangle.Y + 5,
                         this.DisplayRectangle.Width - 14, (this.DisplayRectangle.Height / 2) - 6);
                     GraphicsHelper.DrawRoundedRect(g, rect, 2, Color.Black);
                 }
-                else if ((State & KeyState.Falled) > 0)
+                else if ((State & KeyState.Bottom) > 0)
                 {
                     Rectangle rect = new Rectangle(this.DisplayRectangle.X + 7, (this.DisplayRectangle.Height / 2) + 1, 
                         this.DisplayRectangle.Width - 14, (this.DisplayRectangle.Height / 2) - 6);

@@ -1,5 +1,4 @@
 using IxroRo.PropertyGridEx;
-using IxroRo.TextBoxEx;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

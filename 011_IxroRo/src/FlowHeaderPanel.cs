@@ -512,7 +512,7 @@ namespace IxroRo
 				MainPanel.Bounds = new Rectangle(0, headerHeight - 1, this.Width, MainPanel.Height);
 			}
 
-			if (appearance.ButtonAlignment == ButtonAlignment.Left)
+			if (appearance.ButtonAlignment == Alignment.Left)
 			{
 				ButtonExpand.Location = new Point(appearance.ButtonMargin.Left, (headerHeight - ButtonExpand.Size.Height) / 2);
 				HeaderLabel.Location = new Point(ButtonExpand.Location.X + ButtonExpand.Size.Width + appearance.ButtonMargin.Right + appearance.HeaderMargin.Left, (headerHeight - headerLabelSize.Height) / 2);
@@ -542,7 +542,7 @@ namespace IxroRo
 					{
 						top = HeaderLabel.Bottom - c.Height;
 					}
-					if (appearance.ButtonAlignment == ButtonAlignment.Left)
+					if (appearance.ButtonAlignment == Alignment.Left)
 					{
 						// Only an anchor of exactly Left|Right stretches the control from the
 						// label to the right edge, or to the button.

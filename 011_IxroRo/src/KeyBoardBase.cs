@@ -233,12 +233,12 @@ namespace IxroRo
                     case KeyButtonFunction.Negate:
                         if (comboBox != null)
                         {
-                            // The raw text is posted here, and no negation is done in this method.
-                            KeyboardSingleton.NotifyBackgroundWorker(AsyncEnum.ComboBox, comboBox.Text);
+                            // The sign of the text is flipped without parsing it.
+                            KeyboardSingleton.NotifyBackgroundWorker(AsyncEnum.ComboBox, Helper.GetNegatedvalue(comboBox.Text));
                         }
                         else if (textBox != null)
                         {
-                            KeyboardSingleton.NotifyBackgroundWorker(AsyncEnum.TextBox, textBox.Text);
+                            KeyboardSingleton.NotifyBackgroundWorker(AsyncEnum.TextBox, Helper.GetNegatedvalue(textBox.Text));
                         }
                         else if (dropDownMenuNumeric != null)
                         {
@@ -259,7 +259,7 @@ namespace IxroRo
                         {
                             if (propPropertyGridEx.TextBox != null)
                             {
-                                KeyboardSingleton.NotifyBackgroundWorker(AsyncEnum.PropertyGrid, propPropertyGridEx.TextBox.Text);
+                                KeyboardSingleton.NotifyBackgroundWorker(AsyncEnum.PropertyGrid, Helper.GetNegatedvalue(propPropertyGridEx.TextBox.Text));
                             }
                         }
                         else if (slider != null)

@@ -37,13 +37,13 @@ namespace IxroRo
 
                 // The up and down keys share one flag, so they are always shown or hidden
                 // together. Any set bit of a flag counts as on.
-                this.IncrementButtonUp.Visible = (value & NumericButtons.IncrementButtons) > 0;
-                this.IncrementButtonDown.Visible = (value & NumericButtons.IncrementButtons) > 0;
-                this.KeyButtonDecimalSeparator.Visible = (value & NumericButtons.DecimalPoint) > 0;
-                this.KeyButtonNegate.Visible = (value & NumericButtons.NegateButton) > 0;
+                this.IncrementButtonUp.Visible = (value & NumericButtons.Increment) > 0;
+                this.IncrementButtonDown.Visible = (value & NumericButtons.Increment) > 0;
+                this.KeyButtonDecimalSeparator.Visible = (value & NumericButtons.DecimalSeperator) > 0;
+                this.KeyButtonNegate.Visible = (value & NumericButtons.Negate) > 0;
 
                 // Set background image resource based on increment buttons visible.
-                if((value & NumericButtons.IncrementButtons) > 0)
+                if((value & NumericButtons.Increment) > 0)
                     this.BackgroundImage = Properties.Resources.numPad_UpDown_bg;
                 else
                     this.BackgroundImage = Properties.Resources.numPad_bg;

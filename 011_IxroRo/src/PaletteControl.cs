@@ -9,7 +9,7 @@ namespace IxroRo
     /// <summary>
     /// Grid of square colour swatches, Font.Height px each with margin px gaps, filled row by row.
     /// Click toggles a swatch. Ctrl-click selects a range from the last anchor. Corner dots show
-    /// OpaqueRegionMarking flags.
+    /// ColorSwatch.Markings flags.
     /// </summary>
     public class PaletteControl : Control
     {
@@ -291,28 +291,28 @@ namespace IxroRo
                 Pen rimPen = new Pen(Brushes.DarkGray);
                 // Each flag draws a dot of diameter Font.Height / 3 in its own corner. Right and
                 // bottom dots use a fixed 6 px offset from the edge.
-                if ((swatch.Marked & OpaqueRegionMarking.XLow) > 0)
+                if ((swatch.Marked & ColorSwatch.Markings.NW) > 0)
                 {
                     int x = box.Left + 1;
                     int y = box.Top + 1;
                     e.Graphics.FillEllipse(Brushes.Red, x, y, Font.Height / 3, Font.Height / 3);
                     e.Graphics.DrawEllipse(rimPen, x, y, Font.Height / 3, Font.Height / 3);
                 }
-                if ((swatch.Marked & OpaqueRegionMarking.XHigh) > 0)
+                if ((swatch.Marked & ColorSwatch.Markings.NE) > 0)
                 {
                     int x = box.Right - 6;
                     int y = box.Top + 1;
                     e.Graphics.FillEllipse(Brushes.Green, x, y, Font.Height / 3, Font.Height / 3);
                     e.Graphics.DrawEllipse(rimPen, x, y, Font.Height / 3, Font.Height / 3);
                 }
-                if ((swatch.Marked & OpaqueRegionMarking.YLow) > 0)
+                if ((swatch.Marked & ColorSwatch.Markings.SW) > 0)
                 {
                     int x = box.Left + 1;
                     int y = box.Bottom - 6;
                     e.Graphics.FillEllipse(Brushes.Blue, x, y, Font.Height / 3, Font.Height / 3);
                     e.Graphics.DrawEllipse(rimPen, x, y, Font.Height / 3, Font.Height / 3);
                 }
-                if ((swatch.Marked & OpaqueRegionMarking.YHigh) > 0)
+                if ((swatch.Marked & ColorSwatch.Markings.SE) > 0)
                 {
                     int x = box.Right - 6;
                     int y = box.Bottom - 6;

@@ -587,7 +587,7 @@ namespace IxroRo
 
 		private int TitleWidthWithMargin
 		{
-			get { return appearance.TitleMargin.Size.Height + AppMode.FontScaledValue(titleWidth); }
+			get { return appearance.TitleMargin.Size.Width + AppMode.FontScaledValue(titleWidth); }
 		}
 
 		private int SliderHeight

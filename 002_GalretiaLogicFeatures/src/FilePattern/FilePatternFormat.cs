@@ -97,7 +97,7 @@ namespace Galretia.Logic.Features.FilePattern
             }
             else
             {
-                Log.WriteLine(Log.Level.ERROR_LEVEL, string.Format(CultureInfo.InvariantCulture, "Invalid tag {0}.", tag));
+                Log.WriteLine(Log.Level.Error, string.Format(CultureInfo.InvariantCulture, "Invalid tag {0}.", tag));
                 return "";
             }
         }
@@ -109,7 +109,7 @@ namespace Galretia.Logic.Features.FilePattern
             }
             else
             {
-                Log.WriteLine(Log.Level.ERROR_LEVEL, string.Format(CultureInfo.InvariantCulture, "Invalid tag {0}.", tag));
+                Log.WriteLine(Log.Level.Error, string.Format(CultureInfo.InvariantCulture, "Invalid tag {0}.", tag));
                 return "";
             }
         }
@@ -197,7 +197,7 @@ namespace Galretia.Logic.Features.FilePattern
         {
             if (0 == digits)
             {
-                Log.WriteLine(Log.Level.ERROR_LEVEL, "uiDigits == 0");
+                Log.WriteLine(Log.Level.Error, "uiDigits == 0");
                 return "";
             }
             string tag = "<" + number.ToString("D" + digits) + ">";

@@ -468,13 +468,13 @@ namespace Galretia.Logic.Features.PaperSeries {
                 return validLengths;
 
             // Iso A format
-            var mm210 = Galretia.Logic.Primitives.GalretiaUnits.Scan.ConvertToCurrent(210, unitType.MM);
-            var mm297 = Galretia.Logic.Primitives.GalretiaUnits.Scan.ConvertToCurrent(297, unitType.MM);
+            var mm210 = Galretia.Logic.Primitives.GalretiaUnits.Scan.ConvertToCurrent(210, unitType.Millimeter);
+            var mm297 = Galretia.Logic.Primitives.GalretiaUnits.Scan.ConvertToCurrent(297, unitType.Millimeter);
             // If width is closer to a multiple of 210 mm, lengths step in 297 mm, otherwise in 210
             // mm. For example, width 210 mm gives steps of 297 mm.
             var pixelSize = Math.Abs(width - Math.Round(width / mm210) * mm210) < Math.Abs(width - Math.Round(width / mm297) * mm297) ? mm297 : mm210; // What format is the original width based on?
             
-            var deltaRounding = Galretia.Logic.Primitives.GalretiaUnits.Scan.ConvertToCurrent(5, unitType.MM);
+            var deltaRounding = Galretia.Logic.Primitives.GalretiaUnits.Scan.ConvertToCurrent(5, unitType.Millimeter);
             // Multiples of the "paper size"
             var possible = Enumerable.Range(1, 16).Select(x => x * pixelSize).Where(x => !validLengths.Any(y => Math.Abs(x - y) < deltaRounding)).ToList();
             return validLengths.Union(possible).OrderBy(x => x).ToList();

@@ -86,7 +86,7 @@ namespace Galretia.Logic.Features.PaperSeries
                     format = new InputOutputFormatSize(name, paperSeries, sizeMethod, width, length, units);
                     break;
                 default:
-                    Log.WriteLine(Log.Level.ERROR_LEVEL, string.Format(CultureInfo.InvariantCulture, "Invalid type {0}.", type));
+                    Log.WriteLine(Log.Level.Error, string.Format(CultureInfo.InvariantCulture, "Invalid type {0}.", type));
                     break;
             }
 
@@ -111,13 +111,13 @@ namespace Galretia.Logic.Features.PaperSeries
             }
             else
             {
-                Log.WriteLine(Log.Level.ERROR_LEVEL, string.Format(CultureInfo.InvariantCulture, "Invalid type {0}.", format.GetType()));
+                Log.WriteLine(Log.Level.Error, string.Format(CultureInfo.InvariantCulture, "Invalid type {0}.", format.GetType()));
                 return false;
             }
 
             //prepare profile storing
-            Galretia.Logic.Primitives.PaperSeriesType paperSeries = Galretia.Logic.Primitives.PaperSeriesType.Letter;
-            Galretia.Logic.Primitives.SizeMethodType sizeMethod = Galretia.Logic.Primitives.SizeMethodType.OuterFrame;
+            Galretia.Logic.Primitives.PaperSeriesType paperSeries = Galretia.Logic.Primitives.PaperSeriesType.ANSI;
+            Galretia.Logic.Primitives.SizeMethodType sizeMethod = Galretia.Logic.Primitives.SizeMethodType.KeepOriginalSize;
             double width = 0;
             double length = 0;
             // Sizes are stored in the current units at save time, and the Units entry records

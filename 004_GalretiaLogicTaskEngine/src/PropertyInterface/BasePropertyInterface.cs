@@ -372,7 +372,7 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
         /// <returns>
         /// The <see cref="List"/> of int or string of the property.
         /// </returns>
-        public virtual List<T> GetEnumeration<T>(string name, bool localized)
+        public virtual List<T> GetEnumeration<T>(string name, bool localized = false)
         {
             lock (Engine.thisLock)
             {

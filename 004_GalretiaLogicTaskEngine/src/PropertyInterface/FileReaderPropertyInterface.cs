@@ -407,7 +407,7 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
                 case ScanModeType.GRAYTONE:
                     return "ModeGraytone";
                 default:
-                    Log.WriteLine(Log.Level.ERROR, String.Format(CultureInfo.InvariantCulture, "Invalid scan mode {0}.", mode));
+                    Log.WriteLine(Log.Level.Error, String.Format(CultureInfo.InvariantCulture, "Invalid scan mode {0}.", mode));
                     // Unknown modes are logged and fall back to graytone instead of throwing.
                     return "ModeGraytone";
             }

@@ -285,7 +285,7 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
 			var sorted =
 				(from x in Printers where x != ""
 			 	 where !IsHotFolder(x)
-				 select new d<string,string>(x, ReformatPrinterName(x))).OrderBy(x => x.FormattedName).ToList();
+				 select new { RawName = x, FormattedName = ReformatPrinterName(x) }).OrderBy(x => x.FormattedName).ToList();
 			
 			foundPrinters				= sorted.Select(x => x.RawName).ToReadOnlyCollection();
 			
@@ -1062,7 +1062,7 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
 
 
 	
-		public override List<T> GetEnumeration<T>(string name, bool localized)
+		public override List<T> GetEnumeration<T>(string name, bool localized = false)
 		{
 			// The template pseudo-property is not known to the engine, so its choices come from
 			// the predefined presets plus an empty entry meaning no template.
@@ -1224,13 +1224,13 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
 				presetName = "";
 				if (!base.SetValue(tagPrinter, printer, true))
 				{
-					Log.WriteLine(Log.Level.Advisory, "Unable to set printer.");
+					Log.WriteLine(Log.Level.Info, "Unable to set printer.");
 					return false;
 				}
 
 				if (IsHotFolder(printer))
 				{
-					Log.WriteLine(Log.Level.Advisory, "<HOT FOLDER>");
+					Log.WriteLine(Log.Level.Info, "<HOT FOLDER>");
 					return true;
 				}
 
@@ -1240,12 +1240,12 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
 				if (!string.IsNullOrEmpty(presetName))
 				{
 					string path = Path.Combine(printerProfilesPath.Predefined, presetName + presetExtension);
-					Log.WriteLine(Log.Level.Advisory, "Preset file: " + path);
+					Log.WriteLine(Log.Level.Info, "Preset file: " + path);
 					ApplyPreset(path);
 				}
 				else
 				{
-					Log.WriteLine(Log.Level.Advisory, "No preset file");
+					Log.WriteLine(Log.Level.Info, "No preset file");
 					// Goes through this class's SetValue, which clears presetName again; that is
 					// harmless here because it is already empty.
 					SetValue(tagDriverType, "Windows Printer Driver", true);
@@ -1331,7 +1331,7 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
 				string value = PredefinedPresets.Where(x => printerName.IndexOf(x, StringComparison.OrdinalIgnoreCase) >= 0)
 				                                .OrderBy(x => x.Length).LastOrDefault();
 
-				Log.WriteLine(Log.Level.Advisory, "Preset: " + value);
+				Log.WriteLine(Log.Level.Info, "Preset: " + value);
 				return value;
 			}
 		}

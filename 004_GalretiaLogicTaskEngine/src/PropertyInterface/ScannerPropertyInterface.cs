@@ -1162,7 +1162,7 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
             get
             {
                 int value = (int)GetValue("galretiaScannerProp_propOriginalStatus");
-                Log.WriteLine(Log.Level.Debug, "Media status is: " + value);
+                Log.WriteLine(Log.Level.Verbose, "Media status is: " + value);
                 return (OriginalStatusType)value;
             
             }

@@ -16,9 +16,9 @@ namespace Galretia.Logic.Settings.Group
 
         public ScanBitModeType ScanBitMode
         {
-            // Mode values ordered below SCANMODE_BW map to 8-bit, and the rest map to 24-bit. This
+            // Mode values ordered below COLOR24BIT map to 8-bit, and the rest map to 24-bit. This
             // relies on the declaration order of ScanModeType.
-            get { return ScanMode.Value < ScanModeType.SCANMODE_BW ? ScanBitModeType.SCANMODE_8BIT : ScanBitModeType.SCANMODE_24BIT; }
+            get { return ScanMode.Value < ScanModeType.COLOR24BIT ? ScanBitModeType.SCANMODE_8BIT : ScanBitModeType.SCANMODE_24BIT; }
         }
 
         protected SettingsWithModeBase(string sectionSettings)

@@ -6,8 +6,6 @@ using AMS.Profile;
 using static Galretia.Logic.Primitives.CTConstants;
 using Galretia.Logic.Primitives;
 using Galretia.Logic.TaskEngine.PropertyInterface;
-using Galretia.Logic.TaskEngine.Control;
-using Galretia.Logic.Settings.Const;
 
 namespace Galretia.Logic.Settings.Group
 {

@@ -551,14 +551,14 @@ namespace Galretia.Logic.Settings.Group
 
 		private void ResetParamDefaults(bool loadPrinter)
 		{
-			// The default scan mode prefers 48-bit colour when the scanner offers it, otherwise
-			// 24-bit colour.
+			// The default scan mode is 24-bit colour; 004's ScanModeType has no 48-bit mode to
+			// prefer, so both branches give COLOR24BIT.
 			if (ScanMode.ValidEnums != null)
 			{
-				if (ScanMode.ValidEnums.Contains(ScanModeType.SCM_COLOR48))
-					ScanMode.SetDefault(ScanModeType.SCM_COLOR48);
+				if (ScanMode.ValidEnums.Contains(ScanModeType.COLOR24BIT))
+					ScanMode.SetDefault(ScanModeType.COLOR24BIT);
 				else
-					ScanMode.SetDefault(ScanModeType.SCM_COLOR);
+					ScanMode.SetDefault(ScanModeType.COLOR24BIT);
 			}
 
 			Destination.SetDefault(DestinationType.FILE);
@@ -675,7 +675,7 @@ namespace Galretia.Logic.Settings.Group
 
 			OutputXOffset.SetDefault(0.0);
 			OutputYOffset.SetDefault(0.0);
-			OutputSizeMethod.SetDefault(SizeMethodType.SCALED);
+			OutputSizeMethod.SetDefault(SizeMethodType.KeepOriginalSize);
 		}
 
 		private void SetValidEnums()
@@ -765,10 +765,10 @@ namespace Galretia.Logic.Settings.Group
 			printerSpecs.Clear();
 
 			// The current printer is kept if it is still listed. Otherwise the first preset
-			// flagged SUPPORTSCANNER is chosen, then the first preset of any kind, and an empty
+			// flagged Default is chosen, then the first preset of any kind, and an empty
 			// name is used when there are no presets.
 			if (printerSpecs.PrinterPresets.Contains(PrinterName.Value)) return;
-			var value = printerSpecs.PrinterPresets.Where(x => printerSpecs.GetPrinterMode(x).HasFlag (PrinterModeType.SUPPORTSCANNER)).FirstOrDefault();
+			var value = printerSpecs.PrinterPresets.Where(x => printerSpecs.GetPrinterMode(x).HasFlag (PrinterModeType.Default)).FirstOrDefault();
 
 			if (!string.IsNullOrEmpty(value))
 			{
@@ -1100,8 +1100,8 @@ namespace Galretia.Logic.Settings.Group
 		{
             switch (hs.ID)
             {
-				case Dict.ID.DEST_COMPENSATE_FOR_MARGINS:
-				case Dict.ID.DEST_IP_ADDRESS:
+				case (int)PARAMETER_ID.DEST_COMPENSATE_FOR_MARGINS:
+				case (int)PARAMETER_ID.DEST_IP_ADDRESS:
 					return true;
 				default:
 					return false;
@@ -1262,7 +1262,7 @@ namespace Galretia.Logic.Settings.Group
 				// Clamps an output width beyond OutputScale.Max times 10000 inches (converted to
 				// current units) back to the scanner's maximum width. History is switched off for
 				// the write and then restored, so the correction is not recorded as a user change.
-				if (OutputWidth.Value > OutputScale.Max * Units.ConvertToCurrent(10000, unitType.INCH))
+				if (OutputWidth.Value > OutputScale.Max * Units.ConvertToCurrent(10000, unitType.Inch))
 				{
 					var usehistory = OutputWidth.UseHistory;
 					OutputWidth.UseHistory = false;
@@ -1272,7 +1272,7 @@ namespace Galretia.Logic.Settings.Group
 
 				// An oversized length is replaced with the already corrected width rather than
 				// with a scanner maximum. That is why width is checked first.
-				if (OutputLength.Value > OutputScale.Max * Units.ConvertToCurrent(10000, unitType.INCH))
+				if (OutputLength.Value > OutputScale.Max * Units.ConvertToCurrent(10000, unitType.Inch))
 				{
 					var usehistory = OutputLength.UseHistory;
 					OutputLength.UseHistory = false;

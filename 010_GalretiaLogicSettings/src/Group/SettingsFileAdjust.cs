@@ -481,10 +481,10 @@ namespace Galretia.Logic.Settings.Group
             }
 
             // The rules only forbid going up from the file's native type. Colour modes need a
-            // colour-capable file. Gray needs a native type other than `BlackWhite` or
-            // `Monochrome`. `Monochrome` is refused for a `BlackWhite` file. All other
+            // colour-capable file. Gray needs a native type other than `BWTHRESHOLD` or
+            // `BWADAPTIVE`. `BWADAPTIVE` is refused for a `BWTHRESHOLD` file. All other
             // combinations pass.
-            if (scanMode == ScanModeType.ColorVividColor || scanMode == ScanModeType.Monormalized)
+            if (scanMode == ScanModeType.COLOR24BIT || scanMode == ScanModeType.COLORINDEXED)
             {
                 if (!_inputFileSpecs.CanColor) // not acceptable when file contains a black&white image
                 {
@@ -492,15 +492,15 @@ namespace Galretia.Logic.Settings.Group
                 }
             }
 
-            if (scanMode == ScanModeType.Gray8Bit)
+            if (scanMode == ScanModeType.GRAYTONE)
             {
-                if (_inputFileSpecs.NativeScanMode == ScanModeType.BlackWhite || _inputFileSpecs.NativeScanMode == ScanModeType.Monochrome) // not acceptable when file not contains a color nor grey image
+                if (_inputFileSpecs.NativeScanMode == ScanModeType.BWTHRESHOLD || _inputFileSpecs.NativeScanMode == ScanModeType.BWADAPTIVE) // not acceptable when file not contains a color nor grey image
                 {
                     return false;
                 }
             }
 
-            if (scanMode == ScanModeType.Monochrome && _inputFileSpecs.NativeScanMode == ScanModeType.BlackWhite)
+            if (scanMode == ScanModeType.BWADAPTIVE && _inputFileSpecs.NativeScanMode == ScanModeType.BWTHRESHOLD)
             {
                 return false;
             }
@@ -566,31 +566,31 @@ namespace Galretia.Logic.Settings.Group
 
             switch (_inputFileSpecs.NativeScanMode)
             {
-                // Gray files lose both colour modes but keep `Gray8Bit`, `Monochrome` and
-                // `BlackWhite`.
-                case ScanModeType.Gray8Bit:
-                    perferedModes.Remove(ScanModeType.ColorVividColor);
-                    perferedModes.Remove(ScanModeType.Monormalized);
+                // Gray files lose both colour modes but keep `GRAYTONE`, `BWADAPTIVE` and
+                // `BWTHRESHOLD`.
+                case ScanModeType.GRAYTONE:
+                    perferedModes.Remove(ScanModeType.COLOR24BIT);
+                    perferedModes.Remove(ScanModeType.COLORINDEXED);
                     break;
-                // `Monormalized` files lose `ColorVividColor` and `Gray8Bit`, but keep
-                // `Monormalized` itself.
-                case ScanModeType.Monormalized:
-                    perferedModes.Remove(ScanModeType.ColorVividColor);
-                    perferedModes.Remove(ScanModeType.Gray8Bit);
+                // `COLORINDEXED` files lose `COLOR24BIT` and `GRAYTONE`, but keep
+                // `COLORINDEXED` itself.
+                case ScanModeType.COLORINDEXED:
+                    perferedModes.Remove(ScanModeType.COLOR24BIT);
+                    perferedModes.Remove(ScanModeType.GRAYTONE);
                     break;
-                // `Monochrome` and `BlackWhite` exclude each other. Each of those native types
+                // `BWADAPTIVE` and `BWTHRESHOLD` exclude each other. Each of those native types
                 // keeps only itself among these five modes, along with any other enum values.
-                case ScanModeType.Monochrome:
-                    perferedModes.Remove(ScanModeType.ColorVividColor);
-                    perferedModes.Remove(ScanModeType.Monormalized);
-                    perferedModes.Remove(ScanModeType.Gray8Bit);
-                    perferedModes.Remove(ScanModeType.BlackWhite);
+                case ScanModeType.BWADAPTIVE:
+                    perferedModes.Remove(ScanModeType.COLOR24BIT);
+                    perferedModes.Remove(ScanModeType.COLORINDEXED);
+                    perferedModes.Remove(ScanModeType.GRAYTONE);
+                    perferedModes.Remove(ScanModeType.BWTHRESHOLD);
                     break;
-                case ScanModeType.BlackWhite:
-                    perferedModes.Remove(ScanModeType.ColorVividColor);
-                    perferedModes.Remove(ScanModeType.Monormalized);
-                    perferedModes.Remove(ScanModeType.Gray8Bit);
-                    perferedModes.Remove(ScanModeType.Monochrome);
+                case ScanModeType.BWTHRESHOLD:
+                    perferedModes.Remove(ScanModeType.COLOR24BIT);
+                    perferedModes.Remove(ScanModeType.COLORINDEXED);
+                    perferedModes.Remove(ScanModeType.GRAYTONE);
+                    perferedModes.Remove(ScanModeType.BWADAPTIVE);
                     break;
             }
 

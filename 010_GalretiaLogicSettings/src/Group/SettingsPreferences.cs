@@ -250,14 +250,14 @@ namespace Galretia.Logic.Settings.Group
             var enabledPaperSeries = new Dictionary<PaperSeriesType, bool>
             {
                 { PaperSeriesType.Generic, true },
-                { PaperSeriesType.IsoA, ShowPaperSeriesIsoA.Value },
-                { PaperSeriesType.IsoB, ShowPaperSeriesIsoB.Value },
-                { PaperSeriesType.Ansi, ShowPaperSeriesAnsi.Value },
-                { PaperSeriesType.Arch, ShowPaperSeriesArch.Value },
-                { PaperSeriesType.IsoADuplicate, ShowPaperSeriesIsoA.Value },
-                { PaperSeriesType.IsoBDuplicate, ShowPaperSeriesIsoB.Value },
-                { PaperSeriesType.AnsiDuplicate, ShowPaperSeriesAnsi.Value },
-                { PaperSeriesType.ArchDuplicate, ShowPaperSeriesArch.Value },
+                { PaperSeriesType.ISO_A, ShowPaperSeriesIsoA.Value },
+                { PaperSeriesType.ISO_B, ShowPaperSeriesIsoB.Value },
+                { PaperSeriesType.ANSI, ShowPaperSeriesAnsi.Value },
+                { PaperSeriesType.ARCH, ShowPaperSeriesArch.Value },
+                { PaperSeriesType.ISO_A_landscape, ShowPaperSeriesIsoA.Value },
+                { PaperSeriesType.ISO_B_landscape, ShowPaperSeriesIsoB.Value },
+                { PaperSeriesType.ANSI_landscape, ShowPaperSeriesAnsi.Value },
+                { PaperSeriesType.ARCH_landscape, ShowPaperSeriesArch.Value },
             };
             // A new dictionary is assigned on every call, so PaperSeries never holds the map that
             // this method later rebuilds.

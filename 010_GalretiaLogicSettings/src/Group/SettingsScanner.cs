@@ -47,6 +47,7 @@ namespace Galretia.Logic.Settings.Group
 
         private const string _sIndexColorPresetEnding = ".IndexColors.xml";
         private const string _sIndexColorSettingsEnding = ".ScanIndexColors.xml";
+        private const int _nColorSpaceYUV422 = 3; // ScannerPropertyInterface.ColorSpace: 0 G, 1 RGB, 2 ARGB; 3 forced NTSC (YUV422)
 
         private readonly string settingsPath;
         private ScannerPropertyInterface _scannerSpecs;
@@ -197,8 +198,8 @@ namespace Galretia.Logic.Settings.Group
             AddToAllParams(LeftOffset = SettingUnitRange.CreateNew(PARAMETER_ID.SCAN_LEFTOFFSET, PARAMETER_ID.SCAN_OPTION_SETTINGS_IN_PRESET, true, GalretiaUnits.Scan));
             AddToAllParams(BottomOffset = SettingUnitRange.CreateNew(PARAMETER_ID.SCAN_BOTTOMOFFSET, PARAMETER_ID.SCAN_OPTION_SETTINGS_IN_PRESET, true, GalretiaUnits.Scan));
             ScanSpeedLimits = new Dictionary<ConnectionType, SettingRange<double>>();
-            AddToAllParams(ScanSpeedLimits[ConnectionType.USB] = SettingRange<double>.CreateNew(PARAMETER_ID.SCAN_SCANSPEEDLIMITUSB, PARAMETER_ID.SCAN_OPTION_SETTINGS_IN_PRESET, true));
-            AddToAllParams(ScanSpeedLimits[ConnectionType.FireWire] = SettingRange<double>.CreateNew(PARAMETER_ID.SCAN_SCANSPEEDLIMITFIREWIRE, PARAMETER_ID.SCAN_OPTION_SETTINGS_IN_PRESET, true));
+            AddToAllParams(ScanSpeedLimits[ConnectionType.Usb] = SettingRange<double>.CreateNew(PARAMETER_ID.SCAN_SCANSPEEDLIMITUSB, PARAMETER_ID.SCAN_OPTION_SETTINGS_IN_PRESET, true));
+            AddToAllParams(ScanSpeedLimits[ConnectionType.Firewire] = SettingRange<double>.CreateNew(PARAMETER_ID.SCAN_SCANSPEEDLIMITFIREWIRE, PARAMETER_ID.SCAN_OPTION_SETTINGS_IN_PRESET, true));
             AddToAllParams(ScanSpeedLimits[ConnectionType.Ethernet] = SettingRange<double>.CreateNew(PARAMETER_ID.SCAN_SCANSPEEDLIMITETHERNET, PARAMETER_ID.SCAN_OPTION_SETTINGS_IN_PRESET, true));
             foreach (SettingRange<double> speedLimit in ScanSpeedLimits.Values)
                 speedLimit.SetDefault(AddvanceDefaul_Val.scan_limit_speed);
@@ -214,7 +215,7 @@ namespace Galretia.Logic.Settings.Group
                     EnhanceBlack, AutoEnhanceWhite, AutoEnhanceBlack, AutoAlign, Align, FixedRotation, Invert, Mirror, IndexedColorShowInViewer, AutoIndexedColor, AutoIndexedWantedNumberOfColor,
                     EjectMethod, SoftLoad, FastLoad, ALE, EHA, HighQuality,AutoPaperLoad, AutoPaperLoadDelay, StitchCorrections[0], StitchCorrections[1], StitchCorrections[2],
                     StitchCorrections[3], StitchCorrections[4], StitchCorrections[5], StitchCorrections[6], VerticalAdjustmentFactor, HorizontalAdjustmentFactor, TopOffset, LeftOffset, BottomOffset,
-                    ScanSpeedLimits[ConnectionType.USB], ScanSpeedLimits[ConnectionType.FireWire], ScanSpeedLimits[ConnectionType.Ethernet],
+                    ScanSpeedLimits[ConnectionType.Usb], ScanSpeedLimits[ConnectionType.Firewire], ScanSpeedLimits[ConnectionType.Ethernet],
                     StitchThin, StitchThick, Enable16BitFromScannerToSws,LightSource
             };
             // Nothing is excluded from save and load.
@@ -257,7 +258,7 @@ namespace Galretia.Logic.Settings.Group
 
         public void ForceNTSCColorSpace()
         {
-            _scannerSpecs.ColorSpace = ColorSpaceType.YUV422;
+            _scannerSpecs.ColorSpace = _nColorSpaceYUV422;
             SetDefaults();
         }
 
@@ -765,16 +766,16 @@ namespace Galretia.Logic.Settings.Group
             }
 
 
-            // A missing or unreadable scan mode maps to Unsupported. The preset is then valid only
-            // when the device lists Unsupported among its modes.
-            ScanModeType scanmode = ScanModeType.Unsupported;
+            // A missing or unreadable scan mode maps to COLOR24BIT. The preset is then valid only
+            // when the device lists COLOR24BIT among its modes.
+            ScanModeType scanmode = ScanModeType.COLOR24BIT;
             try
             {
                 object valueObject, outObject;
                 valueObject = ScanMode.LoadSetting(profile, presetsection, out outObject);
                 if ((valueObject == null))
                 {
-                    scanmode = ScanModeType.Unsupported;
+                    scanmode = ScanModeType.COLOR24BIT;
                 }
                 else
                 {
@@ -806,15 +807,15 @@ namespace Galretia.Logic.Settings.Group
 
         private void SetDefaults()
         {
-            // A device that reports Unsupported as a mode defaults to it. Every other device
-            // defaults to Color.
-            if (_scannerSpecs != null && _scannerSpecs.ScanModes.Contains(ScanModeType.Unsupported))
+            // A device that reports COLOR24BIT as a mode defaults to it. Every other device
+            // defaults to GRAYTONE.
+            if (_scannerSpecs != null && _scannerSpecs.ScanModes.Contains(ScanModeType.COLOR24BIT))
             {
-                ScanMode.SetDefault(ScanModeType.Unsupported);
+                ScanMode.SetDefault(ScanModeType.COLOR24BIT);
             }
             else
             {
-                ScanMode.SetDefault(ScanModeType.Color);
+                ScanMode.SetDefault(ScanModeType.GRAYTONE);
             }
 
             SetResolutionDefaults();
@@ -847,12 +848,12 @@ namespace Galretia.Logic.Settings.Group
             {
                 HorizontalAdjustmentFactor.SetRange(_scannerSpecs.HorizontalAdjustmentFactor.Range);
             }
-            LightSource.SetDefault(LightSourceType.Normal);
+            LightSource.SetDefault(LightSourceType.Dual);
         }
 
         private void SetResolutionDefaults()
         {
-            ResolutionMethod.SetDefault(ResolutionMethodType.StandardOrHigher);
+            ResolutionMethod.SetDefault(ResolutionMethodType.NORMAL);
 
             if (_scannerSpecs != null)
             {
@@ -935,7 +936,7 @@ namespace Galretia.Logic.Settings.Group
             base.SetImageAdjustDefaults();
 
             // Line sensor devices get fixed defaults and skip the colour-space rules below.
-            if (_scannerSpecs != null && _scannerSpecs.CameraTechnology == CameraTechnologyType.LineSensor)
+            if (_scannerSpecs != null && _scannerSpecs.CameraTechnology == CameraTechnologyType.CIS)
             {
                 Gamma.SetDefault(1.8);
                 WhitePoint.SetDefault(200);
@@ -949,12 +950,12 @@ namespace Galretia.Logic.Settings.Group
 
             // YUV422 input gets gamma 1.0 and white point 214. Everything else gets gamma 2.2 and
             // white point 232.
-            if (_scannerSpecs.ColorSpace == ColorSpaceType.YUV422)
+            if (_scannerSpecs.ColorSpace == _nColorSpaceYUV422)
                 Gamma.SetDefault(1.0);
             else
                 Gamma.SetDefault(2.2);
 
-            if (_scannerSpecs.ColorSpace == ColorSpaceType.YUV422)
+            if (_scannerSpecs.ColorSpace == _nColorSpaceYUV422)
                 WhitePoint.SetDefault(214);
             else
                 WhitePoint.SetDefault(232);

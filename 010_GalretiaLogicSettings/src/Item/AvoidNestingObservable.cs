@@ -29,7 +29,7 @@ namespace Galretia.Logic.Settings.Item
                 {
                     // Handler exceptions are logged and swallowed here, so a faulty subscriber
                     // never propagates into the setter that raised the change.
-                    Log.WriteLine(Log.Level.ERR, string.Format(CultureInfo.InvariantCulture,
+                    Log.WriteLine(Log.Level.Error, string.Format(CultureInfo.InvariantCulture,
                         "Exception in FireParamChanged: message: {0} ", ex.Message));
                 }
                 finally

@@ -87,7 +87,7 @@ namespace Galretia.Logic.Settings.Item
             }
             else
             {
-                DalneRio.Log.WriteLine(DalneRio.Log.Level.ERR,
+                DalneRio.Log.WriteLine(DalneRio.Log.Level.Error,
                     string.Format(System.Globalization.CultureInfo.InvariantCulture,
                         "error for {0}, using default value: {1} ", ParameterID.ToString(), parameter.Default));
                 parameter.Set(parameter.Default, bNotify);
@@ -134,7 +134,7 @@ namespace Galretia.Logic.Settings.Item
             }
             else
             {
-                DalneRio.Log.WriteLine(DalneRio.Log.Level.ERR,
+                DalneRio.Log.WriteLine(DalneRio.Log.Level.Error,
                     string.Format(System.Globalization.CultureInfo.InvariantCulture,
                         "length == null. section: {0}.", sSection));
             }

@@ -36,7 +36,7 @@ namespace Galretia.Logic.Settings.Item
             m_var.CheckAndCorrectValue += new CTParameter<T>.CheckAndCorrectValueHandler(ValidateValue);
         }
 
-        public static SettingEnum<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, Boolean bIsInPreset)
+        public static SettingEnum<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, Boolean bIsInPreset = true)
         {
             var paraminpreset = CreateNewInPreset(paramInPreset, bIsInPreset);
 
@@ -157,7 +157,7 @@ namespace Galretia.Logic.Settings.Item
         {
             if (ValidEnums == null || ValidEnums.Count <= 0)
             {
-                DalneRio.Log.WriteLine(DalneRio.Log.Level.ERROR, "No valid values");
+                DalneRio.Log.WriteLine(DalneRio.Log.Level.Error, "No valid values");
             }
             else if (ValidEnumsFilter != null)
             {
@@ -216,7 +216,7 @@ namespace Galretia.Logic.Settings.Item
             // A length mismatch is only logged; the lists are still stored as given.
             if (validEnums.Count != validEnumStrings.Count)
             {
-                DalneRio.Log.WriteLine(DalneRio.Log.Level.ERROR, "Length of enums and strings differ.");
+                DalneRio.Log.WriteLine(DalneRio.Log.Level.Error, "Length of enums and strings differ.");
             }
             // Copies, so later changes to the caller's lists do not affect the stored set.
             _ValidEnumsUnfiltered = new List<T>(validEnums);
@@ -231,7 +231,7 @@ namespace Galretia.Logic.Settings.Item
             // yet.
             if (ValidEnums == null)
             {
-                DalneRio.Log.WriteLine(DalneRio.Log.Level.ERROR, String.Format(CultureInfo.InvariantCulture, "_ValidEnums == null ({0})", m_var));
+                DalneRio.Log.WriteLine(DalneRio.Log.Level.Error, String.Format(CultureInfo.InvariantCulture, "_ValidEnums == null ({0})", m_var));
                 return false;
             }
 
@@ -309,7 +309,7 @@ namespace Galretia.Logic.Settings.Item
                 }
                 else
                 {
-                    DalneRio.Log.WriteLine(DalneRio.Log.Level.ERROR, String.Format(CultureInfo.InvariantCulture, "_ValidEnumStrings does not contain {0}.", value));
+                    DalneRio.Log.WriteLine(DalneRio.Log.Level.Error, String.Format(CultureInfo.InvariantCulture, "_ValidEnumStrings does not contain {0}.", value));
                 }
             }
         }
@@ -326,7 +326,7 @@ namespace Galretia.Logic.Settings.Item
             }
             else
             {
-                DalneRio.Log.WriteLine(DalneRio.Log.Level.ERROR, String.Format(CultureInfo.InvariantCulture, "_ValidEnums and _ValidEnumStrings does not contain {0}.", value));
+                DalneRio.Log.WriteLine(DalneRio.Log.Level.Error, String.Format(CultureInfo.InvariantCulture, "_ValidEnums and _ValidEnumStrings does not contain {0}.", value));
             }
         }
     }

@@ -11,7 +11,7 @@ namespace Galretia.Logic.Settings.Item
     {
         public SettingEnumReadonly(ref CTParameter<bool> inPreset, PARAMETER_ID param)
             : base(ref inPreset, param) { }
-        public static SettingEnumReadonly<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
+        public static SettingEnumReadonly<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset = true)
         {
             CTParameter<bool> inPreset = SettingSimple<T>.CreateNewInPreset(paramInPreset, bIsInPreset);
             return new SettingEnumReadonly<T>(ref inPreset, param1);

@@ -22,7 +22,7 @@ namespace Galretia.Logic.Settings.Item
         public T Increment { get; protected set; }
        
         public static SettingRange<T> CreateNew(
-            PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
+            PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset = true)
         {
             CTParameter<bool> inPreset = CreateNewInPreset(paramInPreset, bIsInPreset);
             SettingRange<T> setting = new SettingRange<T>(ref inPreset, param1);
@@ -51,7 +51,7 @@ namespace Galretia.Logic.Settings.Item
             // never triggers.
             if (Min == null || Max == null)
             {
-                Log.WriteLine(Log.Level.ERR,
+                Log.WriteLine(Log.Level.Error,
                         "_min == null || _max == null"
                         );
                 return;
@@ -89,7 +89,7 @@ namespace Galretia.Logic.Settings.Item
             }
             else
             {
-                Log.WriteLine(Log.Level.ERR,
+                Log.WriteLine(Log.Level.Error,
                     String.Format(CultureInfo.InvariantCulture, 
                     "Invalid type {0}, value: {1}", value.GetType(), value
                     ));
@@ -99,7 +99,7 @@ namespace Galretia.Logic.Settings.Item
         {
             if (Min == null || Max == null)
             {
-                Log.WriteLine(Log.Level.ERR,
+                Log.WriteLine(Log.Level.Error,
                         "_min == null || _max == null"
                         );
                 return false;
@@ -156,7 +156,7 @@ namespace Galretia.Logic.Settings.Item
             }
             else
             {
-                Log.WriteLine(Log.Level.ERR,
+                Log.WriteLine(Log.Level.Error,
                     String.Format(CultureInfo.InvariantCulture,
                         "Invalid type {0}, value: {1}", value.GetType(), value
                         ));

@@ -36,7 +36,7 @@ namespace Galretia.Logic.Settings.Item
                 this.FireParamChanged(a.paramId, a.bForced);
             };
         }
-        public static SettingSimple<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
+        public static SettingSimple<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset = true)
         {
             CTParameter<bool> inPreset = CreateNewInPreset(paramInPreset, bIsInPreset);
             SettingSimple<T> setting = new SettingSimple<T>(ref inPreset, param1);
@@ -142,6 +142,10 @@ namespace Galretia.Logic.Settings.Item
             {
                 DoSetValue(value);
             }
+        }
+        protected virtual void DoSetValue(T value)
+        {
+            ExecuteCmd(new genericParamSettingsCmd<T>(value, m_var));
         }
         public override string ToString()
         {

@@ -17,7 +17,7 @@ namespace Galretia.Logic.Settings.Item
             this.galretiaUnits = galretiaUnits;
             // A unit change alters every converted value without touching the stored number, so
             // listeners are told the parameter changed.
-            galretiaUnits.UnitsChanged += () => FireParamChanged(param);
+            galretiaUnits.UnitsChanged += () => FireParamChanged(param, true);
         }
 
         public static SettingUnit CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
@@ -41,7 +41,7 @@ namespace Galretia.Logic.Settings.Item
                 object curVal = Value;
                 // Values closer than half a pixel, expressed in the current unit, count as the
                 // same, so conversion rounding does not register as a change.
-                if (Math.Abs((double)obj - (double)curVal) < galretiaUnits.ConvertToCurrent(0.5, unitType.pixels))
+                if (Math.Abs((double)obj - (double)curVal) < galretiaUnits.ConvertToCurrent(0.5, unitType.Pixels))
                 {
                     return 0;
                 }
@@ -51,7 +51,7 @@ namespace Galretia.Logic.Settings.Item
 
         public void Reset()
         {
-            m_var.Set(m_var.Default);
+            m_var.Set(m_var.Default, false);
         }
 
         public void SetDefault(double val)

@@ -16,7 +16,7 @@ namespace Galretia.Logic.Settings.Item
         public SettingUnitRange(ref CTParameter<bool> inPreset, PARAMETER_ID param, GalretiaUnits galretiaUnits) : base(ref inPreset, param)
         {
             this.galretiaUnits = galretiaUnits;
-            galretiaUnits.UnitsChanged += () => FireParamChanged(param);
+            galretiaUnits.UnitsChanged += () => FireParamChanged(param, true);
             // Each value is checked against the stored hd96 range before it is accepted.
             m_var.CheckAndCorrectValue += ValidateValue;
         }
@@ -40,7 +40,7 @@ namespace Galretia.Logic.Settings.Item
                 object curVal = Value;
                 // A gap under half a pixel in the current unit counts as unchanged, hiding
                 // rounding noise from unit conversion.
-                if (Math.Abs((double)obj - (double)curVal) < galretiaUnits.ConvertToCurrent(0.5, unitType.pixels))
+                if (Math.Abs((double)obj - (double)curVal) < galretiaUnits.ConvertToCurrent(0.5, unitType.Pixels))
                 {
                     return 0;
                 }
@@ -50,7 +50,7 @@ namespace Galretia.Logic.Settings.Item
 
         public void Reset()
         {
-            m_var.Set(m_var.Default);
+            m_var.Set(m_var.Default, false);
         }
 
         public void SetDefault(double val)
@@ -131,7 +131,7 @@ namespace Galretia.Logic.Settings.Item
             // An empty range with min equal to max rejects every value and logs the bound.
             if (base.Min == base.Max)
             {
-                DalneRio.Log.WriteLine(DalneRio.Log.Level.err, string.Format(System.Globalization.CultureInfo.InvariantCulture, "base.Min == base.Max == {0}.", base.Min));
+                DalneRio.Log.WriteLine(DalneRio.Log.Level.Error, string.Format(System.Globalization.CultureInfo.InvariantCulture, "base.Min == base.Max == {0}.", base.Min));
                 return false;
             }
             object nmin = base.Min;

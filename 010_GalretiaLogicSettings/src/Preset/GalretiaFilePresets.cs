@@ -47,17 +47,17 @@ namespace Galretia.Logic.Settings.Preset
             {
                 bCorrection = true;
                 smAfterIn = (SizeMethodType) smSettingAfterIn;
-                // A stored value that is not valid here is replaced by KeepAspectRatio when that
-                // is allowed, unless it was Standard. Otherwise it becomes Any and is not recorded
+                // A stored value that is not valid here is replaced by SizeIsMinimumWidth when that
+                // is allowed, unless it was SizeIsMinimumLength. Otherwise it becomes SizeIsMinimumSize and is not recorded
                 // as a change.
                 if (Setup.OriginalSettings.SizeMethod.ValidEnums.Contains(smAfterIn) == false)
                 {
-                    if (smAfterIn != SizeMethodType.Standard &&
-                        Setup.OriginalSettings.SizeMethod.ValidEnums.Contains(SizeMethodType.KeepAspectRatio))
-                        smAfterIn = SizeMethodType.KeepAspectRatio;
+                    if (smAfterIn != SizeMethodType.SizeIsMinimumLength &&
+                        Setup.OriginalSettings.SizeMethod.ValidEnums.Contains(SizeMethodType.SizeIsMinimumWidth))
+                        smAfterIn = SizeMethodType.SizeIsMinimumWidth;
                     else
                     {
-                        smAfterIn = SizeMethodType.Any;
+                        smAfterIn = SizeMethodType.SizeIsMinimumSize;
                         bCorrection = false;
                     }
                 }
@@ -217,11 +217,11 @@ namespace Galretia.Logic.Settings.Preset
                                           preLoadValueScale);
 
                 scaleOut = (double) sizeSettingAfterOut;
-                smAfterOut = SizeMethodType.Scale;
+                smAfterOut = SizeMethodType.KeepOriginalSize;
             }
             // Explicit output size and offsets are only read when not in scale mode. In scale mode
             // the current values are left as they are.
-            if (smAfterOut != SizeMethodType.Scale)
+            if (smAfterOut != SizeMethodType.KeepOriginalSize)
             {
                 // L Output param
                 object sizeSetting = Setup.DestinationSettings.OutputLength.LoadSetting(profile,
@@ -273,7 +273,7 @@ namespace Galretia.Logic.Settings.Preset
             double offsetY = LoadAndCorrectY(ref profile, ref presetIdValueDict);
 
             // W,X are dependend on each other and HW
-            double maxWidth = GalretiaUnits.File.ConvertToCurrent(10000d, unitType.MM);
+            double maxWidth = GalretiaUnits.File.ConvertToCurrent(10000d, unitType.Millimeter);
             // Width must be loaded before X, because the X correction depends on the already
             // clamped width.
             double width = LoadAndCorrectW(ref profile, ref presetIdValueDict, maxWidth);
@@ -287,12 +287,12 @@ namespace Galretia.Logic.Settings.Preset
                                            HistoryActionManager.Instance.HistoryEnabled = false;
 
                                            // The scale is applied before the input size. Output
-                                           // size is only set in Any mode.
-                                           if (smAfterOut == SizeMethodType.Scale)
+                                           // size is only set in SizeIsMinimumSize mode.
+                                           if (smAfterOut == SizeMethodType.KeepOriginalSize)
                                                Setup.SizePolicy.ChangeOutputScaleOnly(scaleOut);
 
                                            Setup.SizePolicy.ChangeInputSize(offsetX, offsetY, width, length);
-                                           if (smAfterOut == SizeMethodType.Any)
+                                           if (smAfterOut == SizeMethodType.SizeIsMinimumSize)
                                                Setup.SizePolicy.ChangeOutputSize(xOut, yOut, wOut, lOut);
 
                                            HistoryActionManager.Instance.HistoryEnabled = bEnabledState;
@@ -307,10 +307,10 @@ namespace Galretia.Logic.Settings.Preset
                                              HistoryActionManager.Instance.HistoryEnabled = false;
 
                                              Setup.SizePolicy.ChangeInputSize(orgX, orgY, orgW, orgL);
-                                             if (smBeforeOut == SizeMethodType.Scale)
+                                             if (smBeforeOut == SizeMethodType.KeepOriginalSize)
                                                  Setup.SizePolicy.ChangeOutputScaleOnly(orgSO);
 
-                                             if (smBeforeOut == SizeMethodType.Any)
+                                             if (smBeforeOut == SizeMethodType.SizeIsMinimumSize)
                                                  Setup.SizePolicy.ChangeOutputSize(orgXO, orgYO, orgWO, orgLO);
 
                                              HistoryActionManager.Instance.HistoryEnabled = bEnabledState;

@@ -329,7 +329,7 @@ namespace Galretia.Logic.Settings.Preset
         string prefolder = FindFolder(element);
         if (string.IsNullOrEmpty(prefolder))
         {
-          Log.WriteLine(Log.Level.error, string.Format(CultureInfo.InvariantCulture, "Unable to find preset ({0})", element));
+          Log.WriteLine(Log.Level.Error, string.Format(CultureInfo.InvariantCulture, "Unable to find preset ({0})", element));
           continue;
         }
         string prefile = Path.Combine(prefolder, Presetname2FileName(element) + strExtension);
@@ -373,12 +373,12 @@ namespace Galretia.Logic.Settings.Preset
         List<string> presets = new List<string>();
         if (string.IsNullOrEmpty(folder))
         {
-          Log.WriteLine(Log.Level.info, "Empty preset path");
+          Log.WriteLine(Log.Level.Info, "Empty preset path");
           return new ReadOnlyCollection<string>(presets);
         }
         if (!Directory.Exists(folder))
         {
-          Log.WriteLine(Log.Level.warning, "Invalid preset path: " + folder);
+          Log.WriteLine(Log.Level.Warning, "Invalid preset path: " + folder);
           return new ReadOnlyCollection<string>(presets);
         }
 
@@ -509,7 +509,7 @@ namespace Galretia.Logic.Settings.Preset
         string folder = FindFolder(presetname);
         if (string.IsNullOrEmpty(folder))
         {
-          Log.WriteLine(Log.Level.warning, string.Format(CultureInfo.InvariantCulture, "Preset {0} not found", presetname));
+          Log.WriteLine(Log.Level.Warning, string.Format(CultureInfo.InvariantCulture, "Preset {0} not found", presetname));
           return;
         }
 
@@ -589,7 +589,7 @@ namespace Galretia.Logic.Settings.Preset
         // therefore starts empty for each load.
         cb.DoCmdHandler += delegate
         {
-          currentPresetGuid.Set(theGuid);
+          currentPresetGuid.Set(theGuid, true);
           Setup.PresetSetting.Set(presetName, true);
           return true;
         };
@@ -597,7 +597,7 @@ namespace Galretia.Logic.Settings.Preset
         // that was active before this load, even after later loads.
         cb.UndoCmdHandler += delegate
         {
-          currentPresetGuid.Set(oldGuid);
+          currentPresetGuid.Set(oldGuid, true);
           Setup.PresetSetting.Set(oldpreset, true);
           return true;
         };
@@ -628,7 +628,7 @@ namespace Galretia.Logic.Settings.Preset
       string folder = FindFolder(presetname);
       if (string.IsNullOrEmpty(folder))
       {
-        Log.WriteLine(Log.Level.error, string.Format(CultureInfo.InvariantCulture, "ERROR: Preset '{0}' not valid", presetname));
+        Log.WriteLine(Log.Level.Error, string.Format(CultureInfo.InvariantCulture, "ERROR: Preset '{0}' not valid", presetname));
         return false;
       }
 

@@ -28,17 +28,17 @@ namespace Galretia.Logic.Settings.Preset
                 retVal = (SizeMethodType)val;
                 if (!Setup.OriginalSettings.SizeMethod.ValidEnums.Contains(retVal))
                 {
-                    // An input size method the setup does not accept falls back to ViewSize when
-                    // ViewSize is allowed and the loaded method is not AUTO; otherwise it falls
-                    // back to TOSIZE and the loaded value is left out of presetIdValueDict.
-                    if (retVal != SizeMethodType.AUTO &&
-                        Setup.OriginalSettings.SizeMethod.ValidEnums.Contains(SizeMethodType.ViewSize))
+                    // An input size method the setup does not accept falls back to SizeIsMinimumWidth when
+                    // SizeIsMinimumWidth is allowed and the loaded method is not SizeIsMinimumLength; otherwise it falls
+                    // back to SizeIsMinimumSize and the loaded value is left out of presetIdValueDict.
+                    if (retVal != SizeMethodType.SizeIsMinimumLength &&
+                        Setup.OriginalSettings.SizeMethod.ValidEnums.Contains(SizeMethodType.SizeIsMinimumWidth))
                     {
-                        retVal = SizeMethodType.ViewSize;
+                        retVal = SizeMethodType.SizeIsMinimumWidth;
                     }
                     else
                     {
-                        retVal = SizeMethodType.TOSIZE;
+                        retVal = SizeMethodType.SizeIsMinimumSize;
                         valid = false;
                     }
                 }
@@ -58,7 +58,7 @@ namespace Galretia.Logic.Settings.Preset
             // values are in inches and are converted to the current scan unit.
             if (val != null && (double)val > 0)
             {
-                retVal = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)val, unitType.INCH);
+                retVal = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)val, unitType.Inch);
                 UpdatePresetIdValueDict(ref presetIdValueDict, Setup.OriginalSettings.Length.ParameterID, retVal);
             }
             return retVal;
@@ -70,7 +70,7 @@ namespace Galretia.Logic.Settings.Preset
             object val = Setup.OriginalSettings.YOffset.LoadSetting(profile, "Original settings");
             if (val != null && (double)val > 0)
             {
-                retVal = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)val, unitType.INCH);
+                retVal = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)val, unitType.Inch);
                 UpdatePresetIdValueDict(ref presetIdValueDict, Setup.OriginalSettings.YOffset.ParameterID, retVal);
             }
             return retVal;
@@ -82,10 +82,10 @@ namespace Galretia.Logic.Settings.Preset
             object val = Setup.OriginalSettings.Width.LoadSetting(profile, "Original settings");
             if (val != null && (double)val > 0)
             {
-                retVal = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)val, unitType.INCH);
+                retVal = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)val, unitType.Inch);
                 // A stored width above 10000 mm is replaced by the scanner maximum width passed in
                 // as maxW.
-                if (retVal > Primitives.GalretiaUnits.Scan.ConvertToCurrent(10000, unitType.MM))
+                if (retVal > Primitives.GalretiaUnits.Scan.ConvertToCurrent(10000, unitType.Millimeter))
                 {
                     retVal = maxW;
                 }
@@ -101,14 +101,14 @@ namespace Galretia.Logic.Settings.Preset
             // The offset is taken from the profile only when offset plus width, both in inches, is
             // above zero, so a negative offset is accepted as long as part of the area stays on
             // the positive side.
-            if (val != null && ((double)val + Primitives.GalretiaUnits.Scan.ConvertFromCurrent(w, unitType.INCH)) > 0)
+            if (val != null && ((double)val + Primitives.GalretiaUnits.Scan.ConvertFromCurrent(w, unitType.Inch)) > 0)
             {
-                retVal = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)val, unitType.INCH);
+                retVal = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)val, unitType.Inch);
             }
             // When width plus offset goes past 10000 mm, the offset is set to centre the width
             // within maxW. For example, maxW 36 and w 30 give an offset of 3. Only in this case is
             // the offset written to presetIdValueDict.
-            if ((w + retVal) > Primitives.GalretiaUnits.Scan.ConvertToCurrent(10000, unitType.MM))
+            if ((w + retVal) > Primitives.GalretiaUnits.Scan.ConvertToCurrent(10000, unitType.Millimeter))
             {
                 retVal = ((maxW - w) / 2);
                 UpdatePresetIdValueDict(ref presetIdValueDict, Setup.OriginalSettings.XOffset.ParameterID, retVal);
@@ -154,34 +154,34 @@ namespace Galretia.Logic.Settings.Preset
                 }
                 UpdatePresetIdValueDict(ref presetIdValueDict, Setup.DestinationSettings.OutputScale.ParameterID, tempOutScale);
                 scaleOut = (double)tem;
-                // A stored output scale forces the output method to SCALEOUTPUT, whatever output
+                // A stored output scale forces the output method to KeepOriginalSize, whatever output
                 // method the profile holds, so the output size and offset below are not loaded.
-                smAfterOut = SizeMethodType.SCALEOUTPUT;
+                smAfterOut = SizeMethodType.KeepOriginalSize;
             }
-            if (SizeMethodType.SCALEOUTPUT != smAfterOut)
+            if (SizeMethodType.KeepOriginalSize != smAfterOut)
             {
                 tem = Setup.DestinationSettings.OutputLength.LoadSetting(profile, "Destination settings");
                 if (tem != null)
                 {
-                    lOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.INCH);
+                    lOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.Inch);
                     UpdatePresetIdValueDict(ref presetIdValueDict, Setup.DestinationSettings.OutputLength.ParameterID, lOut);
                 }
                 tem = Setup.DestinationSettings.OutputYOffset.LoadSetting(profile, "Destination settings");
                 if (tem != null)
                 {
-                    yOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.INCH);
+                    yOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.Inch);
                     UpdatePresetIdValueDict(ref presetIdValueDict, Setup.DestinationSettings.OutputYOffset.ParameterID, yOut);
                 }
                 tem = Setup.DestinationSettings.OutputWidth.LoadSetting(profile, "Destination settings");
                 if (tem != null)
                 {
-                    wOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.INCH);
+                    wOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.Inch);
                     UpdatePresetIdValueDict(ref presetIdValueDict, Setup.DestinationSettings.OutputWidth.ParameterID, wOut);
                 }
                 tem = Setup.DestinationSettings.OutputXOffset.LoadSetting(profile, "Destination settings");
                 if (tem != null)
                 {
-                    xOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.INCH);
+                    xOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.Inch);
                     UpdatePresetIdValueDict(ref presetIdValueDict, Setup.DestinationSettings.OutputXOffset.ParameterID, xOut);
                 }
             }
@@ -192,7 +192,7 @@ namespace Galretia.Logic.Settings.Preset
                 new CallbackBasedHistoryAction(770);
             switch (smAfterIn)
             {
-                case SizeMethodType.SCALEOUTPUT:
+                case SizeMethodType.KeepOriginalSize:
                     action.DoCmdHandler += delegate
                     {
                         // History is switched off while the handler runs so the size policy calls
@@ -200,12 +200,12 @@ namespace Galretia.Logic.Settings.Preset
                         // back afterwards, not simply set to true.
                         bool savedHistoryEnabled = HistoryActionManager.Instance.HistoryEnabled;
                         HistoryActionManager.Instance.HistoryEnabled = false;
-                        if (smAfterOut == SizeMethodType.SCALEOUTPUT)
+                        if (smAfterOut == SizeMethodType.KeepOriginalSize)
                         {
                             Setup.SizePolicy.ChangeOutputScaleOnly(scaleOut);
                         }
                         Setup.SizePolicy.ChangeInputSizeMethod(smAfterIn);
-                        if (smAfterOut == SizeMethodType.TOSIZE)
+                        if (smAfterOut == SizeMethodType.SizeIsMinimumSize)
                         {
                             Setup.SizePolicy.ChangeOutputSize(xOut, yOut, wOut, lOut);
                         }
@@ -213,22 +213,22 @@ namespace Galretia.Logic.Settings.Preset
                         return true;
                     };
                     break;
-                case SizeMethodType.AUTO:
+                case SizeMethodType.SizeIsMinimumLength:
                     double l = LoadAndCorrectL(ref profile, ref presetIdValueDict);
                     double y = LoadAndCorrectY(ref profile, ref presetIdValueDict);
                     action.DoCmdHandler += delegate
                     {
                         bool savedHistoryEnabled = HistoryActionManager.Instance.HistoryEnabled;
                         HistoryActionManager.Instance.HistoryEnabled = false;
-                        if (smAfterOut == SizeMethodType.SCALEOUTPUT)
+                        if (smAfterOut == SizeMethodType.KeepOriginalSize)
                         {
                             Setup.SizePolicy.ChangeOutputScaleOnly(scaleOut);
                         }
-                        // AUTO takes length and Y offset from the preset but keeps the current
+                        // SizeIsMinimumLength takes length and Y offset from the preset but keeps the current
                         // width and X offset. The input size is set before the method.
                         Setup.SizePolicy.ChangeInputSize(orgX, y, orgW, l);
                         Setup.SizePolicy.ChangeInputSizeMethod(smAfterIn);
-                        if (smAfterOut == SizeMethodType.TOSIZE)
+                        if (smAfterOut == SizeMethodType.SizeIsMinimumSize)
                         {
                             Setup.SizePolicy.ChangeOutputSize(xOut, yOut, wOut, lOut);
                         }
@@ -236,22 +236,22 @@ namespace Galretia.Logic.Settings.Preset
                         return true;
                     };
                     break;
-                case SizeMethodType.ViewSize:
+                case SizeMethodType.SizeIsMinimumWidth:
                     double w = LoadAndCorrectW(ref profile, ref presetIdValueDict, Setup.ScannerInterface.MaxWidth);
                     double x = LoadAndCorrectX(ref profile, ref presetIdValueDict, w, Setup.ScannerInterface.MaxWidth);
                     action.DoCmdHandler += delegate
                     {
                         bool savedHistoryEnabled = HistoryActionManager.Instance.HistoryEnabled;
                         HistoryActionManager.Instance.HistoryEnabled = false;
-                        if (smAfterOut == SizeMethodType.SCALEOUTPUT)
+                        if (smAfterOut == SizeMethodType.KeepOriginalSize)
                         {
                             Setup.SizePolicy.ChangeOutputScaleOnly(scaleOut);
                         }
-                        // ViewSize takes width and X offset from the preset and keeps the current
+                        // SizeIsMinimumWidth takes width and X offset from the preset and keeps the current
                         // Y offset and length.
                         Setup.SizePolicy.ChangeInputSize(x, orgY, w, orgL);
                         Setup.SizePolicy.ChangeInputSizeMethod(smAfterIn);
-                        if (smAfterOut == SizeMethodType.TOSIZE)
+                        if (smAfterOut == SizeMethodType.SizeIsMinimumSize)
                         {
                             Setup.SizePolicy.ChangeOutputSize(xOut, yOut, wOut, lOut);
                         }
@@ -259,7 +259,7 @@ namespace Galretia.Logic.Settings.Preset
                         return true;
                     };
                     break;
-                case SizeMethodType.TOSIZE:
+                case SizeMethodType.SizeIsMinimumSize:
                     double autoL = LoadAndCorrectL(ref profile, ref presetIdValueDict);
                     double autoY = LoadAndCorrectY(ref profile, ref presetIdValueDict);
                     double autoW = LoadAndCorrectW(ref profile, ref presetIdValueDict, Setup.ScannerInterface.MaxWidth);
@@ -268,14 +268,14 @@ namespace Galretia.Logic.Settings.Preset
                     {
                         bool savedHistoryEnabled = HistoryActionManager.Instance.HistoryEnabled;
                         HistoryActionManager.Instance.HistoryEnabled = false;
-                        if (smAfterOut == SizeMethodType.SCALEOUTPUT)
+                        if (smAfterOut == SizeMethodType.KeepOriginalSize)
                         {
                             Setup.SizePolicy.ChangeOutputScaleOnly(scaleOut);
                         }
-                        // In TOSIZE only the four input values are applied, and the size method
+                        // In SizeIsMinimumSize only the four input values are applied, and the size method
                         // itself is not set.
                         Setup.SizePolicy.ChangeInputSize(autoX, autoY, autoW, autoL);
-                        if (smAfterOut == SizeMethodType.TOSIZE)
+                        if (smAfterOut == SizeMethodType.SizeIsMinimumSize)
                         {
                             Setup.SizePolicy.ChangeOutputSize(xOut, yOut, wOut, lOut);
                         }
@@ -291,17 +291,17 @@ namespace Galretia.Logic.Settings.Preset
             // handler changed only some of them.
             switch (smBeforeIn)
             {
-                case SizeMethodType.SCALEOUTPUT:
+                case SizeMethodType.KeepOriginalSize:
                     action.UndoCmdHandler += delegate
                     {
                         bool savedHistoryEnabled = HistoryActionManager.Instance.HistoryEnabled;
                         HistoryActionManager.Instance.HistoryEnabled = false;
-                        if (smBeforeOut == SizeMethodType.SCALEOUTPUT)
+                        if (smBeforeOut == SizeMethodType.KeepOriginalSize)
                         {
                             Setup.SizePolicy.ChangeOutputScaleOnly(orgSO);
                         }
                         Setup.SizePolicy.ChangeInputSizeMethod(smBeforeIn);
-                        if (smBeforeOut == SizeMethodType.TOSIZE)
+                        if (smBeforeOut == SizeMethodType.SizeIsMinimumSize)
                         {
                             Setup.SizePolicy.ChangeOutputSize(orgXO, orgYO, orgWO, orgLO);
                         }
@@ -309,18 +309,18 @@ namespace Galretia.Logic.Settings.Preset
                         return true;
                     };
                     break;
-                case SizeMethodType.AUTO:
+                case SizeMethodType.SizeIsMinimumLength:
                     action.UndoCmdHandler += delegate
                     {
                         bool savedHistoryEnabled = HistoryActionManager.Instance.HistoryEnabled;
                         HistoryActionManager.Instance.HistoryEnabled = false;
-                        if (smBeforeOut == SizeMethodType.SCALEOUTPUT)
+                        if (smBeforeOut == SizeMethodType.KeepOriginalSize)
                         {
                             Setup.SizePolicy.ChangeOutputScaleOnly(orgSO);
                         }
                         Setup.SizePolicy.ChangeInputSize(orgX, orgY, orgW, orgL);
                         Setup.SizePolicy.ChangeInputSizeMethod(smBeforeIn);
-                        if (smBeforeOut == SizeMethodType.TOSIZE)
+                        if (smBeforeOut == SizeMethodType.SizeIsMinimumSize)
                         {
                             Setup.SizePolicy.ChangeOutputSize(orgXO, orgYO, orgWO, orgLO);
                         }
@@ -328,18 +328,18 @@ namespace Galretia.Logic.Settings.Preset
                         return true;
                     };
                     break;
-                case SizeMethodType.ViewSize:
+                case SizeMethodType.SizeIsMinimumWidth:
                     action.UndoCmdHandler += delegate
                     {
                         bool savedHistoryEnabled = HistoryActionManager.Instance.HistoryEnabled;
                         HistoryActionManager.Instance.HistoryEnabled = false;
-                        if (smBeforeOut == SizeMethodType.SCALEOUTPUT)
+                        if (smBeforeOut == SizeMethodType.KeepOriginalSize)
                         {
                             Setup.SizePolicy.ChangeOutputScaleOnly(orgSO);
                         }
                         Setup.SizePolicy.ChangeInputSize(orgX, orgY, orgW, orgL);
                         Setup.SizePolicy.ChangeInputSizeMethod(smBeforeIn);
-                        if (smBeforeOut == SizeMethodType.TOSIZE)
+                        if (smBeforeOut == SizeMethodType.SizeIsMinimumSize)
                         {
                             Setup.SizePolicy.ChangeOutputSize(orgXO, orgYO, orgWO, orgLO);
                         }
@@ -347,18 +347,18 @@ namespace Galretia.Logic.Settings.Preset
                         return true;
                     };
                     break;
-                case SizeMethodType.TOSIZE:
+                case SizeMethodType.SizeIsMinimumSize:
                     action.UndoCmdHandler += delegate
                     {
                         bool savedHistoryEnabled = HistoryActionManager.Instance.HistoryEnabled;
                         HistoryActionManager.Instance.HistoryEnabled = false;
                         Setup.SizePolicy.ChangeInputSize(orgX, orgY, orgW, orgL);
                         Setup.SizePolicy.ChangeInputSizeMethod(smBeforeIn);
-                        if (smBeforeOut == SizeMethodType.SCALEOUTPUT)
+                        if (smBeforeOut == SizeMethodType.KeepOriginalSize)
                         {
                             Setup.SizePolicy.ChangeOutputScaleOnly(orgSO);
                         }
-                        if (smBeforeOut == SizeMethodType.TOSIZE)
+                        if (smBeforeOut == SizeMethodType.SizeIsMinimumSize)
                         {
                             Setup.SizePolicy.ChangeOutputSize(orgXO, orgYO, orgWO, orgLO);
                         }
@@ -380,29 +380,29 @@ namespace Galretia.Logic.Settings.Preset
             //ScanMode
             retVal = Setup.ScannerSettings.LoadPresetToHistory(ref prof, "Image adjust settings", ref historyActions, file);
             // A failure in one group is logged and loading goes on with the remaining groups.
-            Log.WriteLineIf(!retVal, Log.Level.ERR, "Error during Settings.Scanner.LoadPresetToHistory");
+            Log.WriteLineIf(!retVal, Log.Level.Error, "Error during Settings.Scanner.LoadPresetToHistory");
             //Input
             retVal = Setup.OriginalSettings.LoadPresetToHistory(ref prof, "Original settings", ref historyActions);
-            Log.WriteLineIf(!retVal, Log.Level.ERR, "Error during OriginalParams.LoadPresetToHistory");
+            Log.WriteLineIf(!retVal, Log.Level.Error, "Error during OriginalParams.LoadPresetToHistory");
             //Preferences
             retVal = Setup.PreferenceSettings.LoadPresetToHistory(ref prof, strPreferenceSettings, ref historyActions);
-            Log.WriteLineIf(!retVal, Log.Level.ERR, "Error during Preferences.LoadPresetToHistory");
+            Log.WriteLineIf(!retVal, Log.Level.Error, "Error during Preferences.LoadPresetToHistory");
             //Custom
             retVal = Setup.CustomSettings.LoadPresetToHistory(ref prof, strCustomSettings, ref historyActions);
-            Log.WriteLineIf(!retVal, Log.Level.ERR, "Error during Custom.LoadPresetToHistory");
+            Log.WriteLineIf(!retVal, Log.Level.Error, "Error during Custom.LoadPresetToHistory");
             //Custom of original
             retVal = Setup.CustomOriginalSettings.LoadPresetToHistory(ref prof, strCustomOriginalSettings, ref historyActions);
-            Log.WriteLineIf(!retVal, Log.Level.ERR, "Error during CustomOriginal.LoadPresetToHistory");
+            Log.WriteLineIf(!retVal, Log.Level.Error, "Error during CustomOriginal.LoadPresetToHistory");
             //Account
             retVal = Setup.AccountingSettings.LoadPresetToHistory(ref prof, strAccountSettings, ref historyActions);
-            Log.WriteLineIf(!retVal, Log.Level.ERR, "Error during AccountParams.LoadPresetToHistory");
+            Log.WriteLineIf(!retVal, Log.Level.Error, "Error during AccountParams.LoadPresetToHistory");
 
             // Scan mode is read again here after the scanner actions were built, and the returned
             // value is discarded.
             Setup.ScannerSettings.ScanMode.LoadSetting(prof, "Image adjust settings");
             //Out
             retVal = Setup.DestinationSettings.LoadPresetToHistory(ref prof, "Destination settings", ref historyActions);
-            Log.WriteLineIf(!retVal, Log.Level.ERR, "Error during Setup.DestinationSettings.LoadPresetToHistory");
+            Log.WriteLineIf(!retVal, Log.Level.Error, "Error during Setup.DestinationSettings.LoadPresetToHistory");
 
             // The IDs removed here are dropped from the generic actions; input and output sizing
             // is instead applied through the single combined action added at the end.
@@ -666,8 +666,8 @@ namespace Galretia.Logic.Settings.Preset
             settings.PngCompression.InPreset = groups.FileName;
 
             // Output length, width and offsets are kept only when the current output method is
-            // SCALEOUTPUT, and the output scale only when it is not.
-            bool isOutputScaleEnabled = settings.OutputSizeMethod.Value == SizeMethodType.SCALEOUTPUT;
+            // KeepOriginalSize, and the output scale only when it is not.
+            bool isOutputScaleEnabled = settings.OutputSizeMethod.Value == SizeMethodType.KeepOriginalSize;
 
             settings.OutputSizeMethod.InPreset = groups.Resize;
             settings.OutputLength.InPreset = groups.Resize && isOutputScaleEnabled;

@@ -139,7 +139,7 @@ namespace Galretia.Logic.Settings.SizePolicy
         /// <param name="Length">Length</param>
         public abstract void ChangeInputLengthOnly(double length);
         /// <summary>
-        /// Changes the input size method (Original, Manual, Detection xo)
+        /// Changes the input size method (SizeIsMinimumSize, SizeIsMinimumLength, SizeIsMinimumWidth xo)
         /// </summary>
         /// <param name="sm">SizeMethods to be set</param>
         public abstract void ChangeInputSizeMethod(SizeMethodType sm);
@@ -315,20 +315,20 @@ namespace Galretia.Logic.Settings.SizePolicy
                 Setup.OriginalSettings.YOffset.AddValueToHistory(settings.inputYoffset);
             }
 
-            // Input width is written only for the Original or Detection method, or when overwrite
-            // is forced; under Manual a changed width is not stored.
+            // Input width is written only for the SizeIsMinimumSize or SizeIsMinimumWidth method, or when overwrite
+            // is forced; under SizeIsMinimumLength a changed width is not stored.
             if (settings.inputWidth != Setup.OriginalSettings.Width.Value &&
-                (Setup.AlwaysOverwriteOriginalSettings || settings.inputSizemethod == SizeMethodType.Original || settings.inputSizemethod == SizeMethodType.Detection))
+                (Setup.AlwaysOverwriteOriginalSettings || settings.inputSizemethod == SizeMethodType.SizeIsMinimumSize || settings.inputSizemethod == SizeMethodType.SizeIsMinimumWidth))
             {
 
                 paramToLog = paramToLog == PARAMETER_ID.NONE ? Setup.OriginalSettings.Width.ParameterID : PARAMETER_ID.INPUTSIZE_HISTORY_GROUP;
                 Setup.OriginalSettings.Width.AddValueToHistory(settings.inputWidth);
             }
 
-            // Input length is written only for the Original or Manual method, or when overwrite is
-            // forced; under Detection a changed length is not stored.
+            // Input length is written only for the SizeIsMinimumSize or SizeIsMinimumLength method, or when overwrite is
+            // forced; under SizeIsMinimumWidth a changed length is not stored.
             if (settings.inputLength != Setup.OriginalSettings.Length.Value &&
-                (Setup.AlwaysOverwriteOriginalSettings || settings.inputSizemethod == SizeMethodType.Original || settings.inputSizemethod == SizeMethodType.Manual))
+                (Setup.AlwaysOverwriteOriginalSettings || settings.inputSizemethod == SizeMethodType.SizeIsMinimumSize || settings.inputSizemethod == SizeMethodType.SizeIsMinimumLength))
             {
 
                 paramToLog = paramToLog == PARAMETER_ID.NONE ? Setup.OriginalSettings.Length.ParameterID : PARAMETER_ID.INPUTSIZE_HISTORY_GROUP;
@@ -387,7 +387,7 @@ namespace Galretia.Logic.Settings.SizePolicy
             }
             // All additions are submitted as one history action, so a single undo reverts the
             // whole size change. paramToLog stays NONE if nothing changed.
-            HistoryActionManager.Instance.SubmitHistoryActions(true, paramToLog); // full size changed.
+            HistoryActionManager.Instance.SubmitHistoryActions(true, (int)paramToLog); // full size changed.
             // The flag is not reset if any history call throws, and later calls would then be
             // ignored.
             IsInCall = false;
@@ -407,8 +407,8 @@ namespace Galretia.Logic.Settings.SizePolicy
             switch (sizeMethod)
             {
                 // Detection Based
-                case SizeMethodType.Detection:
-                case SizeMethodType.DetectionPortrait:
+                case SizeMethodType.SizeIsMinimumWidth:
+                case SizeMethodType.KeepOriginalSize:
                     // were detected
                     width = Setup.DetectionResults.Size.Width;
                     // swapped or detected
@@ -424,7 +424,7 @@ namespace Galretia.Logic.Settings.SizePolicy
                         return;
                     }
                     // Use detected from hardware or simulated detected from file.
-                    if (Setup.OriginalSettings.AutoSizeMethod.Value != AutoSizeMethodType.None)
+                    if (Setup.OriginalSettings.AutoSizeMethod.Value != AutoSizeMethodType.Software)
                     {
                         // Sensor-based width is used only when the paper cannot be picked up from
                         // the reverse side.
@@ -439,8 +439,8 @@ namespace Galretia.Logic.Settings.SizePolicy
                     }
                     break;
                 // Manual and original based.
-                case SizeMethodType.Manual:
-                case SizeMethodType.Original:
+                case SizeMethodType.SizeIsMinimumLength:
+                case SizeMethodType.SizeIsMinimumSize:
                 default:
                     width = Setup.OriginalSettings.Width.Value;
                     // For centred paper the offset splits the spare width evenly. For example, a
@@ -474,13 +474,13 @@ namespace Galretia.Logic.Settings.SizePolicy
             // rounding from unit conversion.
             if (max > maxUnits + 0.000001)
             {
-                Log.WriteLine(Log.Level.WARNING, String.Format("Detected Width ({0}) > Max Scan Width ({1})", max, maxUnits));
+                Log.WriteLine(Log.Level.Warning, String.Format("Detected Width ({0}) > Max Scan Width ({1})", max, maxUnits));
             }
             // A missing or zero maximum reading falls back to the scanner's maximum width, so the
             // snap always gets a usable upper bound.
             if (max <= 0)
             {
-                Log.WriteLine(Log.Level.WARNING, String.Format("Detected Width ({0}) <= 0", max));
+                Log.WriteLine(Log.Level.Warning, String.Format("Detected Width ({0}) <= 0", max));
                 max = maxUnits;
             }
             width = Setup.PaperSeries.FindBestSnapTo(min, max, Setup.OriginalSettings.AutoSizeMethod.Value);
@@ -501,8 +501,8 @@ namespace Galretia.Logic.Settings.SizePolicy
             switch (sizeMethod)
             {
                 // Both Detected
-                case SizeMethodType.Detection:
-                case SizeMethodType.DetectionPortrait:
+                case SizeMethodType.SizeIsMinimumWidth:
+                case SizeMethodType.KeepOriginalSize:
                     // Are both detected take the offset
                     if (Setup.ScannerInterface.IsDemoScanner)
                     {
@@ -518,7 +518,7 @@ namespace Galretia.Logic.Settings.SizePolicy
                         // swapped or detected
                         length = Setup.DetectionResults.Size.Length;
                         offset = Setup.DetectionResults.Size.Top;
-                        if (Setup.OriginalSettings.AutoSizeMethod.Value != AutoSizeMethodType.None)
+                        if (Setup.OriginalSettings.AutoSizeMethod.Value != AutoSizeMethodType.Software)
                         {
                             List<double> lengths = Setup.PaperSeries.FindPossibleLengths(width, Setup.OriginalSettings.AutoSizeMethod.Value);
                             if (lengths.Count > 0)
@@ -540,8 +540,8 @@ namespace Galretia.Logic.Settings.SizePolicy
                     }
                     break;
                 // Both Original or Manual, this just a fallback action, normally never reached
-                case SizeMethodType.Original:
-                case SizeMethodType.Manual:
+                case SizeMethodType.SizeIsMinimumSize:
+                case SizeMethodType.SizeIsMinimumLength:
                 default:
                     // These values are read straight from the original settings, with no snapping
                     // or clamping.

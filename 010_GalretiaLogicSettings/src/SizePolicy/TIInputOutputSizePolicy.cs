@@ -29,7 +29,7 @@ namespace Galretia.Logic.Settings.SizePolicy
         {
             // The 0.5 cm threshold is converted to the current units first, so the test behaves
             // the same in cm, mm or inches; differences of 0.5 cm or less count as unchanged.
-            return Math.Abs(orgValue - newValue) > Setup.Units.ConvertToCurrent(0.5, unitType.Cm);
+            return Math.Abs(orgValue - newValue) > Setup.Units.ConvertToCurrent(0.5, unitType.Centimeter);
         }
 
         /// <summary>
@@ -40,19 +40,19 @@ namespace Galretia.Logic.Settings.SizePolicy
         {
             switch (settings.outputSizemethod)
             {
-                // In this policy ScreenSize on the output side means the output is driven by its
-                // scale, and NoImageSize means it is driven by its size.
-                case SizeMethodType.ScreenSize:
+                // In this policy KeepOriginalSize on the output side means the output is driven by its
+                // scale, and SizeIsMinimumSize means it is driven by its size.
+                case SizeMethodType.KeepOriginalSize:
                     RecalculateOutputSize();
                     break;
-                case SizeMethodType.NoImageSize:
+                case SizeMethodType.SizeIsMinimumSize:
                     RecalculateOutputScale();
                     break;
-                case SizeMethodType.ImageSize:
-                case SizeMethodType.CompleteImage:
-                    // ImageSize and CompleteImage are not valid output methods. They are only
+                case SizeMethodType.SizeIsMinimumLength:
+                case SizeMethodType.SizeIsMinimumWidth:
+                    // SizeIsMinimumLength and SizeIsMinimumWidth are not valid output methods. They are only
                     // logged, and the output is left as it was.
-                    DalneRio.Log.WriteLine(DalneRio.Log.Level.Exception, String.Format(CultureInfo.InvariantCulture, "Invalid size method ({0})", settings.outputSizemethod));
+                    DalneRio.Log.WriteLine(DalneRio.Log.Level.Error, String.Format(CultureInfo.InvariantCulture, "Invalid size method ({0})", settings.outputSizemethod));
                     break;
             }
         }
@@ -66,15 +66,15 @@ namespace Galretia.Logic.Settings.SizePolicy
         /// </summary>
         protected override void RecalculateOutputScale()
         {
-            InputOutputFormatSize insrc = new InputOutputFormatSize("", PaperSeriesType.Custom, settings.inputSizemethod, settings.inputWidth, settings.inputLength, GalretiaUnits.CurrentUnits);
+            InputOutputFormatSize insrc = new InputOutputFormatSize("", PaperSeriesType.Generic, settings.inputSizemethod, settings.inputWidth, settings.inputLength, GalretiaUnits.CurrentUnits);
             InputOutputFormatScale outscale = new InputOutputFormatScale("", settings.outputScale, false);
-            InputOutputFormatSize outsize = new InputOutputFormatSize("", PaperSeriesType.Custom, SizeMethodType.NoImageSize, settings.outputWidth, settings.outputLength, GalretiaUnits.CurrentUnits);
+            InputOutputFormatSize outsize = new InputOutputFormatSize("", PaperSeriesType.Generic, SizeMethodType.SizeIsMinimumSize, settings.outputWidth, settings.outputLength, GalretiaUnits.CurrentUnits);
             PaperSeries.RecalculateOutputScale(insrc, outsize, ref outscale);
 
             settings.outputScale = outscale.Scale;
             // The output is now defined by its size, not its scale, so the method is forced to
-            // NoImageSize whatever it was before.
-            settings.outputSizemethod = SizeMethodType.NoImageSize;
+            // SizeIsMinimumSize whatever it was before.
+            settings.outputSizemethod = SizeMethodType.SizeIsMinimumSize;
             // When the scale calculation reports autoscale, no range check or clamping is applied
             // and the computed scale is stored unchanged.
             if (outscale.AutoScale)
@@ -87,11 +87,11 @@ namespace Galretia.Logic.Settings.SizePolicy
             // limit the scale
             settings.outputScale = Math.Min(Setup.DestinationSettings.OutputScale.Max, Math.Max(Setup.DestinationSettings.OutputScale.Min, outscale.Scale));
             // recalculate the rest
-            insrc = new InputOutputFormatSize("", PaperSeriesType.Custom, settings.inputSizemethod, settings.inputWidth, settings.inputLength, GalretiaUnits.CurrentUnits);
+            insrc = new InputOutputFormatSize("", PaperSeriesType.Generic, settings.inputSizemethod, settings.inputWidth, settings.inputLength, GalretiaUnits.CurrentUnits);
             // Once the scale is clamped, the output size is recomputed from that fixed scale so
             // width and length match the scale actually sent to the engine.
             outscale = new InputOutputFormatScale("", settings.outputScale, false);
-            outsize = new InputOutputFormatSize("", PaperSeriesType.Custom, SizeMethodType.NoImageSize, settings.outputWidth, settings.outputLength, GalretiaUnits.CurrentUnits);
+            outsize = new InputOutputFormatSize("", PaperSeriesType.Generic, SizeMethodType.SizeIsMinimumSize, settings.outputWidth, settings.outputLength, GalretiaUnits.CurrentUnits);
             PaperSeries.RecalculateOutputSize(insrc, outscale, ref outsize);
 
             settings.outputWidth = outsize.Width;
@@ -106,14 +106,14 @@ namespace Galretia.Logic.Settings.SizePolicy
         /// </summary>
         protected override void RecalculateOutputSize()
         {
-            InputOutputFormatSize insrc = new InputOutputFormatSize("", PaperSeriesType.Custom, settings.inputSizemethod, settings.inputWidth, settings.inputLength, GalretiaUnits.CurrentUnits);
+            InputOutputFormatSize insrc = new InputOutputFormatSize("", PaperSeriesType.Generic, settings.inputSizemethod, settings.inputWidth, settings.inputLength, GalretiaUnits.CurrentUnits);
             InputOutputFormatScale outscale = new InputOutputFormatScale("", settings.outputScale, false);
-            InputOutputFormatSize outsize = new InputOutputFormatSize("", PaperSeriesType.Custom, SizeMethodType.NoImageSize, settings.outputWidth, settings.outputLength, GalretiaUnits.CurrentUnits);
+            InputOutputFormatSize outsize = new InputOutputFormatSize("", PaperSeriesType.Generic, SizeMethodType.SizeIsMinimumSize, settings.outputWidth, settings.outputLength, GalretiaUnits.CurrentUnits);
             PaperSeries.RecalculateOutputSize(insrc, outscale, ref outsize);
 
             settings.outputWidth = outsize.Width;
             settings.outputLength = outsize.Length;
-            settings.outputSizemethod = SizeMethodType.ScreenSize;
+            settings.outputSizemethod = SizeMethodType.KeepOriginalSize;
         }
 
         /// <summary>
@@ -135,15 +135,15 @@ namespace Galretia.Logic.Settings.SizePolicy
             // if xsize method is specified then reset it
             switch (settings.inputSizemethod)
             {
-                // Editing the width cancels width detection: ImageSize becomes NoImageSize and
-                // ScreenSize becomes CompleteImage. Either transition forces the change through
+                // Editing the width cancels width detection: SizeIsMinimumLength becomes SizeIsMinimumSize and
+                // KeepOriginalSize becomes SizeIsMinimumWidth. Either transition forces the change through
                 // even when the width moved by 0.5 cm or less.
-                case SizeMethodType.ImageSize:
-                    settings.inputSizemethod = SizeMethodType.NoImageSize;
+                case SizeMethodType.SizeIsMinimumLength:
+                    settings.inputSizemethod = SizeMethodType.SizeIsMinimumSize;
                     changed = true;
                     break;
-                case SizeMethodType.ScreenSize:
-                    settings.inputSizemethod = SizeMethodType.CompleteImage;
+                case SizeMethodType.KeepOriginalSize:
+                    settings.inputSizemethod = SizeMethodType.SizeIsMinimumWidth;
                     changed = true;
                     break;
             }
@@ -177,13 +177,13 @@ namespace Galretia.Logic.Settings.SizePolicy
             // if size method is specified then reset it
             switch (settings.inputSizemethod)
             {
-                // Editing the length cancels length detection: CompleteImage becomes NoImageSize
-                // and ScreenSize becomes ImageSize.
-                case SizeMethodType.CompleteImage:
-                    settings.inputSizemethod = SizeMethodType.NoImageSize;
+                // Editing the length cancels length detection: SizeIsMinimumWidth becomes SizeIsMinimumSize
+                // and KeepOriginalSize becomes SizeIsMinimumLength.
+                case SizeMethodType.SizeIsMinimumWidth:
+                    settings.inputSizemethod = SizeMethodType.SizeIsMinimumSize;
                     break;
-                case SizeMethodType.ScreenSize:
-                    settings.inputSizemethod = SizeMethodType.ImageSize;
+                case SizeMethodType.KeepOriginalSize:
+                    settings.inputSizemethod = SizeMethodType.SizeIsMinimumLength;
                     break;
             }
 
@@ -213,26 +213,26 @@ namespace Galretia.Logic.Settings.SizePolicy
             SizeMethodType newspec = settings.inputSizemethod;
             switch (settings.inputSizemethod)
             {
-                case SizeMethodType.CompleteImage:
+                case SizeMethodType.SizeIsMinimumWidth:
                     if (yoffsetChanged || lengthChanged)
-                        newspec = SizeMethodType.NoImageSize;
+                        newspec = SizeMethodType.SizeIsMinimumSize;
                     break;
-                case SizeMethodType.ImageSize:
+                case SizeMethodType.SizeIsMinimumLength:
                     if (xoffsetChanged || widthChanged)
-                        newspec = SizeMethodType.NoImageSize;
+                        newspec = SizeMethodType.SizeIsMinimumSize;
                     break;
-                case SizeMethodType.ScreenSize:
-                    // With ScreenSize, editing only the x axis keeps length detection as
-                    // CompleteImage, editing only the y axis keeps width detection as ImageSize,
-                    // and editing both axes drops to NoImageSize.
+                case SizeMethodType.KeepOriginalSize:
+                    // With KeepOriginalSize, editing only the x axis keeps length detection as
+                    // SizeIsMinimumWidth, editing only the y axis keeps width detection as SizeIsMinimumLength,
+                    // and editing both axes drops to SizeIsMinimumSize.
                     if ((xoffsetChanged || widthChanged) && !yoffsetChanged && !lengthChanged)
-                        newspec = SizeMethodType.CompleteImage; // lengt offset leave unchanged
+                        newspec = SizeMethodType.SizeIsMinimumWidth; // lengt offset leave unchanged
                     else if ((yoffsetChanged || lengthChanged) && !xoffsetChanged && !widthChanged)
-                        newspec = SizeMethodType.ImageSize; // width and xoffset leave unchanged
+                        newspec = SizeMethodType.SizeIsMinimumLength; // width and xoffset leave unchanged
                     else if (xoffsetChanged || widthChanged || yoffsetChanged || lengthChanged)
-                        newspec = SizeMethodType.NoImageSize;
+                        newspec = SizeMethodType.SizeIsMinimumSize;
                     break;
-                case SizeMethodType.NoImageSize:
+                case SizeMethodType.SizeIsMinimumSize:
                     break;
             }
 
@@ -261,8 +261,8 @@ namespace Galretia.Logic.Settings.SizePolicy
                 // change width
                 switch (sm)
                 {
-                    case SizeMethodType.ImageSize:
-                    case SizeMethodType.ScreenSize:
+                    case SizeMethodType.SizeIsMinimumLength:
+                    case SizeMethodType.KeepOriginalSize:
                         this.CalculateWidthAndXOffset(out settings.inputWidth, out settings.inputXoffset, settings.inputSizemethod);
                         break;
                 }
@@ -270,10 +270,10 @@ namespace Galretia.Logic.Settings.SizePolicy
                 // change length
                 switch (sm)
                 {
-                    case SizeMethodType.CompleteImage:
-                    case SizeMethodType.ScreenSize:
+                    case SizeMethodType.SizeIsMinimumWidth:
+                    case SizeMethodType.KeepOriginalSize:
                         // The length is calculated after the width, and it receives the width as a
-                        // parameter, so for ScreenSize the width must be updated first.
+                        // parameter, so for KeepOriginalSize the width must be updated first.
                         this.CalculateLengthAndYOffset(out settings.inputLength, out settings.inputYoffset, settings.inputWidth, settings.inputSizemethod);
                         break;
                 }
@@ -306,7 +306,7 @@ namespace Galretia.Logic.Settings.SizePolicy
             settings.outputSizemethod = format.SizeMethod;
             // The scale is always recalculated from the new output format, whatever SizeMethod the
             // format carries, because RecalculateOutputScale overwrites the method with
-            // NoImageSize.
+            // SizeIsMinimumSize.
             this.RecalculateOutputScale();
             this.SubmitSizeParameters();
         }
@@ -323,9 +323,9 @@ namespace Galretia.Logic.Settings.SizePolicy
             bool widthChanged = IsChanged(settings.outputWidth, width);
             bool lengthChanged = IsChanged(settings.outputLength, length);
 
-            // The method counts as changed while the output is not NoImageSize, so entering an
+            // The method counts as changed while the output is not SizeIsMinimumSize, so entering an
             // explicit size always switches to size-driven output, even with identical values.
-            if (!xoffsetChanged && !yoffsetChanged && !widthChanged && !lengthChanged && settings.outputSizemethod == SizeMethodType.NoImageSize)
+            if (!xoffsetChanged && !yoffsetChanged && !widthChanged && !lengthChanged && settings.outputSizemethod == SizeMethodType.SizeIsMinimumSize)
                 return; // nothing changed - recursion break
 
             settings.outputWidth = width;
@@ -343,7 +343,7 @@ namespace Galretia.Logic.Settings.SizePolicy
 
             // The comparison uses the destination's current values, so the early return happens
             // only when the output is already size-driven and the width is within 0.5 cm.
-            if (Setup.DestinationSettings.OutputSizeMethod.Value == SizeMethodType.NoImageSize && IsChanged(Setup.DestinationSettings.OutputWidth.Value, width) == false)
+            if (Setup.DestinationSettings.OutputSizeMethod.Value == SizeMethodType.SizeIsMinimumSize && IsChanged(Setup.DestinationSettings.OutputWidth.Value, width) == false)
                 return; // not changed, break recursion
 
             this.SyncSizeParametersWithEngine();
@@ -358,7 +358,7 @@ namespace Galretia.Logic.Settings.SizePolicy
             if (IsInCall)
                 return;
 
-            if (Setup.DestinationSettings.OutputSizeMethod.Value == SizeMethodType.NoImageSize && IsChanged(Setup.DestinationSettings.OutputLength.Value, length) == false)
+            if (Setup.DestinationSettings.OutputSizeMethod.Value == SizeMethodType.SizeIsMinimumSize && IsChanged(Setup.DestinationSettings.OutputLength.Value, length) == false)
                 return; // not changed, break recursion
             
             this.SyncSizeParametersWithEngine();
@@ -390,9 +390,9 @@ namespace Galretia.Logic.Settings.SizePolicy
                 return;
             
             // A scale within 0.01 of the current one counts as unchanged only when the output is
-            // already scale-driven (ScreenSize); otherwise it is applied so the method switches
+            // already scale-driven (KeepOriginalSize); otherwise it is applied so the method switches
             // over.
-            if (Setup.DestinationSettings.OutputSizeMethod.Value == SizeMethodType.ScreenSize && Math.Abs(scale - Setup.DestinationSettings.OutputScale.Value) < 0.01)
+            if (Setup.DestinationSettings.OutputSizeMethod.Value == SizeMethodType.KeepOriginalSize && Math.Abs(scale - Setup.DestinationSettings.OutputScale.Value) < 0.01)
                 return;  // recursion break
             
             this.SyncSizeParametersWithEngine();

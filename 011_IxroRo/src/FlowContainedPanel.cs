@@ -1,0 +1,23 @@
+using System.ComponentModel;
+
+namespace IxroRo
+{
+    /// <summary>
+    /// One of the panels a FlowHeaderMultiPanel switches between; its Text names it in the header
+    /// drop-down.
+    /// </summary>
+    public class FlowContainedPanel : FlowPanel
+    {
+        private bool allowPanel = true;
+
+        /// <summary>
+        /// Whether the panel is offered in the header drop-down.
+        /// </summary>
+        [DefaultValue(true)]
+        public bool AllowPanel
+        {
+            get { return allowPanel; }
+            set { allowPanel = value; }
+        }
+    }
+}
