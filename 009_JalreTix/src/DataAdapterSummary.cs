@@ -123,11 +123,19 @@ namespace JalreTix
             get
             {
                 //get OS friendly name from the local computer 
-                string result = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem").Get()
-                    .OfType<ManagementObject>()
-                    .Select(x => x.GetPropertyValue("Caption"))
-                    .Cast<string>()
-                    .First();
+                string result = null;
+                try
+                {
+                    result = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem").Get()
+                        .OfType<ManagementObject>()
+                        .Select(x => x.GetPropertyValue("Caption"))
+                        .Cast<string>()
+                        .First();
+                }
+                catch (NotImplementedException)
+                {
+                    // No WMI (Mono): the query cannot run.
+                }
 
                 return result ?? "Unknown";
             }
@@ -274,19 +282,19 @@ namespace JalreTix
         {
             switch(data.ImageType)
             {
-                case ScanModeType.Adaptive:
+                case ScanModeType.BWADAPTIVE:
                     summaryData.PrimaryProperties.TotalCountScansAndCopies.ImageType.Adaptive++;
                     break;
-                case ScanModeType.Threshold:
+                case ScanModeType.BWTHRESHOLD:
                     summaryData.PrimaryProperties.TotalCountScansAndCopies.ImageType.Threshold++;
                     break;
-                case ScanModeType.Image24:
+                case ScanModeType.COLOR24BIT:
                     summaryData.PrimaryProperties.TotalCountScansAndCopies.ImageType.Color++;
                     break;
-                case ScanModeType.Image8:
+                case ScanModeType.COLORINDEXED:
                     summaryData.PrimaryProperties.TotalCountScansAndCopies.ImageType.IndexedColor++;
                     break;
-                case ScanModeType.ImageGray:
+                case ScanModeType.GRAYTONE:
                     summaryData.PrimaryProperties.TotalCountScansAndCopies.ImageType.GrayScale++;
                     break;
             }
@@ -392,7 +400,7 @@ namespace JalreTix
                 summaryData.Features.ScanFeatures.AutoLoad++;
             }
 
-            if (data.FileDestination == FileDestinationType.Email)
+            if (data.FileDestination == FileDestinationType.EMAIL)
             {
                 summaryData.Features.ScanFeatures.Email++;
             }
@@ -442,12 +450,12 @@ namespace JalreTix
             }
 
             // CLC and ICC are exclusive modes, so at most one of them is counted per action.
-            if (data.ColorManagementMode == ColorManagementType.Clc)
+            if (data.ColorManagementMode == ColorManagementType.CLC)
             {
                 summaryData.Features.PrintFeatures.CLC++;
             }
 
-            if (data.ColorManagementMode == ColorManagementType.Icc)
+            if (data.ColorManagementMode == ColorManagementType.ICC)
             {
                 summaryData.Features.PrintFeatures.ICC++;
             }

@@ -101,11 +101,11 @@ namespace JalreTix
         {
             switch (scanMode)
             {
-                case Galretia.Logic.TaskEngine.ScanModeType.Bitonal:
-                case Galretia.Logic.TaskEngine.ScanModeType.Dithered: return 1;
-                case Galretia.Logic.TaskEngine.ScanModeType.Grayscale:
-                case Galretia.Logic.TaskEngine.ScanModeType.IndexedColor: return 8;
-                case Galretia.Logic.TaskEngine.ScanModeType.Color: return 24;
+                case Galretia.Logic.TaskEngine.ScanModeType.BWTHRESHOLD:
+                case Galretia.Logic.TaskEngine.ScanModeType.BWADAPTIVE: return 1;
+                case Galretia.Logic.TaskEngine.ScanModeType.GRAYTONE:
+                case Galretia.Logic.TaskEngine.ScanModeType.COLORINDEXED: return 8;
+                case Galretia.Logic.TaskEngine.ScanModeType.COLOR24BIT: return 24;
                 // Unrecognized modes fall back to 24, the same as Color.
                 default: return 24;
             }

@@ -2,7 +2,6 @@ using System;
 using Galretia.Logic.StateMachine;
 using Galretia.Logic.Settings;
 using Galretia.Logic.Settings.Group;
-using error = Galretia.Logic.TaskEngine.Errors.error;
 using Galretia.Logic.Primitives;
 
 namespace JalreTix {
@@ -127,7 +126,7 @@ namespace JalreTix {
                 usageDataSystem.CurrentPrinterModel = (string)scanOperations.PrinterInterface.GetValue("IMG_IO_P_DriverName");
             }
 
-            if (scanOperations.ScannerInterface.ScannerFamily != Galretia.Logic.TaskEngine.ScannerFamilyType.ScannerSimulator) {
+            if (scanOperations.ScannerInterface.ScannerFamily != Galretia.Logic.TaskEngine.ScannerFamilyType.DemoScanner) {
                 usageDataSystem.CurrentScannerModel = scanOperations.ScannerSettings.Scanner.Value.Trim();
                 usageDataSystem.NoOfScanners = scanOperations.ScannerInterface.AvailableScanners.Count;
             }
@@ -156,7 +155,7 @@ namespace JalreTix {
 
             // Scan jobs run on the simulator are not recorded. File jobs are recorded whatever
             // scanner is attached.
-            if (e.FileMode == false && scanOperations.ScannerInterface.ScannerFamily == Galretia.Logic.TaskEngine.ScannerFamilyType.ScannerSimulator) {
+            if (e.FileMode == false && scanOperations.ScannerInterface.ScannerFamily == Galretia.Logic.TaskEngine.ScannerFamilyType.DemoScanner) {
                 return;
             }
 
@@ -167,13 +166,13 @@ namespace JalreTix {
                     // unlisted destination, it stays UsageAction.Other.
                     if (!scanOperations.ExportNeeded) {
                         switch (scanOperations.DestinationSettings.Destination.Value) {
-                            case DestinationType.File:
+                            case DestinationType.FILE:
                                 usageDataAction.Action = UsageAction.Edit2File;
                                 break;
-                            case DestinationType.Printer:
+                            case DestinationType.PRINTER:
                                 usageDataAction.Action = UsageAction.Edit2Print;
                                 break;
-                            case DestinationType.Twain:
+                            case DestinationType.TWAIN:
                                 usageDataAction.Action = UsageAction.Edit2Twain;
                                 break;
                         }
@@ -181,31 +180,31 @@ namespace JalreTix {
                     break;
                 case UsageActionSimple.ExportingFile:
                     switch (fileOperations.DestinationSettings.Destination.Value) {
-                        case DestinationType.File:
+                        case DestinationType.FILE:
                             usageDataAction.Action = UsageAction.File2File;
                             break;
-                        case DestinationType.Printer:
+                        case DestinationType.PRINTER:
                             usageDataAction.Action = UsageAction.File2Print;
                             break;
                     }
                     break;
                 case UsageActionSimple.ImportingScan:
                     switch (scanOperations.DestinationSettings.Destination.Value) {
-                        case DestinationType.File:
+                        case DestinationType.FILE:
                         // Image-import destinations are counted under the same action as their
                         // plain counterparts.
-                        case DestinationType.ImageImportFile:
+                        case DestinationType.DataManagerAndFile:
                             usageDataAction.Action = UsageAction.Scan2File;
                             break;
-                        case DestinationType.Printer:
-                        case DestinationType.ImageImportPrinter:
+                        case DestinationType.PRINTER:
+                        case DestinationType.DataManagerAndPrinter:
                             usageDataAction.Action = UsageAction.Scan2Print;
                             break;
-                        case DestinationType.Twain:
-                        case DestinationType.ImageImportTwain:
+                        case DestinationType.TWAIN:
+                        case DestinationType.DataManagerAndTwain:
                             usageDataAction.Action = UsageAction.Scan2Twain;
                             break;
-                        case DestinationType.Preview:
+                        case DestinationType.VIEWER:
                             usageDataAction.Action = UsageAction.Scan2Preview;
                             break;
                     }
@@ -224,14 +223,15 @@ namespace JalreTix {
             if (e.FileMode) {
                 usageDataAction.AutoAlign = fileOperations.AdjustmentSettings.AutoAlign.Value;
 
-                // The black and white enhance flags are left false in raw and auto-detect modes.
-                if (fileOperations.AdjustmentSettings.ScanMode.Value != Galretia.Logic.TaskEngine.ScanModeType.RawImage && fileOperations.AdjustmentSettings.ScanMode.Value != Galretia.Logic.TaskEngine.ScanModeType.AutoDetect) {
+                // The black and white enhance flags were left false in raw and auto-detect modes,
+                // which 004's ScanModeType does not have: every mode records them.
+                {
                     usageDataAction.AutoEnhanceBlack = fileOperations.AdjustmentSettings.AutoEnhanceBlack.Value;
                     usageDataAction.AutoEnhanceWhite = fileOperations.AdjustmentSettings.AutoEnhanceWhite.Value;
                 }
 
                 // The palette flag applies only to black and white line art.
-                if (fileOperations.AdjustmentSettings.ScanMode.Value == Galretia.Logic.TaskEngine.ScanModeType.BwLineArt) {
+                if (fileOperations.AdjustmentSettings.ScanMode.Value == Galretia.Logic.TaskEngine.ScanModeType.BWTHRESHOLD) {
                     usageDataAction.AutoPalette = fileOperations.AdjustmentSettings.AutoIndexedColor.Value;
                 }
 
@@ -266,12 +266,12 @@ namespace JalreTix {
             else {
                 usageDataAction.AutoAlign = scanOperations.ScannerSettings.AutoAlign.Value;
 
-                if (scanOperations.ScannerSettings.ScanMode.Value != Galretia.Logic.TaskEngine.ScanModeType.RawImage && scanOperations.ScannerSettings.ScanMode.Value != Galretia.Logic.TaskEngine.ScanModeType.AutoDetect) {
+                {
                     usageDataAction.AutoEnhanceBlack = scanOperations.ScannerSettings.AutoEnhanceBlack.Value;
                     usageDataAction.AutoEnhanceWhite = scanOperations.ScannerSettings.AutoEnhanceWhite.Value;
                 }
 
-                if (scanOperations.ScannerSettings.ScanMode.Value == Galretia.Logic.TaskEngine.ScanModeType.BwLineArt) {
+                if (scanOperations.ScannerSettings.ScanMode.Value == Galretia.Logic.TaskEngine.ScanModeType.BWTHRESHOLD) {
                     usageDataAction.AutoPalette = scanOperations.ScannerSettings.AutoIndexedColor.Value;
                 }
                 usageDataAction.AutoLoad = scanOperations.ScannerSettings.AutoPaperLoad.Value;
@@ -325,7 +325,7 @@ namespace JalreTix {
         void usageHandlerListener_ActionCancelledEvent(ActionEventArgs e) {
             GalretiaScanOperations scanOperations = BusinessEngine.Instance.ScanOperations;
 
-            if (e.FileMode == false && scanOperations.ScannerInterface.ScannerFamily == Galretia.Logic.TaskEngine.ScannerFamilyType.ScannerSimulator) {
+            if (e.FileMode == false && scanOperations.ScannerInterface.ScannerFamily == Galretia.Logic.TaskEngine.ScannerFamilyType.DemoScanner) {
                 return;
             }
 
@@ -333,19 +333,19 @@ namespace JalreTix {
 
             if (e.Action == UsageActionSimple.ImportingScan) {
                 switch (scanOperations.DestinationSettings.Destination.Value) {
-                    case DestinationType.File:
-                    case DestinationType.ImageImportFile:
+                    case DestinationType.FILE:
+                    case DestinationType.DataManagerAndFile:
                         usageDataActionCancelled.Action = UsageAction.Scan2File;
                         break;
-                    case DestinationType.Printer:
-                    case DestinationType.ImageImportPrinter:
+                    case DestinationType.PRINTER:
+                    case DestinationType.DataManagerAndPrinter:
                         usageDataActionCancelled.Action = UsageAction.Scan2Print;
                         break;
-                    case DestinationType.Twain:
-                    case DestinationType.ImageImportTwain:
+                    case DestinationType.TWAIN:
+                    case DestinationType.DataManagerAndTwain:
                         usageDataActionCancelled.Action = UsageAction.Scan2Twain;
                         break;
-                    case DestinationType.Preview:
+                    case DestinationType.VIEWER:
                         usageDataActionCancelled.Action = UsageAction.Scan2Preview;
                         break;
                 }
@@ -394,7 +394,7 @@ namespace JalreTix {
         /// The field name is used as it stands, because renaming it changes the serialized member.
         /// </summary>
         public long FileSizeUnpakced = 0;
-        public Galretia.Logic.TaskEngine.ScanModeType ImageType = Galretia.Logic.TaskEngine.ScanModeType.Color24;
+        public Galretia.Logic.TaskEngine.ScanModeType ImageType = Galretia.Logic.TaskEngine.ScanModeType.COLOR24BIT;
         public bool Mirror = false;
         public int NoOfFrames = 1;
         public int NoOfPrints = 1;

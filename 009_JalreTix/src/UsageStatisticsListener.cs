@@ -1,6 +1,5 @@
 using System;
 using Galretia.Logic.StateMachine;
-using error = Galretia.Logic.TaskEngine.Errors.error;
 
 namespace JalreTix {
     /// <summary>

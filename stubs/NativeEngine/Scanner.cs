@@ -49,8 +49,9 @@ namespace CTXTASKENGINECOMPLib
             foreach (var spec in specs)
                 store.Add(Scanner + spec.Key, spec.Value, false);
 
-            store.Add(Scanner + "propScanner", Model).Choices(new object[] { Model }, null);
-            store.Add(Scanner + "propScannerHandle", 1, false).Choices(new object[] { 1 }, null);
+            // A second SingWing 36 on the engine (same simulated device), so the front end can switch scanners.
+            store.Add(Scanner + "propScanner", Model).Choices(new object[] { Model, Model + " #2" }, null);
+            store.Add(Scanner + "propScannerHandle", 1, false).Choices(new object[] { 1, 2 }, null);
             store.Add(Scanner + "propScanMode", "ModeRGB24bit").Choices(Modes, ModeNames).Changed = x => UpdateDpiRange();
             store.Add(Scanner + "propDPIMode", "DPIModeNormal").Choices(new object[] { "DPIModeNormal", "DPIModeTurbo" }, new object[] { "Normal", "Turbo" }).Changed = x => UpdateDpiRange();
             dpi = store.Add(Scanner + "propDPI", 300);

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using IxroRo;
@@ -21,6 +22,7 @@ namespace IxroRo.Tests
         public ControlsTests()
         {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            AppDomain.CurrentDomain.FirstChanceException += (o, e) => File.AppendAllText("/tmp/w/fce.txt", DateTime.Now.ToString("HH:mm:ss.fff ") + e.Exception.GetType() + " " + e.Exception.Message + "\n" + e.Exception.StackTrace + "\n");
         }
 
         public void Dispose()
@@ -68,11 +70,27 @@ namespace IxroRo.Tests
         }
 
         // A press and release on the keyboard's own thread, as the mouse gives it.
-        static void Press(KeyboardBase keyboard, string key)
+        static void Press(KeyboardBase keyboard, string key) => Press(keyboard, (Control)Get(keyboard, key));
+
+        static void Press(KeyboardBase keyboard, Control button)
         {
-            Control button = (Control)Get(keyboard, key);
             MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
             keyboard.Invoke((MethodInvoker)(() => { Call(button, "OnMouseDown", e); Call(button, "OnMouseUp", e); }));
+        }
+
+        [DllImport("libX11")] static extern IntPtr XOpenDisplay(IntPtr display);
+        [DllImport("libX11")] static extern IntPtr XDefaultRootWindow(IntPtr display);
+        [DllImport("libX11")] static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
+        [DllImport("libX11")] static extern int XChangeProperty(IntPtr display, IntPtr window, IntPtr property, IntPtr type, int format, int mode, ref IntPtr data, int count);
+        [DllImport("libX11")] static extern int XCloseDisplay(IntPtr display);
+
+        // Does what a window manager does on Windows or a desktop, which Xvfb lacks: marks the form
+        // active (_NET_ACTIVE_WINDOW), so SendKeys reaches its focused control, not the keyboard.
+        static void MarkActive(Form form)
+        {
+            IntPtr display = XOpenDisplay(IntPtr.Zero), window = form.Handle;
+            XChangeProperty(display, XDefaultRootWindow(display), XInternAtom(display, "_NET_ACTIVE_WINDOW", false), (IntPtr)33, 32, 0, ref window, 1);
+            XCloseDisplay(display);
         }
 
         [Fact]
@@ -88,6 +106,26 @@ namespace IxroRo.Tests
             Pump(() => OpenKeyboard() == null);
             Press(Open(KeyboardType.Numeric, upDown, NumericButtons.Increment), "IncrementButtonDown");
             Assert.True(Pump(() => upDown.Value == 4));
+        }
+    
+        [Fact]
+        public void AlphaKeyboardTypesIntoTextBoxFromLayoutFile()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "IxroRoLayouts");
+            AlphaKeyboard.LayoutPath = dir;
+            AlphaButtonLogic q = new AlphaButtonLogic { ButtonGridLocation = new Point(0, 0) };
+            q.ButtonUniCode[0] = 'q';
+            AlphaBuilder.WriteKeyboard(Path.Combine(dir, "KeyboardLayout_en-US.xml"), new[] { q }.ToList());
+            Assert.Contains("en-US", AlphaBuilder.KeyboardLayouts);
+
+            TextBox textBox = Show(new TextBox());
+            textBox.Focus();
+            KeyboardBase keyboard = Open(KeyboardType.Alpha, textBox);
+            Control key = ((Control)Get(keyboard, "alphaKeyboardControl1")).Controls[0];
+            Assert.Equal("q", key.Text);
+            MarkActive(host);
+            Press(keyboard, key);
+            Assert.True(Pump(() => textBox.Text == "q"));
         }
     }
 }

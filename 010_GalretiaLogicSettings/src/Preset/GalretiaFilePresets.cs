@@ -83,9 +83,9 @@ namespace Galretia.Logic.Settings.Preset
             if (lSettingAfterIn == null || (double) lSettingAfterIn <= 1e-06)
                 return lAfterIn;
 
-            // Stored sizes are in file units and are converted to the current display unit before
-            // they are used or recorded.
-            lAfterIn = GalretiaUnits.File.ConvertToCurrent((double) lSettingAfterIn, unitType.File);
+            // Stored sizes are in hd96_coordinates, as SettingUnit saves them, and are converted to
+            // the current display unit before they are used or recorded.
+            lAfterIn = GalretiaUnits.File.ConvertToCurrent((double) lSettingAfterIn, unitType.hd96_coordinates);
 
             UpdatePresetIdValueDict(ref presetIdValueDict, Setup.OriginalSettings.Length.ParameterID, lAfterIn);
 
@@ -103,7 +103,7 @@ namespace Galretia.Logic.Settings.Preset
             if (yOffsetSettingAfterIn == null)
                 return yAfterIn;
 
-            yAfterIn = GalretiaUnits.File.ConvertToCurrent((double) yOffsetSettingAfterIn, unitType.File);
+            yAfterIn = GalretiaUnits.File.ConvertToCurrent((double) yOffsetSettingAfterIn, unitType.hd96_coordinates);
 
             UpdatePresetIdValueDict(ref presetIdValueDict, Setup.OriginalSettings.YOffset.ParameterID, yAfterIn);
 
@@ -123,7 +123,7 @@ namespace Galretia.Logic.Settings.Preset
 
             if (wSettingAfterIn != null && (double) wSettingAfterIn > 1e-06)
             {
-                wAfterIn = GalretiaUnits.File.ConvertToCurrent((double) wSettingAfterIn, unitType.File);
+                wAfterIn = GalretiaUnits.File.ConvertToCurrent((double) wSettingAfterIn, unitType.hd96_coordinates);
                 wAfterIn = Math.Min(wAfterIn, maxWidth);
                 UpdatePresetIdValueDict(ref presetIdValueDict, Setup.OriginalSettings.Width.ParameterID, wAfterIn);
             }
@@ -144,7 +144,7 @@ namespace Galretia.Logic.Settings.Preset
             if (xOffsetSettingAfterIn == null)
                 return xAfterIn;
 
-            xAfterIn = GalretiaUnits.File.ConvertToCurrent((double) xOffsetSettingAfterIn, unitType.File);
+            xAfterIn = GalretiaUnits.File.ConvertToCurrent((double) xOffsetSettingAfterIn, unitType.hd96_coordinates);
             // The result of this Max is always the larger of x and x + width - maxWidth, so it
             // only differs when width exceeds maxWidth.
             xAfterIn = Math.Max(xAfterIn, width + xAfterIn - maxWidth);

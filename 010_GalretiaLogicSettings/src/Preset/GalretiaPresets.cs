@@ -348,6 +348,9 @@ namespace Galretia.Logic.Settings.Preset
     {
       string predefFolder = PresetPaths.Predefined;
       DirectoryInfo presetDir = new DirectoryInfo(predefFolder);
+      // A predefined folder that is not installed holds no presets, as in GetPresets.
+      if (!presetDir.Exists)
+        return string.Empty;
 
       foreach (FileInfo fi in presetDir.GetFiles("*.xml", SearchOption.TopDirectoryOnly))
       {

@@ -55,10 +55,11 @@ namespace Galretia.Logic.Settings.Preset
             double retVal = Setup.OriginalSettings.Length.Value;
             object val = Setup.OriginalSettings.Length.LoadSetting(profile, "Original settings");
             // Zero or negative stored lengths are ignored, and the current value is kept. Stored
-            // values are in inches and are converted to the current scan unit.
+            // values are in hd96_coordinates, as SettingUnit saves them, and are converted to the
+            // current scan unit.
             if (val != null && (double)val > 0)
             {
-                retVal = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)val, unitType.Inch);
+                retVal = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)val, unitType.hd96_coordinates);
                 UpdatePresetIdValueDict(ref presetIdValueDict, Setup.OriginalSettings.Length.ParameterID, retVal);
             }
             return retVal;
@@ -70,7 +71,7 @@ namespace Galretia.Logic.Settings.Preset
             object val = Setup.OriginalSettings.YOffset.LoadSetting(profile, "Original settings");
             if (val != null && (double)val > 0)
             {
-                retVal = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)val, unitType.Inch);
+                retVal = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)val, unitType.hd96_coordinates);
                 UpdatePresetIdValueDict(ref presetIdValueDict, Setup.OriginalSettings.YOffset.ParameterID, retVal);
             }
             return retVal;
@@ -82,7 +83,7 @@ namespace Galretia.Logic.Settings.Preset
             object val = Setup.OriginalSettings.Width.LoadSetting(profile, "Original settings");
             if (val != null && (double)val > 0)
             {
-                retVal = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)val, unitType.Inch);
+                retVal = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)val, unitType.hd96_coordinates);
                 // A stored width above 10000 mm is replaced by the scanner maximum width passed in
                 // as maxW.
                 if (retVal > Primitives.GalretiaUnits.Scan.ConvertToCurrent(10000, unitType.Millimeter))
@@ -98,12 +99,12 @@ namespace Galretia.Logic.Settings.Preset
         {
             double retVal = Setup.OriginalSettings.XOffset.Value;
             object val = Setup.OriginalSettings.XOffset.LoadSetting(profile, "Original settings");
-            // The offset is taken from the profile only when offset plus width, both in inches, is
-            // above zero, so a negative offset is accepted as long as part of the area stays on
-            // the positive side.
-            if (val != null && ((double)val + Primitives.GalretiaUnits.Scan.ConvertFromCurrent(w, unitType.Inch)) > 0)
+            // The offset is taken from the profile only when offset plus width, both in
+            // hd96_coordinates, is above zero, so a negative offset is accepted as long as part of
+            // the area stays on the positive side.
+            if (val != null && ((double)val + Primitives.GalretiaUnits.Scan.ConvertFromCurrent(w, unitType.hd96_coordinates)) > 0)
             {
-                retVal = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)val, unitType.Inch);
+                retVal = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)val, unitType.hd96_coordinates);
             }
             // When width plus offset goes past 10000 mm, the offset is set to centre the width
             // within maxW. For example, maxW 36 and w 30 give an offset of 3. Only in this case is
@@ -163,25 +164,25 @@ namespace Galretia.Logic.Settings.Preset
                 tem = Setup.DestinationSettings.OutputLength.LoadSetting(profile, "Destination settings");
                 if (tem != null)
                 {
-                    lOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.Inch);
+                    lOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.hd96_coordinates);
                     UpdatePresetIdValueDict(ref presetIdValueDict, Setup.DestinationSettings.OutputLength.ParameterID, lOut);
                 }
                 tem = Setup.DestinationSettings.OutputYOffset.LoadSetting(profile, "Destination settings");
                 if (tem != null)
                 {
-                    yOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.Inch);
+                    yOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.hd96_coordinates);
                     UpdatePresetIdValueDict(ref presetIdValueDict, Setup.DestinationSettings.OutputYOffset.ParameterID, yOut);
                 }
                 tem = Setup.DestinationSettings.OutputWidth.LoadSetting(profile, "Destination settings");
                 if (tem != null)
                 {
-                    wOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.Inch);
+                    wOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.hd96_coordinates);
                     UpdatePresetIdValueDict(ref presetIdValueDict, Setup.DestinationSettings.OutputWidth.ParameterID, wOut);
                 }
                 tem = Setup.DestinationSettings.OutputXOffset.LoadSetting(profile, "Destination settings");
                 if (tem != null)
                 {
-                    xOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.Inch);
+                    xOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.hd96_coordinates);
                     UpdatePresetIdValueDict(ref presetIdValueDict, Setup.DestinationSettings.OutputXOffset.ParameterID, xOut);
                 }
             }
@@ -665,16 +666,17 @@ namespace Galretia.Logic.Settings.Preset
             settings.DwfBwCompression.InPreset = groups.FileName;
             settings.PngCompression.InPreset = groups.FileName;
 
-            // Output length, width and offsets are kept only when the current output method is
-            // KeepOriginalSize, and the output scale only when it is not.
+            // The output scale is kept only when the current output method is KeepOriginalSize
+            // (scale-driven), and output length, width and offsets only when it is not, as
+            // DoSetInputOutputPresetSettings reads them back.
             bool isOutputScaleEnabled = settings.OutputSizeMethod.Value == SizeMethodType.KeepOriginalSize;
 
             settings.OutputSizeMethod.InPreset = groups.Resize;
-            settings.OutputLength.InPreset = groups.Resize && isOutputScaleEnabled;
-            settings.OutputWidth.InPreset = groups.Resize && isOutputScaleEnabled;
-            settings.OutputXOffset.InPreset = groups.Resize && isOutputScaleEnabled;
-            settings.OutputYOffset.InPreset = groups.Resize && isOutputScaleEnabled;
-            settings.OutputScale.InPreset = groups.Resize && !isOutputScaleEnabled;
+            settings.OutputLength.InPreset = groups.Resize && !isOutputScaleEnabled;
+            settings.OutputWidth.InPreset = groups.Resize && !isOutputScaleEnabled;
+            settings.OutputXOffset.InPreset = groups.Resize && !isOutputScaleEnabled;
+            settings.OutputYOffset.InPreset = groups.Resize && !isOutputScaleEnabled;
+            settings.OutputScale.InPreset = groups.Resize && isOutputScaleEnabled;
 
             settings.PrinterName.InPreset = groups.Printer;
             settings.PrintCLCProfile.InPreset = groups.ColorManagement;
