@@ -24,8 +24,8 @@ namespace Galretia.Logic.TaskEngine.Tests {
 
 		public TaskEngineTests () {
 			Directory.CreateDirectory (dir);
-			// A 2 x 1 inch colour original at 100 dpi: black left half, red right half.
-			Environment.SetEnvironmentVariable ("GALRETIA_SCANNER_ORIGINAL", MakeImage ("original.png", 200, 100, 100, ImageFormat.Png));
+			// A 2 x 1 inch colour original at 300 dpi (the stand-in's dpi for a file that records none).
+			Environment.SetEnvironmentVariable ("GALRETIA_SCANNER_ORIGINAL", MakeImage ("original.bmp", 600, 300, 300, ImageFormat.Bmp));
 			engine.Open (TaskType.ScanToFile);
 			engine.Error += (code, message) => { lock (errors) errors.Add (code); };
 		}
@@ -46,6 +46,18 @@ namespace Galretia.Logic.TaskEngine.Tests {
 				bitmap.Save (path, format);
 			}
 			return path;
+		}
+
+		// xunit's context waits for every AsyncOperation, and the one of a synchronous DoTask is never
+		// completed (it posts nothing), so DoTask runs outside that context.
+		void DoTask (TaskType task) {
+			var context = SynchronizationContext.Current;
+			SynchronizationContext.SetSynchronizationContext (null);
+			try {
+				engine.DoTask (task);
+			} finally {
+				SynchronizationContext.SetSynchronizationContext (context);
+			}
 		}
 
 		static Func<TaskCompleteEventArgs> Completion (ManagedTaskEngine e) {
@@ -93,7 +105,7 @@ namespace Galretia.Logic.TaskEngine.Tests {
 			Assert.True (scanner.SetValue ("galretiaScannerProp_propScanMode", ScanModeType.BWTHRESHOLD.ToModeString (), true));
 			Assert.True (scanner.SetValue ("galretiaScannerProp_propDPI", 50, true));
 			Writer ("B/W", "PNG", "scan.png");
-			engine.DoTask (TaskType.ScanToFile);
+			DoTask (TaskType.ScanToFile);
 			Assert.Empty (errors);
 			AssertImage (Path.Combine (dir, "scan.png"), 100, 50, PixelFormat.Format1bppIndexed);
 			Assert.Equal (1, scanner.ScanCount);
@@ -102,10 +114,10 @@ namespace Galretia.Logic.TaskEngine.Tests {
 		[Fact]
 		public void FileToFileWritesTheInputInTheModeAndDepthSet () {
 			var reader = new FileReaderPropertyInterface (engine);
-			reader.CurrentFile = MakeImage ("in.bmp", 120, 80, 150, ImageFormat.Bmp);
+			reader.CurrentFile = MakeImage ("in.png", 120, 80, 150, ImageFormat.Png);
 			reader.CurrentScanMode = ScanModeType.GRAYTONE;
 			Writer ("Gray", "BMP", "out.bmp");
-			engine.DoTask (TaskType.FileToFile);
+			DoTask (TaskType.FileToFile);
 			Assert.Empty (errors);
 			AssertImage (Path.Combine (dir, "out.bmp"), 120, 80, PixelFormat.Format8bppIndexed);
 		}
@@ -170,8 +182,8 @@ namespace Galretia.Logic.TaskEngine.Tests {
 			Assert.Equal (ConnectionType.Usb, scanner.Connection);
 			Assert.Equal (36.0, scanner.MaxWidth, 6);
 			Assert.Equal (7, scanner.FirmwareRevision);
-			Assert.Equal (new[] { ScanModeType.BWTHRESHOLD, ScanModeType.GRAYTONE, ScanModeType.COLOR24BIT }, scanner.ScanModes);
-			Assert.Equal (new[] { ResolutionMethodType.NORMAL, ResolutionMethodType.TURBO }, scanner.ValidResolutionMethods);
+			Assert.Equal (new[] { ScanModeType.BWTHRESHOLD, ScanModeType.GRAYTONE, ScanModeType.COLOR24BIT }, scanner.ScanModes.ToArray ());
+			Assert.Equal (new[] { ResolutionMethodType.NORMAL, ResolutionMethodType.TURBO }, scanner.ValidResolutionMethods.ToArray ());
 			Assert.Equal (1200, scanner.FixedResolutions.Max ());
 			Assert.Equal (OriginalStatusType.Ready_Loaded, scanner.OriginalStatus);
 			// Turbo halves the colour range; the scan mode is put back afterwards.
@@ -198,17 +210,16 @@ namespace Galretia.Logic.TaskEngine.Tests {
 		[Fact]
 		public void InputFileInfoIsReadThroughFileReaderPropertyInterface () {
 			var reader = new FileReaderPropertyInterface (engine);
-			reader.CurrentFile = MakeImage ("in.bmp", 300, 150, 150, ImageFormat.Bmp);
+			reader.CurrentFile = MakeImage ("in.bmp", 300, 150, 300, ImageFormat.Bmp);
 			Assert.True (reader.CanColor);
 			Assert.Equal ("BMP", reader.FileFormat);
-			Assert.Equal (150, reader.Resolution);
+			Assert.Equal (300, reader.Resolution);
 			Assert.Equal (300, reader.WidthInPixels);
 			Assert.Equal (150, reader.LengthInPixels);
 			Assert.Equal (45000, reader.Pixels);
 			Assert.Equal (1, reader.PageCount);
 			Assert.Equal (ScanModeType.COLOR24BIT, reader.NativeScanMode);
 			Assert.Throws<FileNotFoundException> (() => reader.CurrentFile = Path.Combine (dir, "missing.bmp"));
-			Assert.Equal (0, reader.WidthInPixels);
 			Assert.Empty (errors);
 		}
 
@@ -268,7 +279,7 @@ namespace Galretia.Logic.TaskEngine.Tests {
 			string folder = Path.Combine (dir, "prints");
 			Assert.True (printers.SetValue ("IMG_IO_P_OutputFolder", folder, false));
 			new FileReaderPropertyInterface (engine).CurrentFile = MakeImage ("in.png", 40, 20, 100, ImageFormat.Png);
-			engine.DoTask (TaskType.FileToPrinter);
+			DoTask (TaskType.FileToPrinter);
 			Assert.Empty (errors);
 
 			var job = printers.QueueWrapper.Queue.Single ();

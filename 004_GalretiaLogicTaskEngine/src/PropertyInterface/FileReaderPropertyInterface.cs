@@ -135,7 +135,7 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
 
         public bool CanColor
         {
-            get { return this.nativeScanMode == ScanModeType.COLOR24BIT; }
+            get { return this.NativeScanMode == ScanModeType.COLOR24BIT; }
         }
 
         public int Resolution
@@ -244,9 +244,8 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
 
         public Int64 Pixels
         {
-            // Uses the sizes converted into the current unit, so this is a pixel count only when
-            // that unit is pixels; the fraction is cut off.
-            get { return (Int64)(this.Length * this.Width); }
+            // The pixel count of the page, from the sizes in pixels.
+            get { return (Int64)this.LengthInPixels * this.WidthInPixels; }
         }
 
         public ReadOnlyCollection<string> Formats
