@@ -1,7 +1,8 @@
 // Stand-in for the native engine's COM interop (CTXTASKENGINECOMPLib): the scanner/printer task
 // engine. The native engine is a COM server bound to devices and served by no registry; this
 // plain managed engine runs the same tasks on one simulated scanner (Scanner.cs), the image file
-// reader and writer (FileIO.cs) and a printer that prints into a folder (Printer.cs).
+// reader and writer (FileIO.cs), a printer that prints into a folder (Printer.cs) and the detect
+// tasks on the data manager's page (Detection.cs).
 namespace CTXTASKENGINECOMPLib
 {
     using System;
@@ -94,10 +95,13 @@ namespace CTXTASKENGINECOMPLib
             store.Add("TE_NamesFilter", "");
             store.Add("TE_DataManagerImageWidth", 0, false).Get = () => { int width, height; dataManager.GetDataSize(out width, out height); return width; };
             store.Add("TE_DataManagerImageLength", 0, false).Get = () => { int width, height; dataManager.GetDataSize(out width, out height); return height; };
+            // No input ICC profiles are installed with the stand-in: an empty set of profile files.
+            store.Add("TE_InputIccFiles", "").Choices(new object[0], null);
             AddScanner();
             AddFileReader();
             AddFileWriter();
             AddPrinter();
+            AddDetection();
         }
 
         public void GetDataManager(out object manager)
@@ -158,6 +162,14 @@ namespace CTXTASKENGINECOMPLib
                 case GalretiaTaskType.GALRETIA_TT_CHANGEPRINTER:
                 case GalretiaTaskType.GALRETIA_TT_REINITALIZEPRINTERLIST:
                     // The simulated devices have no paper to move and a fixed printer list.
+                    return;
+                case GalretiaTaskType.GALRETIA_TT_DETECT_ALIGNMENT:
+                case GalretiaTaskType.GALRETIA_TT_DETECT_BW:
+                case GalretiaTaskType.GALRETIA_TT_DETECT_BWPOINT:
+                case GalretiaTaskType.GALRETIA_TT_DETECT_HISTO:
+                case GalretiaTaskType.GALRETIA_TT_DETECT_WHITEPOINT:
+                case GalretiaTaskType.GALRETIA_TT_DETECT_BLACKPOINT:
+                    Detect(task);
                     return;
             }
 

@@ -1,5 +1,5 @@
 // Stand-in for the native engine's COM interop: image handling the native engine does in its own
-// code (loading, colour depth conversion, writing), done here with System.Drawing.
+// code (loading, colour depth conversion, grey histogram, writing), done here with System.Drawing.
 namespace CTXIMAGEIOCOMPLib
 {
     using System;
@@ -100,6 +100,25 @@ namespace CTXIMAGEIOCOMPLib
             result.UnlockBits(to);
             rgb.Dispose();
             return result;
+        }
+
+        /// <summary>The count of pixels at each of the 256 grey levels of the page.</summary>
+        internal static int[] GrayHistogram(Image source)
+        {
+            var histogram = new int[256];
+            using (var gray = Convert(source, "Gray", 0))
+            {
+                var data = gray.LockBits(new Rectangle(0, 0, gray.Width, gray.Height), ImageLockMode.ReadOnly, gray.PixelFormat);
+                var line = new byte[data.Stride];
+                for (int y = 0; y < gray.Height; y++)
+                {
+                    Marshal.Copy(data.Scan0 + y * data.Stride, line, 0, line.Length);
+                    for (int x = 0; x < gray.Width; x++)
+                        histogram[line[x]]++;
+                }
+                gray.UnlockBits(data);
+            }
+            return histogram;
         }
     }
 }

@@ -62,6 +62,9 @@ namespace CTXTASKENGINECOMPLib
             // Transport speed in inches a second.
             store.Add(Scanner + "propScanSpeedAbs", 20.0).Range(0.5, 20.0, 0.5);
             store.Add(Scanner + "propScanCount", 0, false);
+            // Edges of the paper a scan found, in pixels of the scan; -1 for an edge not found.
+            foreach (var edge in new[] { "Left", "Right", "Top", "Bottom" })
+                store.Add(Scanner + "propAutoSizeFound" + edge, -1);
             store.Add(Scanner + "propOriginalStatus", 0, false).Get =
                 () => scanning ? 0x24 /* Busy_ScanningOriginal */ : File.Exists(OriginalPath ?? "") ? 0x30 /* Ready_Loaded */ : 0 /* NoMedia */;
         }
@@ -119,6 +122,11 @@ namespace CTXTASKENGINECOMPLib
 
                 var page = Imaging.Convert(rgb, Imaging.DepthOfMode(mode), (int)store[Scanner + "propThreshold"]);
                 store.Put(Scanner + "propScanCount", (int)store[Scanner + "propScanCount"] + 1);
+                // The whole original is the paper found.
+                store.Put(Scanner + "propAutoSizeFoundLeft", 0);
+                store.Put(Scanner + "propAutoSizeFoundRight", page.Width);
+                store.Put(Scanner + "propAutoSizeFoundTop", 0);
+                store.Put(Scanner + "propAutoSizeFoundBottom", page.Height);
                 return page;
             }
         }

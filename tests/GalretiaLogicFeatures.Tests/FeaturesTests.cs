@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Galretia.Logic.Features;
 using Galretia.Logic.Features.FilePattern;
 using Galretia.Logic.Features.PaperSeries;
@@ -129,30 +131,52 @@ namespace Galretia.Logic.Features.Tests
 			Assert.Equal(FileTagFormatError.EMPTY_TAG, error("scan_<>.tif"));
 		}
 
-		static void SetDetected(ManagedTaskEngine engine, Dictionary<string, object> values)
+		// A synchronous DoTask creates an AsyncOperation it never completes, which xunit's context would wait for.
+		static void DoTask(ManagedTaskEngine engine, TaskType task)
 		{
-			foreach (var value in values)
-				Assert.True(engine.Properties.SetValue(value.Key, value.Value), value.Key + " cannot be set on the engine");
+			var context = SynchronizationContext.Current;
+			SynchronizationContext.SetSynchronizationContext(null);
+			try
+			{
+				engine.DoTask(task);
+			}
+			finally
+			{
+				SynchronizationContext.SetSynchronizationContext(context);
+			}
 		}
 
 		[Fact]
-		public void DetectionResultsSaveTheEngineResultsAndClear()
+		public void DetectionResultsSaveWhatTheEngineDetectsOnAScanAndClear()
 		{
+			// A 1 x 2 inch light grey original at 300 dpi, the scan's default, with a dark grey upper half.
+			string original = Path.Combine(dir, "original.bmp");
+			using (var bitmap = new Bitmap(300, 600, PixelFormat.Format24bppRgb))
+			{
+				bitmap.SetResolution(300, 300);
+				using (var g = Graphics.FromImage(bitmap))
+				using (var dark = new SolidBrush(Color.FromArgb(12, 12, 12)))
+				{
+					g.Clear(Color.FromArgb(240, 240, 240));
+					g.FillRectangle(dark, 0, 0, 300, 300);
+				}
+				bitmap.Save(original, ImageFormat.Bmp);
+			}
+			Environment.SetEnvironmentVariable("GALRETIA_SCANNER_ORIGINAL", original);
 			using (var engine = new ManagedTaskEngine())
 			{
 				engine.Open(TaskType.ScanToDataManager);
+				foreach (var task in new[] { TaskType.ScanToDataManager, TaskType.DetectAlignment, TaskType.DetectBWPoint })
+					DoTask(engine, task);
 				GalretiaUnits.CurrentUnits = unitType.Inch;
-				SetDetected(engine, new Dictionary<string, object> {
-					{ "TE_PreviewAlignment", 1.26 }, { "TE_AutoBlackPoint", 12 }, { "TE_AutoWhitePoint", 240 },
-					{ "galretiaScannerProp_propAutoSizeFoundLeft", 100 }, { "galretiaScannerProp_propAutoSizeFoundRight", 700 },
-					{ "galretiaScannerProp_propAutoSizeFoundTop", 50 }, { "galretiaScannerProp_propAutoSizeFoundBottom", 1250 } });
 				var results = new DetectionResults(engine.Properties);
 				results.AlignmentSave();
 				results.BwPointSave();
-				results.SizeSave(200, ScannerType.WideFormat);
-				Assert.Equal(1.3, results.Alignment, 9);
+				results.SizeSave(300, ScannerType.WideFormat);
+				Assert.True(results.AlignmentDetected && results.AutoBwPointDetected && results.SizeDetected);
+				Assert.Equal(0, results.Alignment);
 				Assert.Equal(new[] { 12, 240 }, new[] { results.BlackPoint, results.WhitePoint });
-				Assert.Equal(new[] { 0.5, 3, 0.25, 6 }, new[] { results.Size.Left, results.Size.Width, results.Size.Top, results.Size.Length }.Select(x => Math.Round(x, 9)));
+				Assert.Equal(new[] { 0, 1, 0, 2.0 }, new[] { results.Size.Left, results.Size.Width, results.Size.Top, results.Size.Length }.Select(x => Math.Round(x, 9)));
 
 				results.ClearAll();
 				Assert.False(results.AlignmentDetected || results.AutoBwPointDetected || results.SizeDetected);
@@ -161,16 +185,26 @@ namespace Galretia.Logic.Features.Tests
 		}
 
 		[Fact]
-		public void UndetectedEdgesFallBackToTheImageAndNeverGiveZeroLength()
+		public void DetectionResultsRoundTheAngleAndFallBackToTheImageForUndetectedEdges()
 		{
 			using (var engine = new ManagedTaskEngine())
 			{
 				engine.Open(TaskType.ScanToDataManager);
 				GalretiaUnits.CurrentUnits = unitType.Inch;
-				SetDetected(engine, new Dictionary<string, object> {
-					{ "galretiaScannerProp_propAutoSizeFoundLeft", -1 }, { "galretiaScannerProp_propAutoSizeFoundRight", 700 } });
+				foreach (var value in new Dictionary<string, object> { { "TE_PreviewAlignment", 1.26 },
+					{ "galretiaScannerProp_propAutoSizeFoundLeft", 100 }, { "galretiaScannerProp_propAutoSizeFoundRight", 700 },
+					{ "galretiaScannerProp_propAutoSizeFoundTop", -1 }, { "galretiaScannerProp_propAutoSizeFoundBottom", 1250 } })
+					Assert.True(engine.Properties.SetValue(value.Key, value.Value), value.Key);
 				var results = new DetectionResults(engine.Properties);
-				// The data manager holds no image; a flatbed never reads top and bottom edges.
+				results.AlignmentSave();
+				Assert.Equal(1.3, results.Alignment, 9);
+				// No top edge: the length is the data manager's, which holds no image, and so one inch.
+				results.SizeSave(200, ScannerType.WideFormat);
+				Assert.Equal(new[] { 0.5, 3, 0, 1 }, new[] { results.Size.Left, results.Size.Width, results.Size.Top, results.Size.Length }.Select(x => Math.Round(x, 9)));
+
+				// A flatbed reads no top and bottom edges, and one edge not found gives no width.
+				Assert.True(engine.Properties.SetValue("galretiaScannerProp_propAutoSizeFoundLeft", -1));
+				Assert.True(engine.Properties.SetValue("galretiaScannerProp_propAutoSizeFoundTop", 50));
 				results.SizeSave(200, ScannerType.Flatbed);
 				Assert.False(results.SizeDetected);
 				Assert.Equal(1, results.Size.Length, 9);
