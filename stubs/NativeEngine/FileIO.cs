@@ -44,6 +44,8 @@ namespace CTXTASKENGINECOMPLib
             pageNumber.Changed = x => SelectPage((int)x);
             // The mode a file is processed in, as propScanMode for a scan.
             store.Add("FM_propMode", "ModeRGB24bit").Choices(Modes, ModeNames);
+            foreach (var row in Adjustments)
+                store.Add("FM_" + row[1], row[2]).Range(row[3], row[4], row[5]);
         }
 
         private void OpenInput(string path)
@@ -89,7 +91,7 @@ namespace CTXTASKENGINECOMPLib
         {
             if (input == null)
                 throw HResult.Fail(HResult.FileNotFound, "No input file: IMG_IO_R_FileName is empty");
-            return Imaging.Convert(input, Imaging.DepthOfMode((string)store["FM_propMode"]), 128);
+            return Imaging.Convert(input, Imaging.DepthOfMode((string)store["FM_propMode"]), (int)store["FM_propThreshold"]);
         }
 
         private void AddFileWriter()

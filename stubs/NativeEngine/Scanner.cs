@@ -27,6 +27,29 @@ namespace CTXTASKENGINECOMPLib
         private static readonly object[] Modes = { "ModeBWThreshold", "ModeGraytone", "ModeRGB24bit" };
         private static readonly object[] ModeNames = { "Black & White", "Grayscale", "Color" };
 
+        // Image adjustments: scanner name, file mode (FM_) name, default, min, max, increment. Their
+        // ranges are the device's; only the thresholds are applied to the page.
+        private static readonly object[][] Adjustments =
+        {
+            new object[] { "propBrightness", "propBrightness", 0, -100, 100, 1 },
+            new object[] { "propContrast", "propContrast", 0, -100, 100, 1 },
+            new object[] { "propGammaValue", "propGammaValue", 2.2, 0.1, 5.0, 0.1 },
+            new object[] { "propWhitePoint", "propWhitePoint", 255, 0, 255, 1 },
+            new object[] { "propBlackPoint", "propBlackPoint", 0, 0, 255, 1 },
+            new object[] { "propDummyCLCEnhanceWhite", "propDummyCLCEnhanceWhite", 0, 0, 255, 1 },
+            new object[] { "propDummyCLCEnhanceBlack", "propDummyCLCEnhanceBlack", 0, 0, 255, 1 },
+            new object[] { "propUnsharpRadius", "propUnsharpRadius", 1.0, 0.0, 10.0, 0.1 },
+            new object[] { "propUnsharpIntensity", "propUnsharpIntensity", 0, 0, 100, 1 },
+            new object[] { "propUnsharpThreshold", "propUnsharpThreshold", 0, 0, 255, 1 },
+            new object[] { "propBlur", "propBlur", 0, 0, 10, 1 },
+            new object[] { "propSaturation", "propSaturation", 0, -100, 100, 1 },
+            new object[] { "propThreshold", "propThreshold", 128, 0, 255, 1 },
+            new object[] { "propBWAdaptiveLevel", "propAdaptiveLevel", 0, 0, 100, 1 },
+            new object[] { "propBWAdaptiveLevel2012", "propAdaptiveLevel2012", 0, 0, 100, 1 },
+            new object[] { "Despeckle", "propDespeckle", 0, 0, 10, 1 },
+            new object[] { "Holefill", "propHolefill", 0, 0, 10, 1 },
+        };
+
         private Property dpi;
         private volatile bool scanning;
 
@@ -58,7 +81,8 @@ namespace CTXTASKENGINECOMPLib
             UpdateDpiRange();
             var fixedResolutions = new short[] { 75, 100, 150, 200, 300, 400, 600, 1200, 2400 };
             store.Add(Scanner + "propFixedResolutions", fixedResolutions[0], false).Choices(fixedResolutions.Cast<object>().ToArray(), null);
-            store.Add(Scanner + "propThreshold", 128).Range(0, 255, 1);
+            foreach (var row in Adjustments)
+                store.Add(Scanner + row[0], row[2]).Range(row[3], row[4], row[5]);
             // Transport speed in inches a second.
             store.Add(Scanner + "propScanSpeedAbs", 20.0).Range(0.5, 20.0, 0.5);
             store.Add(Scanner + "propScanCount", 0, false);
