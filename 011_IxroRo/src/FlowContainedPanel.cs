@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Windows.Forms;
 
 namespace IxroRo
 {
@@ -6,7 +7,7 @@ namespace IxroRo
     /// One of the panels a FlowHeaderMultiPanel switches between; its Text names it in the header
     /// drop-down.
     /// </summary>
-    public class FlowContainedPanel : FlowPanel
+    public class FlowContainedPanel : Panel
     {
         private bool allowPanel = true;
 

@@ -87,9 +87,10 @@ namespace IxroRo
             {
                 return;
             }
-            // Parks a 1x1 window at the bottom-right corner of the primary monitor so nothing
-            // shows until a KeyboardLocation message sets the real bounds.
-            this.Bounds = new Rectangle(new Point(SystemInformation.PrimaryMonitorSize.Width, SystemInformation.PrimaryMonitorSize.Height), new Size(1, 1));
+            // Parks the window beyond the bottom-right corner of the primary monitor so nothing
+            // shows until a KeyboardLocation message sets the real bounds. It keeps its size: Mono
+            // frames a form without icon, and a 1x1 window there has no client area to paint.
+            this.Bounds = new Rectangle(new Point(SystemInformation.PrimaryMonitorSize.Width, SystemInformation.PrimaryMonitorSize.Height), this.Size);
             this.AutoSize = false;
             
             KeyboardSingleton.NotifyBackgroundWorker(AsyncEnum.KeyboardLocation, null);      

@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using IxroRo;
+
+namespace Controls
+{
+    /// <summary>
+    /// Shows the IxroRo controls on one form in touch mode, where they open the on-screen keyboards.
+    /// Run with a number of seconds to open the numeric keyboard and close again after that time.
+    /// </summary>
+    static class Program
+    {
+        [STAThread]
+        static void Main(string[] args)
+        {
+            AppMode.TouchMode = true;
+            AlphaKeyboard.LayoutPath = Path.Combine(Application.StartupPath, "KeyboardLayouts");
+            if (!File.Exists(AlphaBuilder.KeyboardLayoutFileName))
+            {
+                // One row of letter keys and a space bar, two half keys each.
+                var keys = new List<AlphaButtonLogic>();
+                foreach (char c in "qwertyuiop")
+                {
+                    var key = new AlphaButtonLogic { ButtonGridLocation = new Point(keys.Count * 2, 0) };
+                    key.ButtonUniCode = new[] { c, char.ToUpper(c), 0, 0 };
+                    keys.Add(key);
+                }
+                keys.Add(new AlphaButtonLogic { ButtonGridLocation = new Point(0, 1), ButtonFunction = KeyButtonFunction.Space, ButtonWidth = 10 });
+                AlphaBuilder.WriteKeyboard(AlphaBuilder.KeyboardLayoutFileName, keys);
+            }
+
+            Form form = new Form { Text = "IxroRo controls", ClientSize = new Size(760, 560), BackColor = Color.WhiteSmoke };
+
+            DropDownTextBoxMenu dropDown = new DropDownTextBoxMenu { Bounds = new Rectangle(10, 10, 220, 30) };
+            dropDown.MenuItemsAddRange(new[] { "A4", "Letter", "A3" });
+            dropDown.SelectedIndex = 0;
+
+            DropDownMenuNumeric copies = new DropDownMenuNumeric { Bounds = new Rectangle(10, 50, 220, 30), Minimum = 1, Maximum = 99 };
+            copies.MenuItemsAddRange(new[] { "1", "2", "5", "10" });
+            copies.Value = 2;
+
+            SliderControl slider = new SliderControl { Bounds = new Rectangle(10, 90, 360, 40), Text = "Brightness", Minimum = -10, Maximum = 10 };
+
+            TextBox name = new TextBox { Bounds = new Rectangle(10, 140, 220, 24), Text = "Scan" };
+            name.Click += (s, e) => KeyboardSingleton.ShowAtCurrentLocation(KeyboardType.Alpha, name);
+
+            GalretiaDateTimePicker date = new GalretiaDateTimePicker { Bounds = new Rectangle(10, 175, 267, 24), UseSimpleDateTimePicker = true };
+            date.Value = DateTime.Today;
+
+            PaletteControl palette = new PaletteControl { Bounds = new Rectangle(10, 210, 220, 60) };
+            foreach (Color color in new[] { Color.Red, Color.Orange, Color.Yellow, Color.Green, Color.Blue, Color.Purple })
+                palette.Colors.Add(new ColorSwatch(color));
+            palette.Colors[1].Selected = true;
+
+            FlowScrollPanel panels = new FlowScrollPanel { Bounds = new Rectangle(400, 10, 340, 260) };
+            foreach (string title in new[] { "Scan settings", "Output" })
+            {
+                FlowHeaderPanel header = new FlowHeaderPanel();
+                header.BeginInit();
+                header.Text = title;
+                header.PanelMain.Controls.Add(new CheckBox { Text = title + " option", Height = 24 });
+                header.PanelMain.Controls.Add(new CheckBox { Text = "Another option", Height = 24 });
+                header.EndInit();
+                panels.PanelMain.Controls.Add(header);
+            }
+
+            ImagePanel images = new ImagePanel { Bounds = new Rectangle(10, 290, 740, 260) };
+            images.ImageItems.BackColor = Color.LightSteelBlue;
+            for (int i = 1; i <= 6; i++)
+                images.ImageItems.Add("Page " + i, new PointF(), new SizeF(100, 120));
+
+            form.Controls.AddRange(new Control[] { dropDown, copies, slider, name, date, palette, panels, images });
+            form.Shown += (s, e) =>
+            {
+                images.DoLayout(new SizeF(100, 120), 10, ImagePanelItem.ImagePanelMode.Thumbnail);
+                ((FlowHeaderPanel)panels.PanelMain.Controls[0]).InstantExpand();
+                if (args.Length > 0)
+                {
+                    // As a tap on the numeric field does in touch mode.
+                    KeyboardSingleton.ShowAtCurrentLocation(KeyboardType.Numeric, copies, NumericButtons.Increment);
+                    Timer timer = new Timer { Interval = int.Parse(args[0]) * 1000 };
+                    timer.Tick += (o, a) => { KeyboardSingleton.CloseKeyboard(); form.Close(); };
+                    timer.Start();
+                }
+            };
+            Application.Run(form);
+        }
+    }
+}
