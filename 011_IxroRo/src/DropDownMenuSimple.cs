@@ -136,6 +136,7 @@ namespace IxroRo
 				backgroundWorker.DoWork += new DoWorkEventHandler(backgroundWorker_DoWork);
 				backgroundWorker.ProgressChanged += new ProgressChangedEventHandler(backgroundWorker_ProgressChanged);
 				backgroundWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(backgroundWorker_RunWorkerCompleted);
+				ThreadSynchronizationContext.InstallOnMono();
 				backgroundWorker.RunWorkerAsync(new object[0]);
 			}
 			catch (System.Exception Ex)

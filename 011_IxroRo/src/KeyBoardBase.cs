@@ -33,6 +33,7 @@ namespace IxroRo
             // the thread whose synchronization context was current when RunWorkerAsync was called,
             // so NotifyBackgroundWorker can be called from anywhere to run UI work on the form's
             // thread.
+            ThreadSynchronizationContext.InstallOnMono();
             this.backgroundWorker.RunWorkerAsync();
         }
 

@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -16,20 +17,40 @@ using Xunit;
 
 namespace IxroRo.Tests
 {
-    public class ControlsTests : IDisposable
+    public class ControlsTests
     {
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-        readonly Form host = new Form { Size = new Size(600, 500) };
+        Form host;
 
-        public ControlsTests()
+        // Runs a test on a thread of its own, the way a program's UI thread is: Mono keeps a
+        // message queue per thread, and the keyboards' worker threads come from the pool.
+        void Ui(Action test)
         {
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            Exception error = null;
+            Thread thread = new Thread(() =>
+            {
+                WindowsFormsSynchronizationContext.AutoInstall = false;
+                SynchronizationContext.SetSynchronizationContext(new ThreadContext());
+                foreach (Action step in new[] { test, CloseKeyboard })
+                {
+                    try { step(); }
+                    catch (Exception e) { error = error ?? e; }
+                }
+                host?.Dispose();
+            });
+            thread.Start();
+            thread.Join();
+            if (error != null)
+                ExceptionDispatchInfo.Capture(error).Throw();
         }
 
-        public void Dispose()
+        // Posts to the test's own thread (Mono's WindowsFormsSynchronizationContext posts to the
+        // first thread that used one).
+        class ThreadContext : SynchronizationContext
         {
-            CloseKeyboard();
-            host.Dispose();
+            readonly Control control = new Control();
+            public ThreadContext() => control.CreateControl();
+            public override void Post(SendOrPostCallback d, object state) => control.BeginInvoke(d, state);
         }
 
         static void CloseKeyboard()
@@ -41,7 +62,12 @@ namespace IxroRo.Tests
         static bool Pump(Func<bool> done, int ms = 5000)
         {
             for (DateTime end = DateTime.Now.AddMilliseconds(ms); !done() && DateTime.Now < end; Thread.Sleep(10))
-                Application.DoEvents();
+            {
+                // Mono's X11 driver may find a timer list changed by another UI thread (the caret's
+                // timer is shared); the next pass carries on.
+                try { Application.DoEvents(); }
+                catch (InvalidOperationException) { }
+            }
             return done();
         }
 
@@ -65,6 +91,7 @@ namespace IxroRo.Tests
 
         T Show<T>(T control, bool visible = true) where T : Control
         {
+            host = host ?? new Form { Size = new Size(600, 500) };
             host.Controls.Add(control);
             // Keyboards and menus draw on threads of their own; a host that is not shown does not
             // draw beside them, which Mono's drawing library does not stand well.
@@ -84,13 +111,17 @@ namespace IxroRo.Tests
             return keyboard;
         }
 
-        // A press and release on the keyboard's own thread, as the mouse gives it.
+        // A press, release and leave on the keyboard's own thread, as the mouse gives them; leaving
+        // stops the key's repeat timer before the keyboard closes.
         static void Press(KeyboardBase keyboard, string key) => Press(keyboard, (Control)Get(keyboard, key));
 
         static void Press(KeyboardBase keyboard, Control button)
         {
             MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
-            keyboard.BeginInvoke((MethodInvoker)(() => { Call(button, "OnMouseDown", e); Call(button, "OnMouseUp", e); }));
+            keyboard.BeginInvoke((MethodInvoker)(() => { Call(button, "OnMouseDown", e); Call(button, "OnMouseUp", e); Call(button, "OnMouseLeave", EventArgs.Empty); }));
+            // The keyboard redraws the key meanwhile; Mono's drawing library does not stand two
+            // threads drawing text at once.
+            Thread.Sleep(300);
         }
 
         [DllImport("libX11")] static extern IntPtr XOpenDisplay(IntPtr display);
@@ -113,199 +144,239 @@ namespace IxroRo.Tests
         [Fact]
         public void NumericKeyboardStepsDropDownMenuNumericAndNumericUpDown()
         {
-            DropDownMenuNumeric menu = Show(new DropDownMenuNumeric { Maximum = 100, Value = 41 }, false);
-            Press(Open(KeyboardType.Numeric, menu, NumericButtons.Increment), "IncrementButtonUp");
-            Assert.True(Pump(() => menu.Value == 42));
-            Assert.Equal("42", menu.Text);
+            Ui(() =>
+            {
+                DropDownMenuNumeric menu = Show(new DropDownMenuNumeric { Maximum = 100, Value = 41 }, false);
+                Press(Open(KeyboardType.Numeric, menu, NumericButtons.Increment), "IncrementButtonUp");
+                Assert.True(Pump(() => menu.Value == 42));
+                Assert.Equal("42", menu.Text);
 
-            IxroRo.NumericUpDown upDown = Show(new IxroRo.NumericUpDown { Value = 5 }, false);
-            CloseKeyboard();
-            Press(Open(KeyboardType.Numeric, upDown, NumericButtons.Increment), "IncrementButtonDown");
-            Assert.True(Pump(() => upDown.Value == 4));
+                IxroRo.NumericUpDown upDown = Show(new IxroRo.NumericUpDown { Value = 5 }, false);
+                CloseKeyboard();
+                Press(Open(KeyboardType.Numeric, upDown, NumericButtons.Increment), "IncrementButtonDown");
+                Assert.True(Pump(() => upDown.Value == 4));
+            });
         }
     
         [Fact]
         public void AlphaKeyboardTypesIntoTextBoxFromLayoutFile()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "IxroRoLayouts");
-            AlphaKeyboard.LayoutPath = dir;
-            AlphaButtonLogic q = new AlphaButtonLogic { ButtonGridLocation = new Point(0, 0) };
-            q.ButtonUniCode[0] = 'q';
-            AlphaBuilder.WriteKeyboard(Path.Combine(dir, "KeyboardLayout_en-US.xml"), new[] { q }.ToList());
-            Assert.Contains("en-US", AlphaBuilder.KeyboardLayouts);
+            Ui(() =>
+            {
+                string dir = Path.Combine(Path.GetTempPath(), "IxroRoLayouts");
+                AlphaKeyboard.LayoutPath = dir;
+                AlphaButtonLogic q = new AlphaButtonLogic { ButtonGridLocation = new Point(0, 0) };
+                q.ButtonUniCode[0] = 'q';
+                AlphaBuilder.WriteKeyboard(Path.Combine(dir, "KeyboardLayout_en-US.xml"), new[] { q }.ToList());
+                Assert.Contains("en-US", AlphaBuilder.KeyboardLayouts);
 
-            TextBox textBox = Show(new TextBox());
-            KeyboardBase keyboard = Open(KeyboardType.Alpha, textBox);
-            Control key = ((Control)Get(keyboard, "alphaKeyboardControl1")).Controls[0];
-            Assert.Equal("q", key.Text);
-            KeepFocus(textBox);
-            Press(keyboard, key);
-            Assert.True(Pump(() => textBox.Text == "q"));
+                TextBox textBox = Show(new TextBox());
+                KeyboardBase keyboard = Open(KeyboardType.Alpha, textBox);
+                Control key = ((Control)Get(keyboard, "alphaKeyboardControl1")).Controls[0];
+                Assert.Equal("q", key.Text);
+                KeepFocus(textBox);
+                Press(keyboard, key);
+                Assert.True(Pump(() => textBox.Text == "q"));
+            });
         }
 
         [Fact]
         public void NumericKeyboardNegatesTextBox()
         {
-            TextBox textBox = Show(new TextBox { Text = "5" }, false);
-            Press(Open(KeyboardType.Numeric, textBox, NumericButtons.Negate), "KeyButtonNegate");
-            Assert.True(Pump(() => textBox.Text == "-5"));
+            Ui(() =>
+            {
+                TextBox textBox = Show(new TextBox { Text = "5" }, false);
+                Press(Open(KeyboardType.Numeric, textBox, NumericButtons.Negate), "KeyButtonNegate");
+                Assert.True(Pump(() => textBox.Text == "-5"));
+            });
         }
 
         [Fact]
         public void SliderKeyboardSetsSliderValue()
         {
-            SliderControl slider = Show(new SliderControl { Maximum = 10, Value = 4 }, false);
-            Press(Open(KeyboardType.Slider, slider), "IncrementButton");
-            Assert.True(Pump(() => slider.Value == 5));
+            Ui(() =>
+            {
+                SliderControl slider = Show(new SliderControl { Maximum = 10, Value = 4 }, false);
+                Press(Open(KeyboardType.Slider, slider), "IncrementButton");
+                Assert.True(Pump(() => slider.Value == 5));
+            });
         }
 
         [Fact]
         public void DropDownButtonSimpleSelectsItemFromItsMenu()
         {
-            DropDownButtonSimple button = Show(new DropDownButtonSimple(), false);
-            button.MenuItemsAdd("Red", null);
-            button.MenuItemsAdd(MenuItemStyle.Separator);
-            button.MenuItemsAdd("Blue", null);
-            int raised = -1;
-            button.MenuItemSelectedEvent += (s, e) => raised = e.SelectedIndex;
-            // Taken first: the open menu holds the item list's lock until it closes.
-            DropDownMenuItemSimple blue = button.MenuItemsGetByIndex(2);
-            button.ShowDropDown(HorizontalAlignment.Right, new Rectangle(100, 100, 0, 0), Screen.PrimaryScreen);
-            Assert.True(Pump(() => blue.IsHandleCreated && blue.Visible));
-            blue.BeginInvoke((MethodInvoker)(() => Call(blue, "OnClick", EventArgs.Empty)));
-            Assert.True(Pump(() => raised == 2));
-            Assert.Equal("Blue", button.SelectedText);
+            Ui(() =>
+            {
+                DropDownButtonSimple button = Show(new DropDownButtonSimple(), false);
+                button.MenuItemsAdd("Red", null);
+                button.MenuItemsAdd(MenuItemStyle.Separator);
+                button.MenuItemsAdd("Blue", null);
+                int raised = -1;
+                button.MenuItemSelectedEvent += (s, e) => raised = e.SelectedIndex;
+                // Taken first: the open menu holds the item list's lock until it closes.
+                DropDownMenuItemSimple blue = button.MenuItemsGetByIndex(2);
+                button.ShowDropDown(HorizontalAlignment.Right, new Rectangle(100, 100, 0, 0), Screen.PrimaryScreen);
+                Assert.True(Pump(() => blue.IsHandleCreated && blue.Visible));
+                blue.BeginInvoke((MethodInvoker)(() => Call(blue, "OnClick", EventArgs.Empty)));
+                Assert.True(Pump(() => raised == 2));
+                Assert.Equal("Blue", button.SelectedText);
+                Assert.True(Pump(() => Get(typeof(DropDownButtonSimple), "backgroundWorker") == null));
+            });
         }
 
         [Fact]
         public void DropDownMenusKeepValueAndTextInStep()
         {
-            DropDownMenuNumeric numeric = Show(new DropDownMenuNumeric { Minimum = 5, Maximum = 20 });
-            numeric.MenuItemsAddRange(new[] { "10", "20" });
-            int changed = 0;
-            numeric.ValueChanged += (s, e) => changed++;
-            numeric.Value = 50;
-            Assert.Equal(new object[] { 20, "20", 1 }, new object[] { numeric.Value, numeric.Text, numeric.SelectedIndex });
-            numeric.Text = "x";
-            numeric.DoValidate();
-            Assert.Equal(new object[] { 5, "5", 1 }, new object[] { numeric.Value, numeric.Text, changed });
+            Ui(() =>
+            {
+                DropDownMenuNumeric numeric = Show(new DropDownMenuNumeric { Minimum = 5, Maximum = 20 });
+                numeric.MenuItemsAddRange(new[] { "10", "20" });
+                int changed = 0;
+                numeric.ValueChanged += (s, e) => changed++;
+                numeric.Value = 50;
+                Assert.Equal(new object[] { 20, "20", 1 }, new object[] { numeric.Value, numeric.Text, numeric.SelectedIndex });
+                numeric.Text = "x";
+                numeric.DoValidate();
+                Assert.Equal(new object[] { 5, "5", 1 }, new object[] { numeric.Value, numeric.Text, changed });
 
-            DropDownTextBoxMenu menu = Show(new DropDownTextBoxMenu());
-            menu.MenuItemsAddRange(new[] { "A", "B" });
-            menu.SelectedIndex = 1;
-            Assert.Equal(new[] { "B", "B" }, new[] { menu.Text, menu.SelectedString });
+                DropDownTextBoxMenu menu = Show(new DropDownTextBoxMenu());
+                menu.MenuItemsAddRange(new[] { "A", "B" });
+                menu.SelectedIndex = 1;
+                Assert.Equal(new[] { "B", "B" }, new[] { menu.Text, menu.SelectedString });
+            });
         }
 
         [Fact]
         public void SliderControlClampsResetsAndRaisesValueChanged()
         {
-            SliderControl slider = Show(new SliderControl { Minimum = 0, Maximum = 10, Reset = 3 });
-            int changed = 0;
-            slider.ValueChanged += (s, e) => changed++;
-            slider.Value = 12;
-            Assert.Equal(new object[] { 10.0, "10" }, new object[] { slider.Value, slider.ValueText });
-            slider.ResetValue();
-            Assert.Equal(3, slider.Value);
-            Assert.True(Pump(() => changed == 1));
+            Ui(() =>
+            {
+                SliderControl slider = Show(new SliderControl { Minimum = 0, Maximum = 10, Reset = 3 });
+                int changed = 0;
+                slider.ValueChanged += (s, e) => changed++;
+                slider.Value = 12;
+                Assert.Equal(new object[] { 10.0, "10" }, new object[] { slider.Value, slider.ValueText });
+                slider.ResetValue();
+                Assert.Equal(3, slider.Value);
+                Assert.True(Pump(() => changed == 1));
+            });
         }
 
         [Fact]
         public void FlowHeaderPanelExpandsAndCollapsesWithEvents()
         {
-            FlowHeaderPanel panel = new FlowHeaderPanel();
-            panel.BeginInit();
-            panel.Text = "Options";
-            panel.PanelMain.Controls.Add(new Button { Height = 60 });
-            panel.EndInit();
-            Show(panel);
-            var seen = new System.Collections.Generic.List<string>();
-            panel.Expanding += (s, e) => seen.Add("Expanding");
-            panel.Expanded += (s, e) => seen.Add("Expanded");
-            panel.Collapsing += (s, e) => seen.Add("Collapsing");
-            panel.Collapsed += (s, e) => seen.Add("Collapsed");
-            panel.Expand();
-            Assert.True(Pump(() => panel.IsExpanded));
-            Assert.Equal(panel.PanelMain.Bottom, panel.Height);
-            panel.Collapse();
-            Assert.True(Pump(() => panel.IsCollapsed));
-            Assert.Equal(panel.PanelHeader.Height, panel.Height);
-            Assert.Equal(new[] { "Expanding", "Expanded", "Collapsing", "Collapsed" }, seen);
+            Ui(() =>
+            {
+                FlowHeaderPanel panel = new FlowHeaderPanel();
+                panel.BeginInit();
+                panel.Text = "Options";
+                panel.PanelMain.Controls.Add(new Button { Height = 60 });
+                panel.EndInit();
+                Show(panel);
+                var seen = new System.Collections.Generic.List<string>();
+                panel.Expanding += (s, e) => seen.Add("Expanding");
+                panel.Expanded += (s, e) => seen.Add("Expanded");
+                panel.Collapsing += (s, e) => seen.Add("Collapsing");
+                panel.Collapsed += (s, e) => seen.Add("Collapsed");
+                panel.Expand();
+                Assert.True(Pump(() => panel.IsExpanded));
+                Assert.Equal(panel.PanelMain.Bottom, panel.Height);
+                panel.Collapse();
+                Assert.True(Pump(() => panel.IsCollapsed));
+                Assert.Equal(panel.PanelHeader.Height, panel.Height);
+                Assert.Equal(new[] { "Expanding", "Expanded", "Collapsing", "Collapsed" }, seen);
+            });
         }
 
         [Fact]
         public void FlowHeaderMultiPanelSwitchesItsPanel()
         {
-            FlowHeaderMultiPanel multi = new FlowHeaderMultiPanel();
-            FlowContainedPanel first = new FlowContainedPanel { Text = "First" }, second = new FlowContainedPanel { Text = "Second" };
-            multi.PanelMain.Controls.AddRange(new Control[] { first, second });
-            SelectedPanelChangedEventArgs args = null;
-            multi.SelectedPanelChanged += (s, e) => args = e;
-            Show(multi);
-            Assert.Equal(new[] { true, false }, new[] { first.Visible, second.Visible });
-            multi.SelectedPanel = 1;
-            Assert.Equal(new object[] { 1, "Second", false, true }, new object[] { args.SelectedPanel, args.SelectedString, first.Visible, second.Visible });
+            Ui(() =>
+            {
+                FlowHeaderMultiPanel multi = new FlowHeaderMultiPanel();
+                FlowContainedPanel first = new FlowContainedPanel { Text = "First" }, second = new FlowContainedPanel { Text = "Second" };
+                multi.PanelMain.Controls.AddRange(new Control[] { first, second });
+                SelectedPanelChangedEventArgs args = null;
+                multi.SelectedPanelChanged += (s, e) => args = e;
+                Show(multi);
+                Assert.Equal(new[] { true, false }, new[] { first.Visible, second.Visible });
+                multi.SelectedPanel = 1;
+                Assert.Equal(new object[] { 1, "Second", false, true }, new object[] { args.SelectedPanel, args.SelectedString, first.Visible, second.Visible });
+            });
         }
 
         [Fact]
         public void ScrollPanelsLayOutTheirChildren()
         {
-            FlowScrollPanel flow = Show(new FlowScrollPanel { Size = new Size(200, 100) });
-            WrapScrollPanel wrap = Show(new WrapScrollPanel { Size = new Size(200, 100), Top = 120 });
-            for (int i = 0; i < 3; i++)
+            Ui(() =>
             {
-                flow.PanelMain.Controls.Add(new Button { Height = 40 });
-                wrap.PanelMain.Controls.Add(new Button { Size = new Size(80, 40) });
-            }
-            flow.LayoutControls();
-            wrap.LayoutControls();
-            Control[] f = flow.PanelMain.Controls.Cast<Control>().ToArray(), w = wrap.PanelMain.Controls.Cast<Control>().ToArray();
-            Assert.True(f[1].Top > f[0].Bottom && f[2].Top > f[1].Bottom && f[2].Left == f[0].Left);
-            Assert.True(w[1].Left > w[0].Right && w[1].Top == w[0].Top && w[2].Top > w[0].Bottom && w[2].Left == w[0].Left);
-            Assert.True(flow.Controls.OfType<ScrollBarSimple>().Single().Visible);
+                FlowScrollPanel flow = Show(new FlowScrollPanel { Size = new Size(200, 100) });
+                WrapScrollPanel wrap = Show(new WrapScrollPanel { Size = new Size(200, 100), Top = 120 });
+                for (int i = 0; i < 3; i++)
+                {
+                    flow.PanelMain.Controls.Add(new Button { Height = 40 });
+                    wrap.PanelMain.Controls.Add(new Button { Size = new Size(80, 40) });
+                }
+                flow.LayoutControls();
+                wrap.LayoutControls();
+                Control[] f = flow.PanelMain.Controls.Cast<Control>().ToArray(), w = wrap.PanelMain.Controls.Cast<Control>().ToArray();
+                Assert.True(f[1].Top > f[0].Bottom && f[2].Top > f[1].Bottom && f[2].Left == f[0].Left);
+                Assert.True(w[1].Left > w[0].Right && w[1].Top == w[0].Top && w[2].Top > w[0].Bottom && w[2].Left == w[0].Left);
+                Assert.True(flow.Controls.OfType<ScrollBarSimple>().Single().Visible);
+            });
         }
 
         [Fact]
         public void ImagePanelLaysOutSelectsAndRemovesItems()
         {
-            ImagePanel panel = Show(new ImagePanel { Size = new Size(300, 200) });
-            for (int i = 0; i < 3; i++)
-                panel.ImageItems.Add("item" + i, new PointF(), new SizeF(100, 80));
-            object selected = null;
-            panel.ItemActionEvent += (s, e) => selected = e.Action == ImagePanel.PanelItemAction.Selected ? e.PropertyObject : null;
-            panel.DoLayout(new SizeF(100, 80), 10, ImagePanelItem.ImagePanelMode.Thumbnail);
-            Assert.Equal("item0", selected);
-            ImagePanelItem[] items = panel.ImageItems.ToArray();
-            Assert.True(items[1].Top == items[0].Top && items[1].Left > items[0].Right && items[2].Top > items[0].Bottom);
-            Call(items[1], "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
-            Assert.Equal("item1", selected);
-            ((ContextMenuStrip)Get(items[1], "rightClickMenu")).Items[0].PerformClick();
-            Assert.Equal(new object[] { "item0", "item2" }, panel.ImageItems.Select(i => i.PropertyObject));
+            Ui(() =>
+            {
+                ImagePanel panel = Show(new ImagePanel { Size = new Size(300, 200) });
+                for (int i = 0; i < 3; i++)
+                    panel.ImageItems.Add("item" + i, new PointF(), new SizeF(100, 80));
+                object selected = null;
+                panel.ItemActionEvent += (s, e) => selected = e.Action == ImagePanel.PanelItemAction.Selected ? e.PropertyObject : null;
+                panel.DoLayout(new SizeF(100, 80), 10, ImagePanelItem.ImagePanelMode.Thumbnail);
+                Assert.Equal("item0", selected);
+                ImagePanelItem[] items = panel.ImageItems.ToArray();
+                Assert.True(items[1].Top == items[0].Top && items[1].Left > items[0].Right && items[2].Top > items[0].Bottom);
+                Call(items[1], "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                Assert.Equal("item1", selected);
+                ((ContextMenuStrip)Get(items[1], "rightClickMenu")).Items[0].PerformClick();
+                Assert.Equal(new object[] { "item0", "item2" }, panel.ImageItems.Select(i => i.PropertyObject));
+            });
         }
 
         [Fact]
         public void PaletteControlSelectsClickedSwatch()
         {
-            PaletteControl palette = Show(new PaletteControl());
-            int cell = palette.Font.Height + 1;
-            palette.Size = new Size(1 + 7 * cell, 1 + 3 * cell);
-            palette.Colors.Add(new ColorSwatch(Color.Red));
-            palette.Colors.Add(new ColorSwatch(Color.Blue));
-            int selected = -1;
-            palette.ColorSwatchSelect += (s, e) => selected = e.SelectedIndex;
-            Call(palette, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, cell + cell / 2, cell / 2, 0));
-            Assert.Equal(1, selected);
-            Assert.Equal(new[] { 1 }, palette.Selected);
+            Ui(() =>
+            {
+                PaletteControl palette = Show(new PaletteControl());
+                int cell = palette.Font.Height + 1;
+                palette.Size = new Size(1 + 7 * cell, 1 + 3 * cell);
+                palette.Colors.Add(new ColorSwatch(Color.Red));
+                palette.Colors.Add(new ColorSwatch(Color.Blue));
+                int selected = -1;
+                palette.ColorSwatchSelect += (s, e) => selected = e.SelectedIndex;
+                Call(palette, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, cell + cell / 2, cell / 2, 0));
+                Assert.Equal(1, selected);
+                Assert.Equal(new[] { 1 }, palette.Selected);
+            });
         }
 
         [Fact]
         public void DateTimePickerSimpleModeAcceptsValidAndRefusesInvalidDate()
         {
-            GalretiaDateTimePicker picker = Show(new GalretiaDateTimePicker { UseSimpleDateTimePicker = true });
-            picker.Value = new DateTime(2024, 2, 29);
-            Assert.True(picker.IsValidDate);
-            ((System.Windows.Forms.NumericUpDown)Get(picker, "numericUpDownYear")).Value = 2023;
-            Assert.False(picker.IsValidDate);
-            Assert.Equal(new DateTime(2024, 2, 29), picker.Value);
+            Ui(() =>
+            {
+                GalretiaDateTimePicker picker = Show(new GalretiaDateTimePicker { UseSimpleDateTimePicker = true });
+                picker.Value = new DateTime(2024, 2, 29);
+                Assert.True(picker.IsValidDate);
+                ((System.Windows.Forms.NumericUpDown)Get(picker, "numericUpDownYear")).Value = 2023;
+                Assert.False(picker.IsValidDate);
+                Assert.Equal(new DateTime(2024, 2, 29), picker.Value);
+            });
         }
 
         class PropertyBag : CustomTypeDescriptor
@@ -319,29 +390,35 @@ namespace IxroRo.Tests
         [Fact]
         public void CustomPropertyShowsInPropertyGridEx()
         {
-            CustomProperty copies = new CustomProperty("Copies", 2, "Print", "Number of copies", "", false);
-            PropertyGridEx.PropertyGridEx grid = Show(new PropertyGridEx.PropertyGridEx { Size = new Size(300, 200) });
-            grid.SelectedObject = new PropertyBag(copies);
-            GridItem root = grid.SelectedGridItem;
-            while (root.Parent != null)
-                root = root.Parent;
-            GridItem item = root.GridItems[0].GridItems[0];
-            Assert.Equal(new object[] { "Copies", 2, typeof(string) }, new object[] { item.Label, item.Value, item.PropertyDescriptor.PropertyType });
-            item.PropertyDescriptor.SetValue(null, "3");
-            Assert.Equal(3, copies.RealTypeValue);
-            Assert.NotNull(grid.TextBox);
+            Ui(() =>
+            {
+                CustomProperty copies = new CustomProperty("Copies", 2, "Print", "Number of copies", "", false);
+                PropertyGridEx.PropertyGridEx grid = Show(new PropertyGridEx.PropertyGridEx { Size = new Size(300, 200) });
+                grid.SelectedObject = new PropertyBag(copies);
+                GridItem root = grid.SelectedGridItem;
+                while (root.Parent != null)
+                    root = root.Parent;
+                GridItem item = root.GridItems[0].GridItems[0];
+                Assert.Equal(new object[] { "Copies", 2, typeof(string) }, new object[] { item.Label, item.Value, item.PropertyDescriptor.PropertyType });
+                item.PropertyDescriptor.SetValue(null, "3");
+                Assert.Equal(3, copies.RealTypeValue);
+                Assert.NotNull(grid.TextBox);
+            });
         }
 
         [Fact]
         public void HelpProviderAnswersF1ForControlWithHelpString()
         {
-            Button button = Show(new Button());
-            GalretiaHelpProvider help = new GalretiaHelpProvider();
-            help.SetHelpString(button, "Starts the scan");
-            HelpEventArgs f1 = new HelpEventArgs(Point.Empty);
-            Call(button, "OnHelpRequested", f1);
-            Assert.True(f1.Handled);
-            Application.OpenForms.OfType<HelpViewer>().Single().Close();
+            Ui(() =>
+            {
+                Button button = Show(new Button());
+                GalretiaHelpProvider help = new GalretiaHelpProvider();
+                help.SetHelpString(button, "Starts the scan");
+                HelpEventArgs f1 = new HelpEventArgs(Point.Empty);
+                Call(button, "OnHelpRequested", f1);
+                Assert.True(f1.Handled);
+                Application.OpenForms.OfType<HelpViewer>().Single().Close();
+            });
         }
     }
 }
