@@ -25,7 +25,7 @@ namespace CTXDATAMANAGERCOMPLib
             "MiroNex.IGalretiaImageSink, Interop.MiroNex, Versio" +
             "n=1.0.0.0, Culture=neutral, PublicKeyToken=null\0\0"))]
         [ClassInterface(ClassInterfaceType.None)]
-        public class CtxDataManagerClass : ICtxDataManager, CtxDataManager, _ICtxDataManagerEvents_Event, MiroNex.IGalretiaImageConsumer, MiroNex.IGalretiaImageSink, ICtxImageSink_Event {
+        public partial class CtxDataManagerClass : ICtxDataManager, CtxDataManager, _ICtxDataManagerEvents_Event, MiroNex.IGalretiaImageConsumer, MiroNex.IGalretiaImageSink, ICtxImageSink_Event {
             
             /// <summary>
             /// InternalCall externs have no managed body; the runtime forwards each call to the
@@ -129,19 +129,20 @@ namespace CTXDATAMANAGERCOMPLib
             
             /// <summary>
             /// These members implement ICtxImageSink on the class itself. They are distinct from
-            /// the notifications the sink helpers receive through the connection point.
+            /// the notifications the sink helpers receive through the connection point, which the
+            /// class's public events of the same names carry.
             /// </summary>
             [MethodImpl(MethodImplOptions.InternalCall)]
-            public virtual extern void ImageTransferOpen([In()] [MarshalAs(UnmanagedType.Interface)] MiroNex.GalretiaImageHeader pImgHdr);
+            extern void MiroNex.IGalretiaImageSink.ImageTransferOpen([In()] [MarshalAs(UnmanagedType.Interface)] MiroNex.GalretiaImageHeader pImgHdr);
             
             [MethodImpl(MethodImplOptions.InternalCall)]
-            public virtual extern void ImageTransfer([In()] int lBufSize, [In()] ref byte pBuf, [In()] [MarshalAs(UnmanagedType.BStr)] string Id);
+            extern void MiroNex.IGalretiaImageSink.ImageTransfer([In()] int lBufSize, [In()] ref byte pBuf, [In()] [MarshalAs(UnmanagedType.BStr)] string Id);
             
             [MethodImpl(MethodImplOptions.InternalCall)]
-            public virtual extern void ImageTransferFlush([In()] [MarshalAs(UnmanagedType.BStr)] string Id);
+            extern void MiroNex.IGalretiaImageSink.ImageTransferFlush([In()] [MarshalAs(UnmanagedType.BStr)] string Id);
             
             [MethodImpl(MethodImplOptions.InternalCall)]
-            public virtual extern void ImageTransferClose([In()] [MarshalAs(UnmanagedType.BStr)] string Id);
+            extern void MiroNex.IGalretiaImageSink.ImageTransferClose([In()] [MarshalAs(UnmanagedType.BStr)] string Id);
         }
         
         /// <summary>

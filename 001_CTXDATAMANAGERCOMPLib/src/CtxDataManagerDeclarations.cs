@@ -29,16 +29,30 @@ namespace CTXDATAMANAGERCOMPLib {
     }
     
     /// <summary>
-    /// The event interface of the image sink source. CtxDataManagerClass implements the sink's
-    /// methods under the same names, so the events are reached through the provider's
-    /// add_/remove_ methods.
+    /// The events of the image sink source interface; the event provider connects them.
     /// </summary>
     [ComVisible(false)]
     [ComEventInterface(typeof(MiroNex.IGalretiaImageSink), typeof(ICtxImageSink_EventProvider))]
     public interface ICtxImageSink_Event {
+        
+        event ICtxImageSink_ImageTransferOpenEventHandler ImageTransferOpen;
+        
+        event ICtxImageSink_ImageTransferEventHandler ImageTransfer;
+        
+        event ICtxImageSink_ImageTransferFlushEventHandler ImageTransferFlush;
+        
+        event ICtxImageSink_ImageTransferCloseEventHandler ImageTransferClose;
     }
     
     internal sealed partial class ICtxImageSink_EventProvider {
+        
+        event ICtxImageSink_ImageTransferOpenEventHandler ICtxImageSink_Event.ImageTransferOpen { add { add_ImageTransferOpen(value); } remove { remove_ImageTransferOpen(value); } }
+        
+        event ICtxImageSink_ImageTransferEventHandler ICtxImageSink_Event.ImageTransfer { add { add_ImageTransfer(value); } remove { remove_ImageTransfer(value); } }
+        
+        event ICtxImageSink_ImageTransferFlushEventHandler ICtxImageSink_Event.ImageTransferFlush { add { add_ImageTransferFlush(value); } remove { remove_ImageTransferFlush(value); } }
+        
+        event ICtxImageSink_ImageTransferCloseEventHandler ICtxImageSink_Event.ImageTransferClose { add { add_ImageTransferClose(value); } remove { remove_ImageTransferClose(value); } }
         
         /// <summary>
         /// Cuts every subscription still held and releases the connection point.
@@ -55,6 +69,17 @@ namespace CTXDATAMANAGERCOMPLib {
                 }
             }
         }
+    }
+    
+    public partial class CtxDataManagerClass {
+        
+        public virtual extern event ICtxImageSink_ImageTransferOpenEventHandler ImageTransferOpen;
+        
+        public virtual extern event ICtxImageSink_ImageTransferEventHandler ImageTransfer;
+        
+        public virtual extern event ICtxImageSink_ImageTransferFlushEventHandler ImageTransferFlush;
+        
+        public virtual extern event ICtxImageSink_ImageTransferCloseEventHandler ImageTransferClose;
     }
     
     internal sealed partial class _ICtxDataManagerEvents_EventProvider {

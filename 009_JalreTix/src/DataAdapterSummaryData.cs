@@ -104,9 +104,7 @@ namespace JalreTix
                 public class DataAdapterSummaryDataPrimaryPropertiesWidth
                 {
                     /// <summary>
-                    /// This name is used when writing, but reading matches on the field name, so
-                    /// this count is not restored from the file and restarts at zero after each
-                    /// load.
+                    /// Written and read under this element name.
                     /// </summary>
                     [XmlElement(ElementName = "UpTo8.5")]
                     public int UpTo8Dot5Inches = 0;

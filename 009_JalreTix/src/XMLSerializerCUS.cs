@@ -129,10 +129,10 @@ public class XMLSerializerCUS{
     {
         foreach (FieldInfo fi in obj.GetType().GetFields())
         {
-            // Matching uses the field name and any descendant depth, so the first element with
-            // that local name anywhere below wins; a renamed element such as UpTo8.5 is not found
-            // and the field keeps its default.
-            XElement el =  element.Descendants().Where(x => x.Name.LocalName == fi.Name).FirstOrDefault();
+            // Matching uses the field name, or the XmlElement name where the field has one, at any
+            // descendant depth, so the first element with that local name anywhere below wins.
+            XmlElementAttribute elementAttribute = (XmlElementAttribute)fi.GetCustomAttributes(typeof(XmlElementAttribute), false).FirstOrDefault();
+            XElement el =  element.Descendants().Where(x => x.Name.LocalName == (elementAttribute != null ? elementAttribute.ElementName : fi.Name)).FirstOrDefault();
 
             if (el != null)
             {

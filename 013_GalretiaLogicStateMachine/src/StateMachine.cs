@@ -42,7 +42,8 @@ namespace Galretia.Logic.StateMachine
 
         /// <summary>
         /// Runs the state's task and returns when it has ended (done, failed or cancelled
-        /// through TaskEngine.TaskCancelAsync), after the state's exit event.
+        /// through TaskEngine.TaskCancelAsync), after the state's exit event. A scan is made at
+        /// the resolution of the scanner settings.
         /// </summary>
         public void Enter(State state)
         {
@@ -51,6 +52,8 @@ namespace Galretia.Logic.StateMachine
             switch (state)
             {
                 case State.ImportingScan:
+                    if (scan.TaskEngine.IsOpen)
+                        scan.TaskEngine.Properties.SetValue("galretiaScannerProp_propDPI", scan.ScannerSettings.Resolution.Value, false);
                     business.TaskNotStarted = !Run(scan.TaskEngine, TaskType.ScanToDataManager);
                     DestinationType destination = scan.DestinationSettings.Destination.Value;
                     scan.ExportNeeded = !business.TaskNotStarted && !scan.TaskEngine.TaskCanceled && destination != DestinationType.VIEWER && destination != DestinationType.DataManager;

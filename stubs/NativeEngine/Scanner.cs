@@ -83,6 +83,9 @@ namespace CTXTASKENGINECOMPLib
             store.Add(Scanner + "propFixedResolutions", fixedResolutions[0], false).Choices(fixedResolutions.Cast<object>().ToArray(), null);
             foreach (var row in Adjustments)
                 store.Add(Scanner + row[0], row[2]).Range(row[3], row[4], row[5]);
+            // Media offsets in 1/96 inch, up to 2 inches either way.
+            foreach (var edge in new[] { "Top", "Left", "Bottom" })
+                store.Add(Scanner + "propMediaOffset" + edge + "NoFlash", 0).Range(-192, 192, 1);
             // Transport speed in inches a second.
             store.Add(Scanner + "propScanSpeedAbs", 20.0).Range(0.5, 20.0, 0.5);
             store.Add(Scanner + "propScanCount", 0, false);

@@ -197,6 +197,24 @@ namespace Galretia.Logic.Settings.Tests {
 		}
 
 		[Fact]
+		public void AScaleOutsideItsRangeIsLimitedBeforeTheOutputSizeIsComputed () {
+			var policy = g.SizePolicy;
+			policy.ChangeInputSize (0, 0, 500, 700);
+			policy.ChangeOutputScaleOnly (20000);
+			double max = g.Destination.OutputScale.Max;
+			Assert.Equal (max, g.Destination.OutputScale.Value, 6);
+			Assert.Equal (500 * max / 100, g.Destination.OutputWidth.Value, 6);
+		}
+
+		[Fact]
+		public void TheScannersMediaOffsetsTakeValuesWithinItsRange () {
+			g.Scanner.TopOffset.Value = 12.7;
+			g.Scanner.LeftOffset.Value = -12.7;
+			Assert.Equal (12.7, g.Scanner.TopOffset.Value, 1);
+			Assert.Equal (-12.7, g.Scanner.LeftOffset.Value, 1);
+		}
+
+		[Fact]
 		public void ThePreferredUnitsAreTheUnitsEveryUnitSettingReports () {
 			g.Preferences.Units.Value = unitType.Inch;
 			Assert.Equal (unitType.Inch, GalretiaUnits.CurrentUnits);

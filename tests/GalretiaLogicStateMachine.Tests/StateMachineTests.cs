@@ -66,7 +66,7 @@ namespace Galretia.Logic.StateMachine.Tests
         public void ScanJobScansIntoTheDataManagerAndExportsToTheDestinationFile()
         {
             Destination(business.ScanOperations.DestinationSettings, dir, "scan <001>", "PNG");
-            business.ScanOperations.ScannerInterface.SetValue("galretiaScannerProp_propDPI", 192, true);
+            business.ScanOperations.ScannerSettings.Resolution.Value = 192;
 
             business.StateMachine.Enter(State.ImportingScan);
             Assert.True(business.ScanOperations.ExportNeeded);

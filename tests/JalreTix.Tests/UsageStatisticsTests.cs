@@ -92,9 +92,10 @@ namespace JalreTix.Tests
             UsageStatistics.Stop();
             Assert.False(UsageStatistics.IsRunning);
 
-            // The data were created three days ago.
+            // The data were created three days ago; a count stored under its element name is read too.
             var cus = XDocument.Load(Path.Combine(dir, "CUS.xml"));
             cus.Descendants().Single(x => x.Name.LocalName == "FileCreationDate").Value = DateTime.UtcNow.AddDays(-3).ToString("u");
+            cus.Descendants().Single(x => x.Name.LocalName == "UpTo8.5").Value = "7";
             cus.Save(Path.Combine(dir, "CUS.xml"));
 
             UsageStatistics.Start(dir);
@@ -102,6 +103,7 @@ namespace JalreTix.Tests
             ConvertFile();
             Assert.Equal(2, Count("FilesOpened"));
             Assert.Equal(2, Count("Saves"));
+            Assert.Equal(7, Count("UpTo8.5"));
         }
     }
 

@@ -397,9 +397,7 @@ namespace Galretia.Logic.Settings.SizePolicy
             
             this.SyncSizeParametersWithEngine();
 
-            settings.outputScale = scale;
-            // The scale entered here is not clamped to the allowed range, unlike the scale that
-            // RecalculateOutputScale computes.
+            settings.outputScale = Math.Min(Setup.DestinationSettings.OutputScale.Max, Math.Max(Setup.DestinationSettings.OutputScale.Min, scale));
             this.RecalculateOutputSize();
             this.SubmitSizeParameters();
         }
