@@ -796,7 +796,10 @@ namespace IxroRo
 
         protected void Parent_LostFocus(object sender, EventArgs e)
         {
-            CloseDropDown();
+            // Not when the focus went to the menu just opened: Mono activates it despite WS_EX_NOACTIVATE.
+            DropDownMenuSimple menu = dropDownMenu;
+            if (menu != null && !menu.ContainsFocus)
+                menu.CloseDropDown();
         }
 
 

@@ -41,7 +41,7 @@ namespace IxroRo {
 			this.tlp_datapickertoutch.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
 			this.tlp_datapickertoutch.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 33.33333F));
 			this.tlp_datapickertoutch.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-			this.tlp_datapickertoutch.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 33.33333F));
+			this.tlp_datapickertoutch.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 62F));
 			this.tlp_datapickertoutch.Controls.Add(this.labelSimpleDay, 1, 0);
 			this.tlp_datapickertoutch.Controls.Add(this.numericUpDownYear, 6, 0);
 			this.tlp_datapickertoutch.Controls.Add(this.numericUpDownDay, 2, 0);
@@ -74,7 +74,7 @@ namespace IxroRo {
 			this.numericUpDownYear.Maximum = new decimal(new int[] { 2050, 0, 0, 0 });
 			this.numericUpDownYear.Minimum = new decimal(new int[] { 2010, 0, 0, 0 });
 			this.numericUpDownYear.Name = "numericUpDownYear";
-			this.numericUpDownYear.Size = new System.Drawing.Size(44, 20);
+			this.numericUpDownYear.Size = new System.Drawing.Size(56, 20);
 			this.numericUpDownYear.TabIndex = 9;
 			this.numericUpDownYear.ValidationDelay = 1500;
 			this.numericUpDownYear.Value = new decimal(new int[] { 2011, 0, 0, 0 });

@@ -285,10 +285,9 @@ namespace IxroRo
                         DropDownMenuNumeric dropDownMenuNumeric = singleton.keyboard.DestinationControl as DropDownMenuNumeric;
                         if (dropDownMenuNumeric != null)
                         {
-                            // Validation runs before the new value is assigned.
-                            dropDownMenuNumeric.DoValidate();
                             Int32 value = (Int32)e.UserState;
                             dropDownMenuNumeric.Value = value;
+                            dropDownMenuNumeric.DoValidate();
                         }
                     }
                     break;

@@ -47,7 +47,7 @@ namespace Controls
             TextBox name = new TextBox { Bounds = new Rectangle(10, 140, 220, 24), Text = "Scan" };
             name.Click += (s, e) => KeyboardSingleton.ShowAtCurrentLocation(KeyboardType.Alpha, name);
 
-            GalretiaDateTimePicker date = new GalretiaDateTimePicker { Bounds = new Rectangle(10, 175, 267, 24), UseSimpleDateTimePicker = true };
+            GalretiaDateTimePicker date = new GalretiaDateTimePicker { Bounds = new Rectangle(10, 175, 300, 24), UseSimpleDateTimePicker = true };
             date.Value = DateTime.Today;
 
             PaletteControl palette = new PaletteControl { Bounds = new Rectangle(10, 210, 220, 60) };

@@ -147,9 +147,11 @@ namespace IxroRo.Tests
             Ui(() =>
             {
                 DropDownMenuNumeric menu = Show(new DropDownMenuNumeric { Maximum = 100, Value = 41 }, false);
+                int reported = 0;
+                menu.ValueChanged += (s, e) => reported = menu.Value;
                 Press(Open(KeyboardType.Numeric, menu, NumericButtons.Increment), "IncrementButtonUp");
                 Assert.True(Pump(() => menu.Value == 42));
-                Assert.Equal("42", menu.Text);
+                Assert.Equal(new object[] { "42", 42 }, new object[] { menu.Text, reported });
 
                 IxroRo.NumericUpDown upDown = Show(new IxroRo.NumericUpDown { Value = 5 }, false);
                 CloseKeyboard();
@@ -243,6 +245,36 @@ namespace IxroRo.Tests
                 menu.MenuItemsAddRange(new[] { "A", "B" });
                 menu.SelectedIndex = 1;
                 Assert.Equal(new[] { "B", "B" }, new[] { menu.Text, menu.SelectedString });
+            });
+        }
+
+        [Fact]
+        public void DropDownMenusStayOpenUntilAnItemIsPicked()
+        {
+            Ui(() =>
+            {
+                DropDownTextBoxMenu menu = Show(new DropDownTextBoxMenu { Width = 200 });
+                DropDownMenuNumeric numeric = Show(new DropDownMenuNumeric { Top = 50, Width = 200 });
+                foreach (DropDownTextBoxMenu control in new[] { menu, numeric })
+                {
+                    control.MenuItemsAddRange(new[] { "1", "2", "5" });
+                    string picked = null;
+                    control.MenuItemSelectedEvent += (s, e) => picked = control.Text + e.SelectedIndex;
+                    foreach (int index in new[] { 2, 0 })
+                    {
+                        // Taken first: the open menu holds the item list's lock until it closes.
+                        DropDownMenuItemSimple item = control.MenuItemsGetByIndex(index);
+                        Call(Get(control, "label"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                        Pump(() => false, 2000);
+                        Assert.True(item.Parent != null && item.Visible);
+                        // On the open menu's thread: an item's handle stays with the thread of the menu
+                        // that first showed it.
+                        ((Form)Get(typeof(DropDownButtonSimple), "dropDownMenu")).BeginInvoke((MethodInvoker)(() => Call(item, "OnClick", EventArgs.Empty)));
+                        Assert.True(Pump(() => picked == item.Text + index));
+                        Assert.True(Pump(() => Get(typeof(DropDownButtonSimple), "backgroundWorker") == null));
+                    }
+                }
+                Assert.Equal(1, numeric.Value);
             });
         }
 
