@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -17,20 +16,9 @@ namespace Controls
         static void Main(string[] args)
         {
             AppMode.TouchMode = true;
+            // The alpha keyboard reads KeyboardLayout_<UI culture>.xml; the build copies the en-US one there.
+            System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
             AlphaKeyboard.LayoutPath = Path.Combine(Application.StartupPath, "KeyboardLayouts");
-            if (!File.Exists(AlphaBuilder.KeyboardLayoutFileName))
-            {
-                // One row of letter keys and a space bar, two half keys each.
-                var keys = new List<AlphaButtonLogic>();
-                foreach (char c in "qwertyuiop")
-                {
-                    var key = new AlphaButtonLogic { ButtonGridLocation = new Point(keys.Count * 2, 0) };
-                    key.ButtonUniCode = new[] { c, char.ToUpper(c), 0, 0 };
-                    keys.Add(key);
-                }
-                keys.Add(new AlphaButtonLogic { ButtonGridLocation = new Point(0, 1), ButtonFunction = KeyButtonFunction.Space, ButtonWidth = 10 });
-                AlphaBuilder.WriteKeyboard(AlphaBuilder.KeyboardLayoutFileName, keys);
-            }
 
             Form form = new Form { Text = "IxroRo controls", ClientSize = new Size(760, 560), BackColor = Color.WhiteSmoke };
 

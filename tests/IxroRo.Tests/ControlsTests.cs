@@ -161,21 +161,19 @@ namespace IxroRo.Tests
         }
     
         [Fact]
-        public void AlphaKeyboardTypesIntoTextBoxFromLayoutFile()
+        public void AlphaKeyboardTypesIntoTextBoxFromShippedLayout()
         {
             Ui(() =>
             {
-                string dir = Path.Combine(Path.GetTempPath(), "IxroRoLayouts");
-                AlphaKeyboard.LayoutPath = dir;
-                AlphaButtonLogic q = new AlphaButtonLogic { ButtonGridLocation = new Point(0, 0) };
-                q.ButtonUniCode[0] = 'q';
-                AlphaBuilder.WriteKeyboard(Path.Combine(dir, "KeyboardLayout_en-US.xml"), new[] { q }.ToList());
+                AlphaKeyboard.LayoutPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "KeyboardLayouts");
                 Assert.Contains("en-US", AlphaBuilder.KeyboardLayouts);
 
                 TextBox textBox = Show(new TextBox());
                 KeyboardBase keyboard = Open(KeyboardType.Alpha, textBox);
-                Control key = ((Control)Get(keyboard, "alphaKeyboardControl1")).Controls[0];
-                Assert.Equal("q", key.Text);
+                Control key = ((Control)Get(keyboard, "alphaKeyboardControl1")).Controls.Cast<Control>().Single(c => c.Text == "q");
+                // Lets the keyboard draw all its keys first: Mono's drawing library does not stand
+                // two threads drawing text at once.
+                Pump(() => false, 1000);
                 KeepFocus(textBox);
                 Press(keyboard, key);
                 Assert.True(Pump(() => textBox.Text == "q"));
