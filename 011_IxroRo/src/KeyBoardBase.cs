@@ -411,6 +411,8 @@ namespace IxroRo
                             p.Y += r.Height + 10;
 
                         this.Bounds = new Rectangle(p, CorrectSize);
+                        // Under Mono the window takes its new bounds first, or its keys stay unpainted.
+                        Application.DoEvents();
                         this.Refresh();
                         break;
                 }

@@ -67,7 +67,9 @@ namespace Controls
                 ((FlowHeaderPanel)panels.PanelMain.Controls[0]).InstantExpand();
                 if (args.Length > 0)
                 {
-                    // As a tap on the numeric field does in touch mode.
+                    // As a tap on the numeric field does in touch mode, once the form has painted: Mono's
+                    // drawing library does not stand two threads drawing at once.
+                    Application.DoEvents();
                     KeyboardSingleton.ShowAtCurrentLocation(KeyboardType.Numeric, copies, NumericButtons.Increment);
                     Timer timer = new Timer { Interval = int.Parse(args[0]) * 1000 };
                     timer.Tick += (o, a) => { KeyboardSingleton.CloseKeyboard(); form.Close(); };
