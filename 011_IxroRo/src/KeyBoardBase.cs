@@ -411,9 +411,11 @@ namespace IxroRo
                             p.Y += r.Height + 10;
 
                         this.Bounds = new Rectangle(p, CorrectSize);
-                        // Under Mono the window takes its new bounds first, or its keys stay unpainted.
-                        Application.DoEvents();
                         this.Refresh();
+                        // Under Mono the keys paint only once the move has been handled.
+                        Timer repaint = new Timer { Interval = 1 };
+                        repaint.Tick += (o, a) => { repaint.Dispose(); this.Refresh(); };
+                        repaint.Start();
                         break;
                 }
             }
