@@ -521,9 +521,11 @@ namespace IxroRo
                     Form.ActiveForm.Cursor = Cursors.NoMove2D;
                 }
 
-                // move the object
-                int x = Location.X + e.X - mouseDown.X;
-                int y = Location.Y + e.Y - mouseDown.Y;
+                // move the object under the pointer: once ArrangeAndLayout has moved the other
+                // items, Mono may give e in another window's coordinates
+                Point pointer = PointToClient(Cursor.Position);
+                int x = Location.X + pointer.X - mouseDown.X;
+                int y = Location.Y + pointer.Y - mouseDown.Y;
                 this.Location = new Point(x, y);
 
                 // update our docco origin

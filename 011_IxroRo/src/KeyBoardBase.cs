@@ -67,12 +67,15 @@ namespace IxroRo
             get
             {
                 // NOACTIVATE keeps focus on the edited control so that SendKeys reaches it and not
-                // this window. TOPMOST keeps the keyboard above the application.
+                // this window. TOPMOST keeps the keyboard above the application. Mono leaves a
+                // POPUP without caption to itself, so no window manager activates it either.
                 const int WS_EX_NOACTIVATE = unchecked((int)0x08000000);
                 const int WS_EX_TOPMOST = 0x00000008;
+                const int WS_POPUP = unchecked((int)0x80000000);
 
                 CreateParams createParams = base.CreateParams;
                 createParams.ExStyle |= WS_EX_NOACTIVATE | WS_EX_TOPMOST;
+                createParams.Style |= WS_POPUP;
 
                 return createParams;
             }
@@ -95,6 +98,15 @@ namespace IxroRo
             this.AutoSize = false;
             
             KeyboardSingleton.NotifyBackgroundWorker(AsyncEnum.KeyboardLocation, null);      
+        }
+
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            // Mono focuses a form, or its first selectable control, once it has been shown,
+            // whatever NOACTIVATE asks; disabled until then, the keyboard leaves the focus alone.
+            this.Enabled = false;
+            this.BeginInvoke((MethodInvoker)(() => this.Enabled = true));
         }
 
         protected override void OnHandleDestroyed(EventArgs e)

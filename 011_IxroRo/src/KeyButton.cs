@@ -32,6 +32,8 @@ namespace IxroRo
             SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
             SetStyle(ControlStyles.ResizeRedraw, true);
             SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+            // A click on a key leaves the focus on the edited control.
+            SetStyle(ControlStyles.Selectable, false);
 
             this.Margin = new Padding(0);
             this.BackgroundImageLayout = ImageLayout.Stretch;

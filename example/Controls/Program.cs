@@ -26,7 +26,7 @@ namespace Controls
             dropDown.MenuItemsAddRange(new[] { "A4", "Letter", "A3" });
             dropDown.SelectedIndex = 0;
 
-            DropDownMenuNumeric copies = new DropDownMenuNumeric { Bounds = new Rectangle(10, 50, 220, 30), Minimum = 1, Maximum = 99 };
+            DropDownMenuNumeric copies = new DropDownMenuNumeric { Bounds = new Rectangle(10, 50, 220, 30), Minimum = 1, Maximum = 99, UseTextBox = true };
             copies.MenuItemsAddRange(new[] { "1", "2", "5", "10" });
             copies.Value = 2;
 
@@ -34,6 +34,9 @@ namespace Controls
 
             TextBox name = new TextBox { Bounds = new Rectangle(10, 140, 220, 24), Text = "Scan" };
             name.Click += (s, e) => KeyboardSingleton.ShowAtCurrentLocation(KeyboardType.Alpha, name);
+
+            NumericFloatComboBox scale = new NumericFloatComboBox { Bounds = new Rectangle(250, 140, 120, 24), Maximum = 400 };
+            scale.Value = 100;
 
             GalretiaDateTimePicker date = new GalretiaDateTimePicker { Bounds = new Rectangle(10, 175, 300, 24), UseSimpleDateTimePicker = true };
             date.Value = DateTime.Today;
@@ -60,7 +63,7 @@ namespace Controls
             for (int i = 1; i <= 6; i++)
                 images.ImageItems.Add("Page " + i, new PointF(), new SizeF(100, 120));
 
-            form.Controls.AddRange(new Control[] { dropDown, copies, slider, name, date, palette, panels, images });
+            form.Controls.AddRange(new Control[] { dropDown, copies, slider, name, scale, date, palette, panels, images });
             form.Shown += (s, e) =>
             {
                 images.DoLayout(new SizeF(100, 120), 10, ImagePanelItem.ImagePanelMode.Thumbnail);

@@ -129,16 +129,48 @@ namespace IxroRo.Tests
         [DllImport("libX11")] static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
         [DllImport("libX11")] static extern int XChangeProperty(IntPtr display, IntPtr window, IntPtr property, IntPtr type, int format, int mode, ref IntPtr data, int count);
         [DllImport("libX11")] static extern int XCloseDisplay(IntPtr display);
+        [DllImport("libXtst.so.6")] static extern bool XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, UIntPtr delay);
+        [DllImport("libXtst.so.6")] static extern bool XTestFakeButtonEvent(IntPtr display, uint button, bool press, UIntPtr delay);
 
-        // Keeps the control's form active and the control focused while a keyboard shows, as Windows
-        // does for a no-activate window. Mono takes the active form from the window manager's
-        // _NET_ACTIVE_WINDOW, and Xvfb has no window manager, so the test sets it.
-        static void KeepFocus(Control control)
+        // Marks the form active, as a window manager does for the window clicked: Mono takes the
+        // active form from _NET_ACTIVE_WINDOW, and Xvfb has no window manager.
+        static void Activate(Form form)
         {
-            IntPtr display = XOpenDisplay(IntPtr.Zero), window = control.FindForm().Handle;
+            IntPtr display = XOpenDisplay(IntPtr.Zero), window = form.Handle;
             XChangeProperty(display, XDefaultRootWindow(display), XInternAtom(display, "_NET_ACTIVE_WINDOW", false), (IntPtr)33, 32, 0, ref window, 1);
             XCloseDisplay(display);
-            control.Focus();
+        }
+
+        // The real pointer, through the X server's XTest extension as xdotool uses it: moves to a
+        // screen point, then presses or releases the left button there.
+        static void Pointer(Point screen, bool? press = null)
+        {
+            IntPtr display = XOpenDisplay(IntPtr.Zero);
+            XTestFakeMotionEvent(display, -1, screen.X, screen.Y, UIntPtr.Zero);
+            if (press != null)
+                XTestFakeButtonEvent(display, 1, press.Value, UIntPtr.Zero);
+            XCloseDisplay(display);
+            // The keyboard redraws the key meanwhile; Mono's drawing library does not stand two
+            // threads drawing text at once.
+            Pump(() => false, press == null ? 20 : 150);
+        }
+
+        static Point Centre(Control c) => (Point)c.Invoke((Func<Point>)(() => c.PointToScreen(new Point(c.Width / 2, c.Height / 2))));
+
+        static void Click(Control control)
+        {
+            Point centre = Centre(control);
+            Pointer(centre, true);
+            Pointer(centre, false);
+        }
+
+        // The keyboard a tap opened, once it has been placed beside its control and drawn.
+        static KeyboardBase Placed()
+        {
+            KeyboardBase keyboard = null;
+            Assert.True(Pump(() => (keyboard = OpenKeyboard()) != null && keyboard.IsHandleCreated && keyboard.Left < SystemInformation.PrimaryMonitorSize.Width));
+            Pump(() => false, 1000);
+            return keyboard;
         }
 
         [Fact]
@@ -161,22 +193,57 @@ namespace IxroRo.Tests
         }
     
         [Fact]
-        public void AlphaKeyboardTypesIntoTextBoxFromShippedLayout()
+        public void AlphaKeyboardTypesClickedKeysIntoTextBoxFromShippedLayout()
         {
             Ui(() =>
             {
                 AlphaKeyboard.LayoutPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "KeyboardLayouts");
                 Assert.Contains("en-US", AlphaBuilder.KeyboardLayouts);
 
-                TextBox textBox = Show(new TextBox());
-                KeyboardBase keyboard = Open(KeyboardType.Alpha, textBox);
-                Control key = ((Control)Get(keyboard, "alphaKeyboardControl1")).Controls.Cast<Control>().Single(c => c.Text == "q");
-                // Lets the keyboard draw all its keys first: Mono's drawing library does not stand
-                // two threads drawing text at once.
-                Pump(() => false, 1000);
-                KeepFocus(textBox);
-                Press(keyboard, key);
-                Assert.True(Pump(() => textBox.Text == "q"));
+                TextBox textBox = Show(new TextBox { Text = "Scan", Width = 200 });
+                textBox.Click += (s, e) => KeyboardSingleton.ShowAtCurrentLocation(KeyboardType.Alpha, textBox, NumericButtons.None, new CultureInfo("en-US"));
+                Activate(host);
+                Click(textBox);
+                KeyboardBase keyboard = Placed();
+                Control[] keys = ((Control)Get(keyboard, "alphaKeyboardControl1")).Controls.Cast<Control>().ToArray();
+                foreach (string key in new[] { "3", "4", "Back", "q" })
+                    Click(keys.Single(c => c.Text == key));
+                Assert.True(Pump(() => textBox.Text == "Scan3q"));
+                Click((Control)Get(keyboard, "KeyButtonOK"));
+                Assert.True(Pump(() => OpenKeyboard() == null));
+            });
+        }
+
+        [Fact]
+        public void NumericKeyboardTypesClickedKeysIntoTextBoxComboBoxAndDropDownMenuNumeric()
+        {
+            Ui(() =>
+            {
+                AppMode.TouchMode = true;
+                try
+                {
+                    TextBox textBox = Show(new TextBox { Text = "12" });
+                    textBox.Click += (s, e) => KeyboardSingleton.ShowAtCurrentLocation(KeyboardType.Numeric, textBox);
+                    NumericFloatComboBox comboBox = Show(new NumericFloatComboBox { Top = 40 });
+                    DropDownMenuNumeric menu = Show(new DropDownMenuNumeric { Bounds = new Rectangle(0, 80, 200, 30), UseTextBox = true });
+                    menu.Value = 12;
+                    Activate(host);
+                    // The caret follows the text box's text; the other two select all theirs when tapped.
+                    foreach (var (control, typed) in new[] { ((Control)textBox, "1294"), (comboBox, "94"), ((Control)Get(menu, "textBox"), "94") })
+                    {
+                        Click(control);
+                        KeyboardBase keyboard = Placed();
+                        foreach (string key in new[] { "KeyButton9", "KeyButton4", "KeyButtonBackSpace", "KeyButton4" })
+                            Click((Control)Get(keyboard, key));
+                        Assert.True(Pump(() => control.Text == typed), control.Text);
+                        Click((Control)Get(keyboard, "KeyButtonOK"));
+                        Assert.True(Pump(() => OpenKeyboard() == null));
+                    }
+                }
+                finally
+                {
+                    AppMode.TouchMode = false;
+                }
             });
         }
 
@@ -374,6 +441,28 @@ namespace IxroRo.Tests
                 Assert.Equal("item1", selected);
                 ((ContextMenuStrip)Get(items[1], "rightClickMenu")).Items[0].PerformClick();
                 Assert.Equal(new object[] { "item0", "item2" }, panel.ImageItems.Select(i => i.PropertyObject));
+            });
+        }
+
+        [Fact]
+        public void ImagePanelItemDraggedWithThePointerTakesThePlaceItIsDroppedOn()
+        {
+            Ui(() =>
+            {
+                ImagePanel panel = Show(new ImagePanel { Size = new Size(560, 200) });
+                for (int i = 1; i <= 4; i++)
+                    panel.ImageItems.Add("page" + i, new PointF(), new SizeF(100, 80));
+                panel.DoLayout(new SizeF(100, 80), 10, ImagePanelItem.ImagePanelMode.Thumbnail);
+                Activate(host);
+                ImagePanelItem[] items = panel.ImageItems.ToArray();
+                Point from = Centre(items[3]), to = Centre(items[0]);
+                Pointer(from, true);
+                for (int x = from.X - 10; x > to.X; x -= 10)
+                    Pointer(new Point(x, from.Y));
+                Pointer(to, false);
+                Assert.Equal(new object[] { "page4", "page1", "page2", "page3" }, panel.ImageItems.Select(i => i.PropertyObject));
+                Assert.Equal(items[1].Top, items[3].Top);
+                Assert.True(items[3].Left < items[0].Left);
             });
         }
 
