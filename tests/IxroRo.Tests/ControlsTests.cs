@@ -64,9 +64,9 @@ namespace IxroRo.Tests
             for (DateTime end = DateTime.Now.AddMilliseconds(ms); !done() && DateTime.Now < end; Thread.Sleep(10))
             {
                 // Mono's X11 driver may find a timer list changed by another UI thread (the caret's
-                // timer is shared); the next pass carries on.
+                // and the mouse hover's timers are shared); the next pass carries on.
                 try { Application.DoEvents(); }
-                catch (InvalidOperationException) { }
+                catch (Exception e) when (e is InvalidOperationException || e is ArgumentNullException) { }
             }
             return done();
         }
@@ -150,8 +150,10 @@ namespace IxroRo.Tests
             if (press != null)
                 XTestFakeButtonEvent(display, 1, press.Value, UIntPtr.Zero);
             XCloseDisplay(display);
-            // The keyboard redraws the key meanwhile; Mono's drawing library does not stand two
-            // threads drawing text at once.
+            // The keyboard's thread takes its part of a crossing first: Mono's mouse hover timer is
+            // one for all threads. The keyboard redraws the key meanwhile; Mono's drawing library
+            // does not stand two threads drawing text at once.
+            Thread.Sleep(50);
             Pump(() => false, press == null ? 20 : 150);
         }
 
