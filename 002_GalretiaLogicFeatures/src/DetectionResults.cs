@@ -337,6 +337,7 @@ namespace Galretia.Logic.Features
             var colors = (object[])propertyInterface.GetValue("TE_IndexColorPalette");
             if (colors == null || colors.Length <= 0)
             {
+                ColorMapDetected = false;
                 colorMap = null;
                 return;
             }
