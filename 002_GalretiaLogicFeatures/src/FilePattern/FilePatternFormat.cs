@@ -324,6 +324,11 @@ namespace Galretia.Logic.Features.FilePattern
             // Right side of tag
             int tagOffset = (path.Length - path.IndexOf('>') - 1);
             int folderPos = path.LastIndexOfAny(@"/\".ToCharArray());
+            if (folderPos < 0)
+            {
+                // A bare file name is written to the current folder, so it is counted there.
+                return DetermineCurrentCount("." + System.IO.Path.DirectorySeparatorChar + path, tag);
+            }
             string folder = path.Substring(0, folderPos);
 
                 if (!System.IO.Directory.Exists(folder))
