@@ -66,7 +66,9 @@ namespace DalneRio {
 			case FileMode.Create:
 			case FileMode.Truncate:
 				// The create modes start fresh, so the old backup is removed as well.
-				DeleteFiles ();
+				if (System.IO.File.Exists (_fileBackup)) {
+					System.IO.File.Delete (_fileBackup);
+				}
 				break;
 			case FileMode.Open:
 			case FileMode.OpenOrCreate:
