@@ -53,6 +53,8 @@ namespace Galretia.Logic.TaskEngine
         private TaskType currentTask = TaskType.None;
         private HybridDictionary stateToLifetime = new HybridDictionary();
         private SendOrPostCallback completionMethodDelegate;
+        private AsyncOperation openAsyncOp;
+        private Exception openException;
 
         public ManagedTaskEngine()
         {
@@ -284,6 +286,7 @@ namespace Galretia.Logic.TaskEngine
 
         public void Open(TaskType task)
         {
+            Exception initError = null;
             TaskEngineWorkerDelegate handler = delegate
             {
                 try
@@ -294,6 +297,7 @@ namespace Galretia.Logic.TaskEngine
                 }
                 catch (Exception exception)
                 {
+                    initError = exception;
                     HandleException(exception);
                 }
             };
@@ -303,8 +307,9 @@ namespace Galretia.Logic.TaskEngine
             IAsyncResult ar = handler.BeginInvoke(null, null);
             ar.AsyncWaitHandle.WaitOne();
 
-            // This runs even when initialisation threw, because HandleException does not rethrow;
-            // in that case UnmanagedEngine may be unset and this line can throw.
+            // When initialisation threw, HandleException has already reported it and the engine
+            // stays closed.
+            if (initError != null) return;
             UnmanagedProperties = (CTXPROPERTYINTERFACESCOMPLib.IGalretiaProperties)UnmanagedEngine.Properties;
             IsOpen = true;
 
@@ -322,12 +327,15 @@ namespace Galretia.Logic.TaskEngine
                 }
                 catch (Exception exception)
                 {
+                    this.openException = exception;
                     HandleException(exception);
                 }
             };
 
             // Returns at once; FinishCallbackMethod runs on the worker thread once initialisation
             // ends and reports the result through TaskComplete.
+            this.openException = null;
+            this.openAsyncOp = AsyncOperationManager.CreateOperation(TaskType.Initialized);
             _scannerOpenAsyncResult = handler.BeginInvoke(new AsyncCallback(FinishCallbackMethod), this);
 
         }
@@ -335,6 +343,12 @@ namespace Galretia.Logic.TaskEngine
 
         private void FinishCallbackMethod(IAsyncResult ar)
         {
+            if (this.openException != null)
+            {
+                this.openAsyncOp.PostOperationCompleted(this.onTaskCompleteDelegate, new TaskCompleteEventArgs(TaskType.Initialized, this.openException, false, null));
+                return;
+            }
+
             //get properties
             UnmanagedProperties = UnmanagedEngine.Properties as CTXPROPERTYINTERFACESCOMPLib.IGalretiaProperties;
 
@@ -367,10 +381,9 @@ namespace Galretia.Logic.TaskEngine
             // exception in the event arguments.
             this.IsOpen = true;
             TaskCompleteEventArgs completionEvent = new TaskCompleteEventArgs(TaskType.Initialized, exception, false, null);
-            // The operation is created on the callback's thread, so the completion is posted
-            // through whatever synchronisation context that thread has, not the one that called
-            // OpenAsync.
-            AsyncOperation asyncOp = AsyncOperationManager.CreateOperation(TaskType.Initialized);
+            // The operation was created in OpenAsync, so the completion is posted through the
+            // synchronisation context of the thread that called OpenAsync.
+            AsyncOperation asyncOp = this.openAsyncOp;
             asyncOp.PostOperationCompleted(this.onTaskCompleteDelegate, completionEvent);
 
         }
