@@ -209,9 +209,11 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
                 if (type == GalretiaPropertyType.galretiaPTInterval)
                 {
                     T min, max, inc;
-                    // If the range query fails, min and max are default(T), so an int value is
-                    // clamped to 0.
-                    this.GetRange(property, out min, out max, out inc);
+                    // If the range query fails, the value cannot be verified and is not sent.
+                    if (!this.GetRange(property, out min, out max, out inc))
+                    {
+                        return false;
+                    }
                     
                     if (value.CompareTo(min) < 0)
                     {
