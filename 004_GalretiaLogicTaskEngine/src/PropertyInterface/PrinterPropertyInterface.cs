@@ -171,8 +171,8 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
 		}
 		/// <summary>
 		/// Runs the profile filter first, then the software-option filter. The option filter takes
-		/// indices from a fresh, unfiltered driver-name list, so after the profile filter has
-		/// shortened printers those indices can point past its end or at the wrong entries.
+		/// indices from a driver-name list shortened by the same profile filter, so they match the
+		/// already filtered printers.
 		/// </summary>
 		private void FilterPrinters()
 		{
@@ -239,7 +239,7 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
 		private IEnumerable<int> FilterManufacturer(string manufacturer)
 		{
 			manufacturer = manufacturer.ToLowerInvariant();
-			var driverNames = GetEnumeration<string>(tagDriverNames).Select(x => x.ToLowerInvariant()).ToList();
+			var driverNames = VisibleDriverNames().Select(x => x.ToLowerInvariant()).ToList();
 			// The comparison is a case-insensitive prefix match because both sides are lowered,
 			// e.g. "hp designjet t7100" starts with "hp ".
 			return Enumerable.Range(0, driverNames.Count).Where(x => driverNames[x].StartsWith(manufacturer));
@@ -248,8 +248,16 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
 		private IEnumerable<int> FilterModel(string model)
 		{
 			model = model.ToLowerInvariant();
-			var driverNames = GetEnumeration<string>(tagDriverNames).Select(x => x.ToLowerInvariant()).ToList();
+			var driverNames = VisibleDriverNames().Select(x => x.ToLowerInvariant()).ToList();
 			return Enumerable.Range(0, driverNames.Count).Where(x => driverNames[x].Contains(model));
+		}
+
+		private List<string> VisibleDriverNames()
+		{
+			var driverNames = GetEnumeration<string>(tagDriverNames).ToList();
+			if (HidePrintersWithoutProfile)
+				return FilterHasProfile().Select(x => driverNames[x]).ToList();
+			return driverNames;
 		}
 
 		private IEnumerable<int> FilterHasProfile()
@@ -557,13 +565,12 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
 			{
 				// find path
 				string path = null;
-				// Matching uses Contains on the preset name, so "T7100" matches a preset "HP T7100
-				// Roll" but then builds a path for "T7100.xml".
-				if (UserPresets.Any(x => x.Contains(presetName)))
+				// Matching is on the whole preset name.
+				if (UserPresets.Contains(presetName))
 				{
 					path = Path.Combine(printerProfilesPath.User, presetName + presetExtension);
 				}
-				else if (AdminPresets.Any(x => x.Contains(presetName)))
+				else if (AdminPresets.Contains(presetName))
 				{
 					path = Path.Combine(printerProfilesPath.Admin, presetName + presetExtension);
 				}
