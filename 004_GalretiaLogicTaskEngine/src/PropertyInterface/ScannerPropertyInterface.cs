@@ -1608,7 +1608,7 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
                     // These scanners have a sep. vert adjustment ratio than others do
                     // The vert adjustment should be Limiited to +-5% otherwise we will have 
                     // Mechanical issue with cable wearout
-                    VerticalAdjustmentFactor.Default = (int)GetDefault("galretiaScannerProp_propVertAdjFactor");
+                    VerticalAdjustmentFactor.Default = (int)GetDefault("galretiaScannerProp_propVertAdjFactor") / 1000.0;
                     break;
                 default:
                     VerticalAdjustmentFactor.Default = 0.0; //no default listed
