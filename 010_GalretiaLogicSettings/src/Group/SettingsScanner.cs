@@ -212,7 +212,7 @@ namespace Galretia.Logic.Settings.Group
             ParamsWithNullArg = new ISettingPersistance[] {
                     Smoothen, UnsharpIntensity, UnsharpRadius, UnsharpThreshold, Gamma, Holefilling, Despeckle,
                     BwThreshold, BwAdaptiveLevel, BwAdaptiveLevel2012, BWAMethod, WhitePoint, BlackPoint, AutoWhitePoint, AutoBlackPoint, Saturation, BalanceR, BalanceG, BalanceB, Brightness, Contrast, EnhanceGray, EnhanceWhite,
-                    EnhanceBlack, AutoEnhanceWhite, AutoEnhanceBlack, AutoAlign, Align, FixedRotation, Invert, Mirror, IndexedColorShowInViewer, AutoIndexedColor, AutoIndexedWantedNumberOfColor,
+                    EnhanceBlack, AutoEnhanceWhite, AutoEnhanceBlack, AutoAlign, Align, FixedRotation, FillColor, Invert, Mirror, IndexedColorShowInViewer, AutoIndexedColor, AutoIndexedWantedNumberOfColor,
                     EjectMethod, SoftLoad, FastLoad, ALE, EHA, HighQuality,AutoPaperLoad, AutoPaperLoadDelay, StitchCorrections[0], StitchCorrections[1], StitchCorrections[2],
                     StitchCorrections[3], StitchCorrections[4], StitchCorrections[5], StitchCorrections[6], VerticalAdjustmentFactor, HorizontalAdjustmentFactor, TopOffset, LeftOffset, BottomOffset,
                     ScanSpeedLimits[ConnectionType.Usb], ScanSpeedLimits[ConnectionType.Firewire], ScanSpeedLimits[ConnectionType.Ethernet],
