@@ -135,14 +135,14 @@ namespace Galretia.Logic.Settings.Item
                 {
                     _ValidEnums = new List<T>();
                     _ValidEnumStrings = new List<String>();
-                    // Indexes both unfiltered lists with one counter, so the text list must be at
-                    // least as long as the value list.
+                    // Indexes both unfiltered lists with one counter; a value without a text at its
+                    // index uses ToString as its text.
                     for (int i = 0; i < _ValidEnumsUnfiltered.Count; i++)
                     {
                         if (_ValidEnumsFilter.Contains(_ValidEnumsUnfiltered[i]))
                         {
                             _ValidEnums.Add(_ValidEnumsUnfiltered[i]);
-                            _ValidEnumStrings.Add(_ValidEnumStringsUnfiltered[i]);
+                            _ValidEnumStrings.Add(i < _ValidEnumStringsUnfiltered.Count ? _ValidEnumStringsUnfiltered[i] : _ValidEnumsUnfiltered[i].ToString());
                         }
                     }
                 }
@@ -260,9 +260,9 @@ namespace Galretia.Logic.Settings.Item
 
         public void SaveSetting(IProfile profile, String sSection, String name)
         {
-            // Reads the cache field directly, so the display-text path is taken only after
-            // ValidEnums or ValidEnumStrings has been read since the last change.
-            if (this._ValidEnumStrings != null)
+            // Reads through the property, so the cache is rebuilt after a change and the
+            // display-text path is taken whenever a set exists.
+            if (this.ValidEnumStrings != null)
             {
                 object value = m_var.Get();
                 for (int i = 0; i < _ValidEnumStrings.Count; i++)
