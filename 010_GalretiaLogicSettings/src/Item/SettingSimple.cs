@@ -75,6 +75,7 @@ namespace Galretia.Logic.Settings.Item
             Type type = obj.GetType();
             // A value of another runtime type than the stored one is reported as not handled
             // rather than changed.
+            if (m_var.Get() == null) return 1; // a value where none was stored is a change
             if (m_var.Get().GetType() != type)
             {
                 return -1; // not handled
