@@ -66,7 +66,7 @@ namespace Galretia.Logic.Settings.Item
             get { return galretiaUnits.ConvertToCurrent(m_var.Default, unitType.hd96_coordinates); }
         }
 
-        public double Value
+        public override double Value
         {
             get { return galretiaUnits.ConvertToCurrent(base.Value, unitType.hd96_coordinates); }
             set { base.Value = galretiaUnits.ConvertFromCurrent(value, unitType.hd96_coordinates); }
