@@ -720,7 +720,7 @@ namespace Galretia.Logic.Settings.Preset
     public object GetPresetValueFromId(PARAMETER_ID id)
     {
       // Check for valid preset
-      if (_ActivePresets.ContainsKey(CurrentPreset))
+      if (CurrentPreset != null && _ActivePresets.ContainsKey(CurrentPreset))
       {
         Dictionary<int, object> presetIdValueDict = _ActivePresets[CurrentPreset];
         if (presetIdValueDict.ContainsKey((int)id))
