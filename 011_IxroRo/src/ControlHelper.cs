@@ -78,10 +78,12 @@ namespace IxroRo
             {
                 using (GraphicsPath path = GetRoundedRectPath(new Rectangle(rect.Location.X, rect.Location.Y, rect.Width - 1, rect.Height - 1), upperLeftCornerRadius, bottomLeftCornerRadius, upperRightCornerRadius, bottomRightCornerRadius))
                 {
-                    Region reg = new Region(rect);
-                    reg.Exclude(path);
-                    Brush br = new SolidBrush(backColor);
-                    g.FillRegion(br, reg);
+                    using (Region reg = new Region(rect))
+                    using (Brush br = new SolidBrush(backColor))
+                    {
+                        reg.Exclude(path);
+                        g.FillRegion(br, reg);
+                    }
 
                     if (borderColor != Color.Transparent)
                     {
@@ -207,8 +209,8 @@ namespace IxroRo
             {
                 // For forms the factor is capped so the form, scaled, stays within 90% of the
                 // primary screen's working area.
-                fontScaleFactor = Math.Min(fontScaleFactor, Screen.PrimaryScreen.WorkingArea.Height / (control.Height * 0.9));
-                fontScaleFactor = Math.Min(fontScaleFactor, Screen.PrimaryScreen.WorkingArea.Width / (control.Width * 0.9));
+                fontScaleFactor = Math.Min(fontScaleFactor, Screen.PrimaryScreen.WorkingArea.Height * 0.9 / control.Height);
+                fontScaleFactor = Math.Min(fontScaleFactor, Screen.PrimaryScreen.WorkingArea.Width * 0.9 / control.Width);
             }
 
             // 8.25 pt is the base size; a factor of 1.2 gives 9.9 pt.
