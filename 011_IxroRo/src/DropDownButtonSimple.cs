@@ -12,9 +12,8 @@ namespace IxroRo
     public class DropDownButtonSimple : System.Windows.Forms.Control, IMessageFilter
     {
         /// <summary>
-        /// Also the lock object for all access to the items. backgroundWorker_DoWork holds it for
-        /// as long as the menu is open, so any other thread that locks it waits until the menu
-        /// closes.
+        /// Also the lock object for all access to the items. backgroundWorker_DoWork holds it while
+        /// it builds the menu, so any other thread that locks it waits until the menu is built.
         /// </summary>
         protected internal List<DropDownMenuItemSimple> dropDownItemsList = new List<DropDownMenuItemSimple>();
 
@@ -514,8 +513,8 @@ namespace IxroRo
         }
 
         /// <summary>
-        /// When raised from the open menu, this runs on the worker's thread, which already holds
-        /// the list lock through DoWork. Reporting progress makes ProgressChanged, and with it
+        /// When raised from the open menu, this runs on the worker's thread, and takes the list
+        /// lock itself. Reporting progress makes ProgressChanged, and with it
         /// MenuItemSelectedEvent, run through the context captured by RunWorkerAsync. Items that
         /// are not selectable still raise the event but leave the selection alone.
         /// </summary>
@@ -599,7 +598,7 @@ namespace IxroRo
 
         /// <summary>
         /// Builds the menu form on the worker thread and runs a message loop for it there.
-        /// Application.Run blocks until the menu closes, so the list lock is held that whole time.
+        /// Application.Run blocks until the menu closes, and the list lock is released for that time.
         /// Adding the items to the menu's Controls makes the menu their parent.
         /// </summary>
         protected void backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
@@ -678,17 +677,17 @@ namespace IxroRo
                     // is shortened to fit below. Working height 1000, Y 700, button height 30,
                     // menu 400: top 270, height 400. Working height 400, Y 300: the top clamps to
                     // 5 and the height becomes 265.
-                    if (menuHeight > screen.WorkingArea.Height - bounds.Y - 5)
+                    if (menuHeight > screen.WorkingArea.Bottom - bounds.Y - 5)
                     {
-                        if (bounds.Y > screen.WorkingArea.Height * 0.66)
+                        if (bounds.Y > screen.WorkingArea.Top + screen.WorkingArea.Height * 0.66)
                         {
                             int oldPosition = bounds.Y;
-                            bounds.Y = Math.Max(5, bounds.Y - Height - menuHeight);
+                            bounds.Y = Math.Max(screen.WorkingArea.Top + 5, bounds.Y - Height - menuHeight);
                             menuHeight = (oldPosition) - Height - bounds.Y;
                         }
                         else
                         {
-                            menuHeight = Math.Min(menuHeight, screen.WorkingArea.Height - bounds.Y - 5);
+                            menuHeight = Math.Min(menuHeight, screen.WorkingArea.Bottom - bounds.Y - 5);
                         }
                     }
 
@@ -722,9 +721,17 @@ namespace IxroRo
                     }
                     dropDownMenu.Bounds = bounds;
 
-                    // Returns only after the menu closes. DoWork then ends, the lock is released
-                    // and RunWorkerCompleted runs.
-                    Application.Run(dropDownMenu);
+                    // Returns only after the menu closes. The lock is released while the menu is
+                    // open and taken again afterwards; DoWork then ends and RunWorkerCompleted runs.
+                    System.Threading.Monitor.Exit(dropDownItemsList);
+                    try
+                    {
+                        Application.Run(dropDownMenu);
+                    }
+                    finally
+                    {
+                        System.Threading.Monitor.Enter(dropDownItemsList);
+                    }
                 }
                 catch (Exception ex)
                 {
