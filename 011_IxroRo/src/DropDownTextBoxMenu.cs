@@ -20,6 +20,7 @@ namespace IxroRo {
 		protected bool markedText;
 		protected Size dropDownButtonSize;
 		protected bool dropDownOnTextBoxClick = true;
+		protected bool settingDisplayText;
 
 		public DropDownTextBoxMenu() {
 			SetStyle(ControlStyles.UserPaint, true);
@@ -49,7 +50,7 @@ namespace IxroRo {
 		}
 
 		private void textBox_TextChanged(object sender, EventArgs e) {
-			text = textBox.Text;
+			if (!settingDisplayText) text = textBox.Text;
 		}
 
 		[Browsable(false)]
@@ -130,7 +131,12 @@ namespace IxroRo {
 				// The width left for the text loses 10 px of padding, and 5 px more when marked to
 				// fit the "*". For example, with a width of 100 and MarkedText set, the text is
 				// shortened to 85 px and then gets "*".
-				TextBox.Text = ControlHelper.GetCompressedString(ControlHelper.ConvertToDisplayName(text), Font, TextBox.Width - 10 - (markedText ? 5: 0)) + (markedText ? "*" : "");
+				settingDisplayText = true;
+				try {
+					TextBox.Text = ControlHelper.GetCompressedString(ControlHelper.ConvertToDisplayName(text), Font, TextBox.Width - 10 - (markedText ? 5: 0)) + (markedText ? "*" : "");
+				} finally {
+					settingDisplayText = false;
+				}
 			}
 		}
 
