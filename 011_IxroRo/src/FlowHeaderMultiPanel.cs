@@ -42,8 +42,9 @@ namespace IxroRo
 			base.OnCreateControl();
 
 			// Lets check and make sure that our child controls are okay
-			foreach (Control myControl in this.MainPanel.Controls)
+			for (int i = this.MainPanel.Controls.Count - 1; i >= 0; i--)
 			{
+				Control myControl = this.MainPanel.Controls[i];
 				// If it is not a FlowContained Panel, we should not add it to the
 				// MainPanel to avoid nasty parent child problems
 				if (myControl is FlowContainedPanel)
@@ -75,7 +76,38 @@ namespace IxroRo
 					this.DropDownPanelSelector.MenuItemsAdd(thePanel.Text);
 
 			}
-			this.DropDownPanelSelector.SelectedIndex = this.SelectedPanel;
+			this.DropDownPanelSelector.SelectedIndex = MenuIndexOfPanel(this.SelectedPanel);
+		}
+
+		private int MenuIndexOfPanel(int panelIndex)
+		{
+			int menuIndex = 0;
+			for (int i = 0; i < this.MainPanel.Controls.Count; i++)
+			{
+				FlowContainedPanel thePanel = this.MainPanel.Controls[i] as FlowContainedPanel;
+				if (thePanel != null && thePanel.AllowPanel)
+				{
+					if (i == panelIndex)
+						return menuIndex;
+					menuIndex++;
+				}
+			}
+			return -1;
+		}
+
+		private int PanelIndexOfMenu(int menuIndex)
+		{
+			for (int i = 0; i < this.MainPanel.Controls.Count; i++)
+			{
+				FlowContainedPanel thePanel = this.MainPanel.Controls[i] as FlowContainedPanel;
+				if (thePanel != null && thePanel.AllowPanel)
+				{
+					if (menuIndex == 0)
+						return i;
+					menuIndex--;
+				}
+			}
+			return -1;
 		}
 		#endregion
 
@@ -98,7 +130,7 @@ namespace IxroRo
 					}
 					this.selectedPanel = value;
 					this.MainPanel.Controls[this.selectedPanel].Visible = true;
-					this.DropDownPanelSelector.SelectedIndex = selectedPanel;
+					this.DropDownPanelSelector.SelectedIndex = MenuIndexOfPanel(selectedPanel);
 					// Raised only when the index really changes to a valid panel.
 					if (SelectedPanelChanged != null)
 						SelectedPanelChanged(this, new SelectedPanelChangedEventArgs(selectedPanel, this.DropDownPanelSelector.SelectedString));
@@ -124,8 +156,9 @@ namespace IxroRo
 		private void dropDownMenu_MenuItemSelectedEvent(object sender, MenuItemSelectedEventArgs e)
 		{
 
-			if (DropDownPanelSelector.SelectedIndex != this.SelectedPanel)
-				this.SelectedPanel = DropDownPanelSelector.SelectedIndex;
+			int panelIndex = PanelIndexOfMenu(DropDownPanelSelector.SelectedIndex);
+			if (panelIndex != this.SelectedPanel)
+				this.SelectedPanel = panelIndex;
 		}
 		private void DropDownPanelSelector_Click(object sender, EventArgs e)
 		{
