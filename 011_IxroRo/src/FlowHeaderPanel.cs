@@ -103,7 +103,15 @@ namespace IxroRo
 			}
 			set
 			{
+				if (appearance != null)
+				{
+					appearance.PropertyChanged -= new EventHandler(Appearance_PropertyChanged);
+				}
 				appearance = value;
+				if (appearance != null)
+				{
+					appearance.PropertyChanged += new EventHandler(Appearance_PropertyChanged);
+				}
 				SetAppearanceValues();
 			}
 		}
@@ -553,7 +561,7 @@ namespace IxroRo
 						}
 						else
 						{
-							c.Location = new Point(ButtonExpand.Location.X + ButtonExpand.Size.Width + appearance.ButtonMargin.Right + c.Margin.Left, top);
+							c.Location = new Point(HeaderLabel.Right + HeaderLabel.Margin.Right + c.Margin.Left, top);
 						}
 					}
 					else
