@@ -397,7 +397,7 @@ namespace IxroRo
 
             e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
 
-            using (var borderPen = new Pen(BorderColor))
+            using (var borderPen = new Pen(BorderColor, BorderThickness))
             {
                 // One pixel less than the size keeps the right and bottom edges of the pen inside
                 // the client area.
