@@ -156,6 +156,7 @@ namespace IxroRo
         protected override void OnSizeChanged(EventArgs e)
         {
             this.LayoutControls();
+            base.OnSizeChanged(e);
         }
 
         /// <summary>
