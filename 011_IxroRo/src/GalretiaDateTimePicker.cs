@@ -21,7 +21,9 @@ namespace IxroRo {
 		public bool UseSimpleDateTimePicker {
 			get { return useSimpleDateTimePicker; }
 			set {
+				DateTime current = Value;
 				useSimpleDateTimePicker = value;
+				Value = current;
 				UpdateVisibleTimePicker();
 			}
 		}
@@ -67,9 +69,10 @@ namespace IxroRo {
 			}
 
 			isUpdating = true;
-			numericUpDownDay.Text = lastValidDate.Day.ToString();
-			numericUpDownMonth.Text = lastValidDate.Month.ToString();
-			numericUpDownYear.Text = lastValidDate.Year.ToString();
+			// Written as values: under Mono a Text written after another one is not parsed into Value.
+			numericUpDownDay.Value = lastValidDate.Day;
+			numericUpDownMonth.Value = lastValidDate.Month;
+			numericUpDownYear.Value = Math.Min(numericUpDownYear.Maximum, Math.Max(numericUpDownYear.Minimum, lastValidDate.Year));
 			isUpdating = false;
 		}
 
