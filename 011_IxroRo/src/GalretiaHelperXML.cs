@@ -163,7 +163,7 @@ namespace IxroRo
                             if ((fi.GetValue(obj) is double) || (fi.GetValue(obj) is float))
                             writer.WriteString(string.Format("{0:F2}", fi.GetValue(obj)));
                         else
-                            writer.WriteString(fi.GetValue(obj).ToString());
+                            writer.WriteString(Convert.ToString(fi.GetValue(obj)));
                     }
                     writer.WriteEndElement();
                 }
@@ -209,6 +209,9 @@ namespace IxroRo
                             else
                                 if (fi.FieldType.Equals(typeof(DateTime)))
                                 fi.SetValue(obj, DateTime.Parse(reader.Value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal));
+                            else
+                                if (fi.FieldType.IsEnum)
+                                fi.SetValue(obj, Enum.Parse(fi.FieldType, reader.Value));
                             else
 
                                 fi.SetValue(obj, Convert.ChangeType(reader.Value, fi.FieldType));
