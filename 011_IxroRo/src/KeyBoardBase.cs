@@ -322,9 +322,9 @@ namespace IxroRo
 
                 case KeyButtonFunction.Alpha:
                 case KeyButtonFunction.Cancel:
-                    // Text is passed unescaped, so SendKeys special characters in it act as
-                    // modifiers or groups.
-                    SendKeys.SendWait(key.Text);
+                    // Alpha text is typed literally. Cancel text is passed unescaped, so SendKeys
+                    // special characters in it act as modifiers or groups.
+                    SendKeys.SendWait(key.Function == KeyButtonFunction.Alpha ? EscapeSendKeysText(key.Text) : key.Text);
                     break;
 
                 // Commits the slider value, using Reset for blank or unparsable text. The keyboard
@@ -351,6 +351,21 @@ namespace IxroRo
                     KeyboardSingleton.CloseKeyboard();
                     break;
             }
+        }
+
+        private static string EscapeSendKeysText(string text)
+        {
+            if (text == null)
+                return text;
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            foreach (char c in text)
+            {
+                if ("+^%~(){}[]".IndexOf(c) >= 0)
+                    sb.Append('{').Append(c).Append('}');
+                else
+                    sb.Append(c);
+            }
+            return sb.ToString();
         }
 
         /// <summary>
