@@ -97,11 +97,13 @@ namespace IxroRo
                     // open keyboard closes and no new one opens.
                     bool isSpecific = (destination == singleton.keyboard.DestinationControl && singleton.keyboardType == type);
 
-                    // Closing only posts a request; the old worker finishes later, and DoWork
-                    // returns early while the keyboard field is still set.
+                    // Closing only posts a request; the old worker finishes later, so the new
+                    // request is kept and launched once the old worker has completed.
                     CloseKeyboard();
 
                     if (isSpecific) return;
+                    pendingLaunch = new object[] { type, destination, numericButtons, cultureInfo };
+                    return;
                 }
 
                 // Steal event bewteen keyboards
@@ -268,7 +270,8 @@ namespace IxroRo
                                 case KeyButtonFunction.Negate:
                                     // Negation works on the displayed text; text that is not a
                                     // number makes Convert.ToDecimal throw.
-                                    numericUpDown.Value = Convert.ToDecimal(Helper.GetNegatedvalue(numericUpDown.Text));
+                                    try { numericUpDown.Value = Convert.ToDecimal(Helper.GetNegatedvalue(numericUpDown.Text)); }
+                                    catch (Exception ex) { Helper.LogError(ex); }
                                     break;
                                 case KeyButtonFunction.IncrementUp:
                                     numericUpDown.UpButton();
@@ -343,6 +346,13 @@ namespace IxroRo
                 }
                 backgroundWorker = null;
             }
+
+            if (pendingLaunch != null)
+            {
+                object[] launch = pendingLaunch;
+                pendingLaunch = null;
+                ShowAtCurrentLocation((KeyboardType)launch[0], (Control)launch[1], (NumericButtons)launch[2], (CultureInfo)launch[3]);
+            }
         }
         #endregion
 
@@ -396,6 +406,7 @@ namespace IxroRo
             // grid itself.
             Control destinationControl = singleton.keyboard.DestinationControl as PropertyGridEx.PropertyGridEx;
             destinationControl = destinationControl == null ? singleton.keyboard.DestinationControl : ((PropertyGridEx.PropertyGridEx)destinationControl).TextBox;
+            if (destinationControl == null) return new Rectangle();
             // Location is relative to the parent, so the parent converts it to screen coordinates;
             // a control with no parent throws here.
             Rectangle screenCoordinates = new Rectangle(destinationControl.Parent.PointToScreen(destinationControl.Location), destinationControl.Size);
@@ -409,6 +420,7 @@ namespace IxroRo
         private static Form parentForm = null;
         private static bool busy = false;
         private static Object keyboardLock = new object();
+        private static object[] pendingLaunch = null;
         #endregion
     }
 }
