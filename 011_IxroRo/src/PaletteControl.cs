@@ -38,7 +38,16 @@ namespace IxroRo
         public CollectionImpl<ColorSwatch> Colors
         {
             get { return colors; }
-            set { colors = value; }
+            set
+            {
+                if (colors != null)
+                    colors.Changed -= new EventHandler<ChangedEventArgs<ColorSwatch>>(colors_Changed);
+                colors = value;
+                if (colors != null)
+                    colors.Changed += new EventHandler<ChangedEventArgs<ColorSwatch>>(colors_Changed);
+                lastIndex = -1;
+                Invalidate();
+            }
         }
 
         public int EmptyRows
