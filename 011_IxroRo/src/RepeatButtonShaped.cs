@@ -288,15 +288,14 @@ namespace IxroRo
 
             base.OnMouseDown(mevent);
 
-            // A press while the timer is still running only stops it here; it is re-enabled below
-            // with its count and mode unchanged.
+            // A press while the timer is still running ends the previous press first; the new
+            // press then starts fresh below.
             if (repeatTimer.Enabled)
             {
-                repeatTimer.Enabled = false;
+                RepeatClickDone();
             }
 
             // use the system setting for repeat delay and repeat interval if requested
-            else
             {
                 if (useSystemRepeatSettings)
                 {
@@ -461,13 +460,16 @@ namespace IxroRo
 
             // Without an explicit Path, the control becomes an ellipse fitted to its first
             // non-empty-size layout. That path is kept and not rebuilt on later resizes.
-            if (path == null)
+            if (path == null && DisplayRectangle.Width > 0 && DisplayRectangle.Height > 0)
             {
                 path = new GraphicsPath();
                 path.AddEllipse(new Rectangle(DisplayRectangle.Location, DisplayRectangle.Size));
             }
 
-            Region = new Region(path);
+            if (path != null)
+            {
+                Region = new Region(path);
+            }
         }
 
         /// <summary>
