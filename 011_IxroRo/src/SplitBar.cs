@@ -156,8 +156,11 @@ namespace IxroRo
             if (collapsed)
             {
                 CollapseButton.BackgroundImage = global::IxroRo.Properties.Resources.SplitterLeft;
-                collpasedPanel2Width = this.Parent.Width - this.Left;
-                this.Left = Math.Max(0, this.Parent.Width - this.Width);
+                if (this.Parent != null)
+                {
+                    collpasedPanel2Width = this.Parent.Width - this.Left;
+                    this.Left = Math.Max(0, this.Parent.Width - this.Width);
+                }
                 if (this.SplitterCollapsed != null)
                 {
                     SplitterCollapsed(new SplitterEventArgs(0, 0, collpasedPanel2Width, 0));
@@ -166,7 +169,10 @@ namespace IxroRo
             else
             {
                 CollapseButton.BackgroundImage = global::IxroRo.Properties.Resources.SplitterRight;
-                this.Left = Math.Max(0, this.Parent.Width - collpasedPanel2Width);
+                if (this.Parent != null && collpasedPanel2Width > 0)
+                {
+                    this.Left = Math.Max(0, this.Parent.Width - collpasedPanel2Width);
+                }
                 if (this.SplitterExpanded != null)
                 {
                     SplitterExpanded(new SplitterEventArgs(0, 0, collpasedPanel2Width, 0));
