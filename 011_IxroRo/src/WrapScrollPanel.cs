@@ -249,6 +249,7 @@ namespace IxroRo {
 
 		protected override void OnSizeChanged(EventArgs e) {
 			LayoutControls();
+			base.OnSizeChanged(e);
 		}
 		/// <summary>
 		/// Left empty so the base layout engine does not reposition the children; all placement is
