@@ -180,14 +180,13 @@ namespace IxroRo
         protected override void OnMouseDown(MouseEventArgs mevent)
         {
             base.OnMouseDown(mevent);
-            // A press that arrives while the timer still runs only stops the timer; it does not
-            // reset the counter or the delay, and the timer is restarted just below.
+            // A press that arrives while the timer still runs ends the previous press first; the
+            // new press then starts fresh below.
             if (repeatTimer.Enabled)
             {
                 //patch to fix repeatbutton always firing 2 mouse clicks.
-                repeatTimer.Enabled = false;
+                RepeatClickDone();
             }
-            else
             {
                 // check for system settings each time the user presses the button
                 if (useSystemRepeatSettings == true)
