@@ -94,9 +94,7 @@ public class XMLSerializerCUS{
                         writer.WriteStartElement(fi.Name);
                     }
 
-                    // Each GetValue call reads the field again; a null string field throws at
-                    // ToString, which aborts the rest of this object's fields through the catch
-                    // below.
+                    // Each GetValue call reads the field again; a null field is written empty.
                     if (fi.GetValue(obj) is DateTime)
                     {
                         // The "u" format writes a sortable universal time ending in Z, which
@@ -111,7 +109,7 @@ public class XMLSerializerCUS{
                     }
                     else
                     {
-                        writer.WriteString(fi.GetValue(obj).ToString());
+                        writer.WriteString(Convert.ToString(fi.GetValue(obj)));
                     }
                 }
 
