@@ -68,7 +68,12 @@ namespace IxroRo {
 				// Description follows after a space, so value "5" with description "kg" shows "5
 				// kg". The text field stores only the raw value.
 				if (!string.IsNullOrEmpty(description)) value = string.Format("{0} {1}", value.ToString(), description);
-				TextBox.Text = ControlHelper.GetCompressedString(ControlHelper.ConvertToDisplayName(value), Font, TextBox.Width - 10 - (markedText ? 5: 0)) + (markedText ? "*" : "");
+				settingDisplayText = true;
+				try {
+					TextBox.Text = ControlHelper.GetCompressedString(ControlHelper.ConvertToDisplayName(value), Font, TextBox.Width - 10 - (markedText ? 5: 0)) + (markedText ? "*" : "");
+				} finally {
+					settingDisplayText = false;
+				}
 			}
 		}
 
