@@ -92,8 +92,8 @@ namespace IxroRo
 
 		protected override void OnCreateControl()
 		{
-			// The Appearance handler is attached only here, so a SliderControlAppearance assigned
-			// after creation gets no layout updates.
+			// The Appearance handler is attached here; the Appearance setter moves it to a
+			// SliderControlAppearance assigned after creation.
 			base.OnCreateControl();
 			if (this.appearance != null)
 			{
@@ -113,7 +113,14 @@ namespace IxroRo
 		public SliderControlAppearance Appearance
 		{
 			get { return appearance; }
-			set { appearance = value; }
+			set
+			{
+				if (initialized && appearance != null)
+					appearance.PropertyChanged -= new System.EventHandler(Appearance_PropertyChanged);
+				appearance = value;
+				if (initialized && appearance != null)
+					appearance.PropertyChanged += new System.EventHandler(Appearance_PropertyChanged);
+			}
 		}
 
 		/// <summary>
