@@ -116,6 +116,11 @@ namespace Galretia.Logic.Features.Tests
 			string pattern = Path.Combine(dir, "scan_<date>_<001>.tif");
 			Assert.True(FilePatternFormat.IsFormatValid(pattern));
 			Assert.Equal(Path.Combine(dir, "scan_" + date + "_008.tif"), FilePatternFormat.FormatString(pattern));
+			// A bare file name is counted in the current folder.
+			string current = Environment.CurrentDirectory;
+			Environment.CurrentDirectory = dir;
+			try { Assert.Equal("scan_" + date + "_008.tif", FilePatternFormat.FormatString("scan_<date>_<001>.tif")); }
+			finally { Environment.CurrentDirectory = current; }
 
 			Assert.False(FilePatternFormat.IsFormatValid("scan_<01>_<02>.tif"));
 			var e = Assert.Throws<FileTagFormatException>(() => FilePatternFormat.FormatString(Path.Combine(dir, "<001>", "scan.tif")));
@@ -208,6 +213,14 @@ namespace Galretia.Logic.Features.Tests
 				results.SizeSave(200, ScannerType.Flatbed);
 				Assert.False(results.SizeDetected);
 				Assert.Equal(1, results.Size.Length, 9);
+
+				// A palette, then an empty one: no colour map is detected any more.
+				Assert.True(engine.Properties.SetValue("TE_IndexColorPalette", new object[] { (byte)255, (byte)0, (byte)0 }));
+				results.ColorMapSave();
+				Assert.True(results.ColorMapDetected);
+				Assert.True(engine.Properties.SetValue("TE_IndexColorPalette", new object[0]));
+				results.ColorMapSave();
+				Assert.False(results.ColorMapDetected);
 			}
 		}
 

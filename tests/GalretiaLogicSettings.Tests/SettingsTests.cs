@@ -61,6 +61,7 @@ namespace Galretia.Logic.Settings.Tests {
 			map.Add (Color.Blue);
 			scanner.BwThreshold.Value = 100;
 			scanner.BalanceR.Value = 30;
+			scanner.FillColor.Value = Color.Red.ToArgb ();
 			scanner.IndexedColorMap.Value = map;
 			scanner.SettingsCurrentScannerSave ();
 			string file = Path.Combine (g.SettingsPath, "SingWing 36.xml");
@@ -72,6 +73,7 @@ namespace Galretia.Logic.Settings.Tests {
 			Assert.True (scanner.SettingsCurrentScannerLoad (true));
 			Assert.Equal (100, scanner.BwThreshold.Value);
 			Assert.Equal (30, scanner.BalanceR.Value);
+			Assert.Equal (Color.Red.ToArgb (), scanner.FillColor.Value);
 			Assert.True (map.Equals (scanner.IndexedColorMap.Value));
 		}
 
@@ -158,10 +160,14 @@ namespace Galretia.Logic.Settings.Tests {
 			object presetValue = presets.GetPresetValueFromId (PARAMETER_ID.SCAN_THRESHOLD);
 			presets.SetPresetIdChangeState (PARAMETER_ID.SCAN_THRESHOLD, scanner.IsThisAChangedValueYouKnow (PARAMETER_ID.SCAN_THRESHOLD, ref presetValue) == 1);
 			Assert.True (presets.IsChangedFromCurrentPreset);
+			// A setting that holds no value yet differs from any value a preset holds.
+			object name = "Me";
+			Assert.Equal (1, g.Preferences.IsThisAChangedValueYouKnow (PARAMETER_ID.PREF_EMAIL_FROM_DISPLAY_NAME, ref name));
 
 			presets.DeleteCustomPreset ("Bright");
 			Assert.DoesNotContain ("Bright", presets.PresetsAll);
 			Assert.Null (presets.CurrentPreset);
+			Assert.Null (presets.GetPresetValueFromId (PARAMETER_ID.SCAN_THRESHOLD));
 			Assert.Empty (Directory.GetFiles (g.PresetPaths.User).Concat (Directory.GetFiles (g.PresetPaths.Admin)));
 		}
 

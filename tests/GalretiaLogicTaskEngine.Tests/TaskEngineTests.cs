@@ -252,6 +252,11 @@ namespace Galretia.Logic.TaskEngine.Tests {
 			printers.LoadPreset ("Plotter", false);
 			Assert.Equal (Printer, printers.GetValue (PrinterPropertyInterface.tagPrinter));
 			Assert.Equal (folder, printers.GetValue ("IMG_IO_P_OutputFolder"));
+			// A printer whose name starts a preset's name is still selected by its own name.
+			printers.SavePreset (Printer + " Roll", "");
+			Assert.True (printers.SetValue (PrinterPropertyInterface.tagPrinter, "", true));
+			printers.LoadPreset (Printer, false);
+			Assert.Equal (Printer, printers.GetValue (PrinterPropertyInterface.tagPrinter));
 			Assert.Empty (errors);
 		}
 

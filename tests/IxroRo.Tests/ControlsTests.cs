@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using IxroRo;
 using IxroRo.PropertyGridEx;
@@ -191,6 +192,11 @@ namespace IxroRo.Tests
                 CloseKeyboard();
                 Press(Open(KeyboardType.Numeric, upDown, NumericButtons.Increment), "IncrementButtonDown");
                 Assert.True(Pump(() => upDown.Value == 4));
+
+                // Asked for another control while one is open, the keyboard opens once the open one has closed.
+                SliderControl slider = Show(new SliderControl(), false);
+                KeyboardSingleton.ShowAtCurrentLocation(KeyboardType.Slider, slider, NumericButtons.None, new CultureInfo("en-US"));
+                Assert.True(Pump(() => OpenKeyboard()?.DestinationControl == slider) && Placed() != null);
             });
         }
     
@@ -282,10 +288,11 @@ namespace IxroRo.Tests
                 button.MenuItemsAdd("Blue", null);
                 int raised = -1;
                 button.MenuItemSelectedEvent += (s, e) => raised = e.SelectedIndex;
-                // Taken first: the open menu holds the item list's lock until it closes.
                 DropDownMenuItemSimple blue = button.MenuItemsGetByIndex(2);
                 button.ShowDropDown(HorizontalAlignment.Right, new Rectangle(100, 100, 0, 0), Screen.PrimaryScreen);
                 Assert.True(Pump(() => blue.IsHandleCreated && blue.Visible));
+                // The items can be read while the menu is open.
+                Assert.True(Task.Run(() => button.MenuItemsCount).Wait(2000));
                 blue.BeginInvoke((MethodInvoker)(() => Call(blue, "OnClick", EventArgs.Empty)));
                 Assert.True(Pump(() => raised == 2));
                 Assert.Equal("Blue", button.SelectedText);
@@ -329,7 +336,6 @@ namespace IxroRo.Tests
                     control.MenuItemSelectedEvent += (s, e) => picked = control.Text + e.SelectedIndex;
                     foreach (int index in new[] { 2, 0 })
                     {
-                        // Taken first: the open menu holds the item list's lock until it closes.
                         DropDownMenuItemSimple item = control.MenuItemsGetByIndex(index);
                         Call(Get(control, "label"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
                         Pump(() => false, 2000);
@@ -394,10 +400,11 @@ namespace IxroRo.Tests
             {
                 FlowHeaderMultiPanel multi = new FlowHeaderMultiPanel();
                 FlowContainedPanel first = new FlowContainedPanel { Text = "First" }, second = new FlowContainedPanel { Text = "Second" };
-                multi.PanelMain.Controls.AddRange(new Control[] { first, second });
+                multi.PanelMain.Controls.AddRange(new Control[] { first, new Button(), new Label(), second });
                 SelectedPanelChangedEventArgs args = null;
                 multi.SelectedPanelChanged += (s, e) => args = e;
                 Show(multi);
+                Assert.Equal(new Control[] { first, second }, multi.PanelMain.Controls.Cast<Control>());
                 Assert.Equal(new[] { true, false }, new[] { first.Visible, second.Visible });
                 multi.SelectedPanel = 1;
                 Assert.Equal(new object[] { 1, "Second", false, true }, new object[] { args.SelectedPanel, args.SelectedString, first.Visible, second.Visible });
@@ -492,6 +499,7 @@ namespace IxroRo.Tests
             Ui(() =>
             {
                 GalretiaDateTimePicker picker = Show(new GalretiaDateTimePicker { UseSimpleDateTimePicker = true });
+                Assert.Equal(DateTime.Today, picker.Value.Date);
                 picker.Value = new DateTime(2024, 2, 29);
                 Assert.True(picker.IsValidDate);
                 ((System.Windows.Forms.NumericUpDown)Get(picker, "numericUpDownYear")).Value = 2023;
