@@ -110,8 +110,8 @@ namespace IxroRo
                         break;
 
                     case KeyButtonFunction.Alpha:
-                        AlphaButton ak = keyButton as AlphaButton;
-                        this.SendKeysToKeyboard(ak.KeyCode);
+                        AlphaButton alphaButton = keyButton as AlphaButton;
+                        this.SendKeysToKeyboard(alphaButton.KeyCode);
                         break;
 
                     case KeyButtonFunction.Space:

@@ -709,8 +709,8 @@ namespace IxroRo
                         dropDownMenu.TransparencyKey = Color.White;
                     }
 
-                    HorizontalAlignment miaow = (HorizontalAlignment)parameters[1];
-                    if (miaow == HorizontalAlignment.Right)
+                    HorizontalAlignment align = (HorizontalAlignment)parameters[1];
+                    if (align == HorizontalAlignment.Right)
                     {
                         // Right alignment lines up the menu's right edge with the button's right
                         // edge, then keeps it at least 10 px inside both sides of the working

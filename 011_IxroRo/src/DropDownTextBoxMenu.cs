@@ -232,19 +232,19 @@ namespace IxroRo {
 				// A control without a parent has no screen position to anchor the menu to, so no
 				// menu is shown.
 				if (Parent != null) {
-					Rectangle docEdgeRect;
+					Rectangle screenRect;
 
 					// In touch mode with a BoundsControl, the menu is centred over that control's
 					// screen rectangle. Otherwise it is right-aligned at the lower edge of the
 					// button, using a zero-size rectangle.
 					if (BoundsControl != null && AppMode.TouchMode) {
-						docEdgeRect = new Rectangle(BoundsControl.PointToScreen(new Point()), BoundsControl.Size);
-						dropDownButton.ShowDropDown(HorizontalAlignment.Center, docEdgeRect, Screen.FromControl(this));
+						screenRect = new Rectangle(BoundsControl.PointToScreen(new Point()), BoundsControl.Size);
+						dropDownButton.ShowDropDown(HorizontalAlignment.Center, screenRect, Screen.FromControl(this));
 					} else {
 						Point p = PointToScreen(dropDownButton.Location);
 						p.Y += dropDownButton.Height;
-						docEdgeRect = new Rectangle(p, new Size());
-						dropDownButton.ShowDropDown(HorizontalAlignment.Right, docEdgeRect, Screen.FromControl(this));
+						screenRect = new Rectangle(p, new Size());
+						dropDownButton.ShowDropDown(HorizontalAlignment.Right, screenRect, Screen.FromControl(this));
 					}
 				}
 			}

@@ -149,8 +149,8 @@ namespace IxroRo
                     {
                         if (fi.GetCustomAttributes(typeof(XmlElementAttribute), false).Length == 1)
                         {
-                            XmlElementAttribute xa = (XmlElementAttribute)fi.GetCustomAttributes(typeof(XmlElementAttribute), false)[0];
-                            writer.WriteStartElement(xa.ElementName);
+                            XmlElementAttribute elementAttribute = (XmlElementAttribute)fi.GetCustomAttributes(typeof(XmlElementAttribute), false)[0];
+                            writer.WriteStartElement(elementAttribute.ElementName);
                         }
                         else
                         {
@@ -195,8 +195,8 @@ namespace IxroRo
                     {
                         if (fi.GetCustomAttributes(typeof(XmlElementAttribute), false).Length == 1)
                         {
-                            XmlElementAttribute xa = (XmlElementAttribute)fi.GetCustomAttributes(typeof(XmlElementAttribute), false)[0];
-                            reader.ReadToFollowing(xa.ElementName);
+                            XmlElementAttribute elementAttribute = (XmlElementAttribute)fi.GetCustomAttributes(typeof(XmlElementAttribute), false)[0];
+                            reader.ReadToFollowing(elementAttribute.ElementName);
                         }
                         else
                             reader.ReadToFollowing(fi.Name);

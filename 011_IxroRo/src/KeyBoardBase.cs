@@ -166,14 +166,14 @@ namespace IxroRo
             {
                 return;
             }
-            Control tmp = this.DestinationControl;
+            Control destination = this.DestinationControl;
 
-            SliderControl slider = tmp as SliderControl;
-            NumericUpDown numericUpDown = tmp as NumericUpDown;
-            ComboBox comboBox = tmp as ComboBox;
-            TextBox textBox = tmp as TextBox;
-            PropertyGridEx.PropertyGridEx propPropertyGridEx = tmp as PropertyGridEx.PropertyGridEx;
-            DropDownMenuNumeric dropDownMenuNumeric = tmp as DropDownMenuNumeric;
+            SliderControl slider = destination as SliderControl;
+            NumericUpDown numericUpDown = destination as NumericUpDown;
+            ComboBox comboBox = destination as ComboBox;
+            TextBox textBox = destination as TextBox;
+            PropertyGridEx.PropertyGridEx propPropertyGridEx = destination as PropertyGridEx.PropertyGridEx;
+            DropDownMenuNumeric dropDownMenuNumeric = destination as DropDownMenuNumeric;
 
             if (comboBox != null || textBox != null || propPropertyGridEx != null || dropDownMenuNumeric != null ||
                 numericUpDown != null || slider != null)

@@ -193,21 +193,21 @@ namespace IxroRo
                 {
                     // SystemParametersInfo writes each queried setting into this one variable,
                     // which is reused for the delay and then the repeat speed.
-                    int n1 = 0; // temp indeger
+                    int intVal = 0;
 
                     // update the delay 
-                    if (HelperClassesWin.SystemParametersInfo(22, 0, ref n1, 0))
+                    if (HelperClassesWin.SystemParametersInfo((uint)HelperClassesWin.SPI.SPI_GETKEYBOARDDELAY, 0, ref intVal, (uint)HelperClassesWin.SPIF.None))
                     {
                         // set keyboard delay property
-                        repeatDelay = (n1 + 1) * 250;
+                        repeatDelay = (intVal + 1) * 250;
                     }
 
                     // update the key repeat setting
-                    if (HelperClassesWin.SystemParametersInfo(10, 0, ref n1, 0))
+                    if (HelperClassesWin.SystemParametersInfo((uint)HelperClassesWin.SPI.SPI_GETKEYBOARDSPEED, 0, ref intVal, (uint)HelperClassesWin.SPIF.None))
                     {
                         // set key repeat interval property
                         repeatInterval = Convert.ToInt32(1000d /
-                          (2.5 + n1 / 31d * 27.5)
+                          (2.5 + intVal / 31d * 27.5)
                          );
                     }
                 }

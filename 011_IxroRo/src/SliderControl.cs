@@ -842,10 +842,10 @@ namespace IxroRo
 			if (!SliderEnabled) return;
 			// Ctrl+wheel is left to the base handler and does not change the value.
 			if ((ModifierKeys & Keys.Control) != 0) return;
-			HandledMouseEventArgs ehandled = e as HandledMouseEventArgs;
+			HandledMouseEventArgs handledMouseEventArgs = e as HandledMouseEventArgs;
 			// The cast assumes Windows Forms passes HandledMouseEventArgs for wheel events.
 			// Marking it handled keeps the parent from scrolling as well.
-			ehandled.Handled = true;
+			handledMouseEventArgs.Handled = true;
 			// scroll by a fixed step based on the format if the shift-key is down
 			if ((ModifierKeys & Keys.Shift) != 0)
 			{
@@ -853,20 +853,20 @@ namespace IxroRo
 				{
 					// Delta is integer-divided by 120 (one notch), so partial deltas from
 					// high-resolution wheels add nothing.
-					Value += (ehandled.Delta / 120) * .1;
+					Value += (handledMouseEventArgs.Delta / 120) * .1;
 				}
 				else
 				{
-					Value += (ehandled.Delta / 120) * 1;
+					Value += (handledMouseEventArgs.Delta / 120) * 1;
 				}
 			}
 			else
 			{
-				Value += (ehandled.Delta / 120) * SmallChange;
+				Value += (handledMouseEventArgs.Delta / 120) * SmallChange;
 			}
 			DelayedOnValueChanged();
 			CheckHighLight(e);
-			base.OnMouseWheel(ehandled);
+			base.OnMouseWheel(handledMouseEventArgs);
 		}
 
 		protected override void OnMouseClick(MouseEventArgs e)
@@ -929,10 +929,10 @@ namespace IxroRo
 			}
 			// The click area covers the full control height over the track, so clicks above or
 			// below the thin track still count.
-			Rectangle big = sliderRectangle;
-			big.Y = 1;
-			big.Height = Height - 2;
-			if (big.Contains(e.X, e.Y))
+			Rectangle clickArea = sliderRectangle;
+			clickArea.Y = 1;
+			clickArea.Height = Height - 2;
+			if (clickArea.Contains(e.X, e.Y))
 			{
 				if (e.X > sliderRectangle.X + sliderPos)
 				{
@@ -1239,12 +1239,12 @@ namespace IxroRo
 
 		private void CheckHighLight(MouseEventArgs e)
 		{
-			bool hl = sliderImageRectangle.Contains(e.X, e.Y);
-			if (highLight != hl)
+			bool overThumb = sliderImageRectangle.Contains(e.X, e.Y);
+			if (highLight != overThumb)
 			{
 				Invalidate();
 			}
-			highLight = hl;
+			highLight = overThumb;
 		}
 
 		protected override void OnPaint(PaintEventArgs pe)
@@ -1360,16 +1360,16 @@ namespace IxroRo
 				// Starts at the first multiple of tickFrequency that is not below Minimum.
 				// Example: with Minimum 3 and frequency 5, ticks start at 5. This relies on
 				// tickFrequency being positive; otherwise the loop never advances.
-				int freq = (int)(minimumValue / tickFrequency);
-				double pos = freq * tickFrequency;
-				if (pos < minimumValue)
+				int offset = (int)(minimumValue / tickFrequency);
+				double tickValue = offset * tickFrequency;
+				if (tickValue < minimumValue)
 				{
-					pos += tickFrequency;
+					tickValue += tickFrequency;
 				}
-				while (pos <= maximumValue)
+				while (tickValue <= maximumValue)
 				{
-					DrawTicMark(pos, pe.Graphics);
-					pos += tickFrequency;
+					DrawTicMark(tickValue, pe.Graphics);
+					tickValue += tickFrequency;
 				}
 			}
 		}

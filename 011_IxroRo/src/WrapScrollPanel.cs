@@ -296,10 +296,10 @@ namespace IxroRo {
 			} else {
 				SetScrollBarValue(ScrollBar.Value - ScrollBar.SmallChange);
 			}
-			HandledMouseEventArgs hEObj = e as HandledMouseEventArgs;
+			HandledMouseEventArgs handledMouseEventArgs = e as HandledMouseEventArgs;
 			// The event is marked handled so the wheel does not also scroll a parent control.
-			hEObj.Handled = true;
-			base.OnMouseWheel(hEObj);
+			handledMouseEventArgs.Handled = true;
+			base.OnMouseWheel(handledMouseEventArgs);
 		}
 
 		protected override void OnFontChanged(EventArgs e) {

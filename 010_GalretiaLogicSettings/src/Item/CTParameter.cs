@@ -36,12 +36,12 @@ namespace Galretia.Logic.Settings.Item
         }
 
         public delegate bool CheckAndCorrectValueHandler(ref object newval, object value);
-        private CheckAndCorrectValueHandler am;
+        private CheckAndCorrectValueHandler checkAndCorrectValue;
 
         public event CheckAndCorrectValueHandler CheckAndCorrectValue
         {
-            add { am += value; }
-            remove { am -= value; }
+            add { checkAndCorrectValue += value; }
+            remove { checkAndCorrectValue -= value; }
         }
 
         /// <summary>
@@ -73,10 +73,10 @@ namespace Galretia.Logic.Settings.Item
             }
             // Subscribers may replace the new value through the ref argument; a true return means
             // the replacement is used.
-            if (am != null)
+            if (checkAndCorrectValue != null)
             {
                 object obj = val;
-                if (am(ref obj, val))
+                if (checkAndCorrectValue(ref obj, val))
                 {
                     val = (T)obj;
                 }

@@ -117,11 +117,10 @@ namespace IxroRo.PropertyGridEx
         {
             if (choice != null)
             {
-                CustomPropertyTypeChoice.CustomPropertyTypeChoiceAttributeList svAttrib = new CustomPropertyTypeChoice.CustomPropertyTypeChoiceAttributeList(choice);
-                var articleAttributes = new ArrayList();
-                articleAttributes.Add(svAttrib);
-                var res = (Attribute[])articleAttributes.ToArray(typeof(Attribute));
-                Attributes = new AttributeCollection(res);
+                CustomPropertyTypeChoice.CustomPropertyTypeChoiceAttributeList choiceAttribute = new CustomPropertyTypeChoice.CustomPropertyTypeChoiceAttributeList(choice);
+                var attributes = new ArrayList();
+                attributes.Add(choiceAttribute);
+                Attributes = new AttributeCollection((Attribute[])attributes.ToArray(typeof(Attribute)));
             }
         }
 
