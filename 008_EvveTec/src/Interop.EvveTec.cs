@@ -57,29 +57,29 @@ namespace EvveTec
 		/// <summary>
 		/// The single int from the viewer is passed to the handler unchanged.
 		/// </summary>
-		public void OnLButtonDown(int x)
+		public void OnLButtonDown(int lID)
 		{
 			// Each sink holds only one non-null delegate, yet it receives every event the viewer
 			// raises. This check is what makes the other events a no-op for this sink.
 			if (m_OnLButtonDownDelegate != null)
 			{
-				m_OnLButtonDownDelegate(x);
+				m_OnLButtonDownDelegate(lID);
 			}
 		}
 
-		public void OnLButtonUp(int x)
+		public void OnLButtonUp(int lID)
 		{
 			if (m_OnLButtonUpDelegate != null)
 			{
-				m_OnLButtonUpDelegate(x);
+				m_OnLButtonUpDelegate(lID);
 			}
 		}
 
-		public void OnMouseMove(int x)
+		public void OnMouseMove(int lID)
 		{
 			if (m_OnMouseMoveDelegate != null)
 			{
-				m_OnMouseMoveDelegate(x);
+				m_OnMouseMoveDelegate(lID);
 			}
 		}
 

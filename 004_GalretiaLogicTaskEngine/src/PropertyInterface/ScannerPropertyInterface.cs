@@ -1251,12 +1251,12 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
         {
             // Retrieve scanner name
             string tempScannerName = (string)GetValue("galretiaScannerProp_propScanner");
-            bool newname = !tempScannerName.Equals(ScannerName);
+            bool scannerChanged = !tempScannerName.Equals(ScannerName);
 
             // Assign the name now so other functions can use it while we intialize
             ScannerName = tempScannerName;
 
-            if (newname)
+            if (scannerChanged)
             {
                 Initialize();
             }

@@ -36,11 +36,11 @@ namespace Galretia.Logic.Settings.Item
             m_var.CheckAndCorrectValue += new CTParameter<T>.CheckAndCorrectValueHandler(ValidateValue);
         }
 
-        public static SettingEnum<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, Boolean bIsInPreset = true)
+        public static SettingEnum<T> CreateNew(PARAMETER_ID paramId, PARAMETER_ID paramInPreset, Boolean bIsInPreset = true)
         {
             var paraminpreset = CreateNewInPreset(paramInPreset, bIsInPreset);
 
-            SettingEnum<T> ret = new SettingEnum<T>(ref paraminpreset, param1);
+            SettingEnum<T> ret = new SettingEnum<T>(ref paraminpreset, paramId);
             return ret;
         }
 

@@ -11,10 +11,10 @@ namespace Galretia.Logic.Settings.Item
     {
         public SettingEnumReadonly(ref CTParameter<bool> inPreset, PARAMETER_ID param)
             : base(ref inPreset, param) { }
-        public static SettingEnumReadonly<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset = true)
+        public static SettingEnumReadonly<T> CreateNew(PARAMETER_ID paramId, PARAMETER_ID paramInPreset, bool bIsInPreset = true)
         {
             CTParameter<bool> inPreset = SettingSimple<T>.CreateNewInPreset(paramInPreset, bIsInPreset);
-            return new SettingEnumReadonly<T>(ref inPreset, param1);
+            return new SettingEnumReadonly<T>(ref inPreset, paramId);
         }
         public override T Value
         {

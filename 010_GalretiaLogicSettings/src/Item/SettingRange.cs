@@ -22,10 +22,10 @@ namespace Galretia.Logic.Settings.Item
         public T Increment { get; protected set; }
        
         public static SettingRange<T> CreateNew(
-            PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset = true)
+            PARAMETER_ID paramId, PARAMETER_ID paramInPreset, bool bIsInPreset = true)
         {
             CTParameter<bool> inPreset = CreateNewInPreset(paramInPreset, bIsInPreset);
-            SettingRange<T> setting = new SettingRange<T>(ref inPreset, param1);
+            SettingRange<T> setting = new SettingRange<T>(ref inPreset, paramId);
             return setting;
         }
         /// <summary>

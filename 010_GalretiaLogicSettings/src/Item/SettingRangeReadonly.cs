@@ -6,10 +6,10 @@ namespace Galretia.Logic.Settings.Item
     {
         public SettingRangeReadonly (ref CTParameter<bool> inPreset, PARAMETER_ID param) : base(ref inPreset, param){}
 
-        public static SettingRangeReadonly<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset = true)
+        public static SettingRangeReadonly<T> CreateNew(PARAMETER_ID paramId, PARAMETER_ID paramInPreset, bool bIsInPreset = true)
         {
             CTParameter<bool> inPreset = CreateNewInPreset(paramInPreset, bIsInPreset);
-            return new SettingRangeReadonly<T>(ref inPreset, param1);            
+            return new SettingRangeReadonly<T>(ref inPreset, paramId);            
         }
 
         /// <summary>

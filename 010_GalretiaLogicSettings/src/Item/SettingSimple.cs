@@ -36,10 +36,10 @@ namespace Galretia.Logic.Settings.Item
                 this.FireParamChanged(a.paramId, a.bForced);
             };
         }
-        public static SettingSimple<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset = true)
+        public static SettingSimple<T> CreateNew(PARAMETER_ID paramId, PARAMETER_ID paramInPreset, bool bIsInPreset = true)
         {
             CTParameter<bool> inPreset = CreateNewInPreset(paramInPreset, bIsInPreset);
-            SettingSimple<T> setting = new SettingSimple<T>(ref inPreset, param1);
+            SettingSimple<T> setting = new SettingSimple<T>(ref inPreset, paramId);
             return setting;
         }
         public static IList<PARAMETER_ID> AllParams

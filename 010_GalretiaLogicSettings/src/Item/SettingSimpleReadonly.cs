@@ -9,10 +9,10 @@ namespace Galretia.Logic.Settings.Item
             : base(ref inPreset, param)
         {
         }
-        public static SettingSimpleReadonly<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
+        public static SettingSimpleReadonly<T> CreateNew(PARAMETER_ID paramId, PARAMETER_ID paramInPreset, bool bIsInPreset)
         {
             CTParameter<bool> inPreset = CreateNewInPreset(paramInPreset, bIsInPreset);
-            SettingSimpleReadonly<T> setting = new SettingSimpleReadonly<T>(ref inPreset, param1);
+            SettingSimpleReadonly<T> setting = new SettingSimpleReadonly<T>(ref inPreset, paramId);
             return setting;
         }
         public override T Value

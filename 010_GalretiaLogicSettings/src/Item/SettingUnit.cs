@@ -20,10 +20,10 @@ namespace Galretia.Logic.Settings.Item
             galretiaUnits.UnitsChanged += () => FireParamChanged(param, true);
         }
 
-        public static SettingUnit CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
+        public static SettingUnit CreateNew(PARAMETER_ID paramId, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
         {
             CTParameter<bool> boolInPreset = CreateNewInPreset(paramInPreset, bIsInPreset);
-            return new SettingUnit(ref boolInPreset, param1, galretiaUnits);
+            return new SettingUnit(ref boolInPreset, paramId, galretiaUnits);
         }
 
         public override int IsThisAChangedValueYouKnow(object obj, PARAMETER_ID id)

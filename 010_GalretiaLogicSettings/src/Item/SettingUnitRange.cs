@@ -21,10 +21,10 @@ namespace Galretia.Logic.Settings.Item
             m_var.CheckAndCorrectValue += ValidateValue;
         }
 
-        public static SettingUnitRange CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
+        public static SettingUnitRange CreateNew(PARAMETER_ID paramId, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
         {
             CTParameter<bool> boolInPreset = CreateNewInPreset(paramInPreset, bIsInPreset);
-            return new SettingUnitRange(ref boolInPreset, param1, galretiaUnits);
+            return new SettingUnitRange(ref boolInPreset, paramId, galretiaUnits);
         }
 
         public override int IsThisAChangedValueYouKnow(object obj, PARAMETER_ID id)

@@ -16,10 +16,10 @@ namespace Galretia.Logic.Settings.Item
         /// The in-preset flag is built as a parameter first, because the constructor takes it by
         /// ref.
         /// </summary>
-        public static new SettingUnitRangeReadonly CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
+        public static new SettingUnitRangeReadonly CreateNew(PARAMETER_ID paramId, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
         {
             CTParameter<Boolean> param = SettingSimple<double>.CreateNewInPreset(paramInPreset, bIsInPreset);
-            SettingUnitRangeReadonly result = new SettingUnitRangeReadonly(ref param, param1, galretiaUnits);
+            SettingUnitRangeReadonly result = new SettingUnitRangeReadonly(ref param, paramId, galretiaUnits);
             return result;
         }
 

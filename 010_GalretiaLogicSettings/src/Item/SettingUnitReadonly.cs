@@ -20,10 +20,10 @@ namespace Galretia.Logic.Settings.Item
         /// value (both can be acquired from Galretia.Logic.Settings.Item.PARAMETER_ID). Additional specify the default InPreset 
         /// value.
         /// </summary>
-        public static SettingUnitReadonly CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset,  GalretiaUnits galretiaUnits)
+        public static SettingUnitReadonly CreateNew(PARAMETER_ID paramId, PARAMETER_ID paramInPreset, bool bIsInPreset,  GalretiaUnits galretiaUnits)
         {
             CTParameter<bool> inPreset = CreateNewInPreset(paramInPreset, bIsInPreset);
-            return new SettingUnitReadonly(ref inPreset, param1, galretiaUnits);
+            return new SettingUnitReadonly(ref inPreset, paramId, galretiaUnits);
         }
         /// <summary>
         /// Hides the base setter, so callers can only read the value. It is written only through

@@ -333,15 +333,14 @@ namespace Galretia.Logic.Settings.Preset
           continue;
         }
         string prefile = Path.Combine(prefolder, Presetname2FileName(element) + strExtension);
-        Xml prof1 = new Xml(prefile);
-        sortOrder[element] = prof1.GetValue("Preset Info", "Sorting Order", 0);
+        Xml profile = new Xml(prefile);
+        sortOrder[element] = profile.GetValue("Preset Info", "Sorting Order", 0);
         sorted.Add(element);
       }
       // Sorts by the "Sorting Order" value read from each file, with 0 when absent. OrderBy is
       // stable, so presets with equal order keep their input order. Presets whose folder could not
       // be found were skipped above and are not in the result.
-      var tmp = sorted.OrderBy(x => sortOrder[x]).ToList(); // Why not to have one more mutable!
-      return new ReadOnlyCollection<string>((IList<string>)tmp);
+      return new ReadOnlyCollection<string>(sorted.OrderBy(x => sortOrder[x]).ToList());
     }
 
     public string GetLocalizedNameForPredefinedPreset(string standardPresetName)
@@ -544,31 +543,31 @@ namespace Galretia.Logic.Settings.Preset
       // Open preset file
       IProfile prof = new Xml(filename);
       IReadOnlyProfile rop = prof;
-      List<HistoryAction> li = new List<HistoryAction>();
+      List<HistoryAction> historyActions = new List<HistoryAction>();
       Dictionary<int, object> presetIdValueDict = new Dictionary<int, object>();
       using (XmlBuffer xmlBuf = ((XmlBased)(Xml)rop).Buffer())
       {
 
         // Force culture to english for loading the preset because of fileformat specification for doubles and numbers
-        var interimculture = Thread.CurrentThread.CurrentCulture;
+        var userCulture = Thread.CurrentThread.CurrentCulture;
         // Preset files store numbers in en-us format. If LoadPresetToHistory throws, the thread
         // culture is not set back, because there is no try/finally.
         Thread.CurrentThread.CurrentCulture = new CultureInfo("en-us");
 
         // Build preset specific history action list
-        LoadPresetToHistory(ref rop, ref li, filename, ref presetIdValueDict);
+        LoadPresetToHistory(ref rop, ref historyActions, filename, ref presetIdValueDict);
 
         // Set back the users culture
-        Thread.CurrentThread.CurrentCulture = interimculture;
+        Thread.CurrentThread.CurrentCulture = userCulture;
       }
 
       // The ids are taken from the history actions, so IdsInPreset has one entry per action, which
       // can include duplicates. This runs before the preset-name action is appended, so that id is
       // never in the list.
-      UpdateIdsInPreset(li);
+      UpdateIdsInPreset(historyActions);
 
         // Any elements?
-        if (li.Count > 0)
+        if (historyActions.Count > 0)
         {
           // Store settings by group in active preset list if wanted
           if (includeInActivePresets == true)
@@ -581,7 +580,7 @@ namespace Galretia.Logic.Settings.Preset
           }
 
         // Prepare command revert handlers
-        Guid theGuid = Guid.NewGuid();
+        Guid newGuid = Guid.NewGuid();
         string oldpreset = Setup.PresetSetting.Get();
         Guid oldGuid = currentPresetGuid.Get();
         // This action is added last to the list. On do it runs after all the setting actions, so
@@ -592,7 +591,7 @@ namespace Galretia.Logic.Settings.Preset
         // therefore starts empty for each load.
         cb.DoCmdHandler += delegate
         {
-          currentPresetGuid.Set(theGuid, true);
+          currentPresetGuid.Set(newGuid, true);
           Setup.PresetSetting.Set(presetName, true);
           return true;
         };
@@ -605,17 +604,17 @@ namespace Galretia.Logic.Settings.Preset
           return true;
         };
         // Add preset reference action to histroy list
-        li.Add(cb);
+        historyActions.Add(cb);
 
         // Build history command to restore previous settings and include them in command
-        HistoryAction[] arr1 = li.ToArray();
+        HistoryAction[] doList = historyActions.ToArray();
         // The undo array is the same list reversed, so undo restores settings in the opposite
-        // order and runs the preset-name action first. Reversing happens after arr1 is copied, so
+        // order and runs the preset-name action first. Reversing happens after doList is copied, so
         // the do-order stays unchanged.
-        li.Reverse();
-        HistoryAction[] arr2 = li.ToArray();
-        CompoundHistoryAction a = new CompoundHistoryAction(arr1, arr2, (int)PresetId);
-        ExecuteCmd(a);
+        historyActions.Reverse();
+        HistoryAction[] undoList = historyActions.ToArray();
+        CompoundHistoryAction presetAction = new CompoundHistoryAction(doList, undoList, (int)PresetId);
+        ExecuteCmd(presetAction);
       }
       return true;
     }
@@ -778,12 +777,12 @@ namespace Galretia.Logic.Settings.Preset
     /// <param name="historyActions"></param>
     protected void UpdateIdsInPreset(List<HistoryAction> historyActions)
     {
-      List<PARAMETER_ID> pp = new List<PARAMETER_ID>();
+      List<PARAMETER_ID> ids = new List<PARAMETER_ID>();
       foreach (var hist in historyActions)
       {
-        pp.Add((PARAMETER_ID)hist.ID);
+        ids.Add((PARAMETER_ID)hist.ID);
       }
-      _idsInPreset = new ReadOnlyCollection<PARAMETER_ID>(pp);
+      _idsInPreset = new ReadOnlyCollection<PARAMETER_ID>(ids);
 
     }
     #endregion
@@ -850,7 +849,7 @@ namespace Galretia.Logic.Settings.Preset
         string culture = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
 
         // Force culture to english for loading the preset because of fileformat specification for doubles and numbers
-        var interimculture = Thread.CurrentThread.CurrentCulture;
+        var userCulture = Thread.CurrentThread.CurrentCulture;
         Thread.CurrentThread.CurrentCulture = new CultureInfo("en-us");
 
         prof.SetValue("Preset Info", "Version", supportedPresetVersion);
@@ -882,7 +881,7 @@ namespace Galretia.Logic.Settings.Preset
         }
         // The culture is restored only on a normal return. An exception in ApplyPresetGroups or
         // DoCreatePreset leaves en-us set.
-        Thread.CurrentThread.CurrentCulture = interimculture;
+        Thread.CurrentThread.CurrentCulture = userCulture;
         return res;
       }
     }

@@ -121,13 +121,13 @@ namespace Galretia.Logic.Settings.Preset
         {
             SizeMethodType smBeforeIn = Setup.OriginalSettings.SizeMethod.Value;
             SizeMethodType smAfterIn = LoadAndCorrectSMAfterIn(ref profile, ref presetIdValueDict);
-            object tem = Setup.DestinationSettings.OutputSizeMethod.LoadSetting(profile, "Destination settings");
+            object loaded = Setup.DestinationSettings.OutputSizeMethod.LoadSetting(profile, "Destination settings");
             SizeMethodType smBeforeOut = Setup.DestinationSettings.OutputSizeMethod.Value;
             SizeMethodType smAfterOut = smBeforeOut;
-            if (tem != null)
+            if (loaded != null)
             {
-                UpdatePresetIdValueDict(ref presetIdValueDict, Setup.DestinationSettings.OutputSizeMethod.ParameterID, tem);
-                smAfterOut = (SizeMethodType)tem;
+                UpdatePresetIdValueDict(ref presetIdValueDict, Setup.DestinationSettings.OutputSizeMethod.ParameterID, loaded);
+                smAfterOut = (SizeMethodType)loaded;
             }
             double orgL = Setup.OriginalSettings.Length.Value;
             double orgY = Setup.OriginalSettings.YOffset.Value;
@@ -143,10 +143,10 @@ namespace Galretia.Logic.Settings.Preset
             double lOut = orgLO;
             double xOut = orgXO;
             double yOut = orgYO;
-            tem = Setup.DestinationSettings.OutputScale.LoadSetting(profile, "Destination settings");
-            if (tem != null)
+            loaded = Setup.DestinationSettings.OutputScale.LoadSetting(profile, "Destination settings");
+            if (loaded != null)
             {
-                double tempOutScale = (double)tem;
+                double tempOutScale = (double)loaded;
                 // Only the value written to presetIdValueDict is clamped to the maximum. scaleOut
                 // keeps the raw loaded value.
                 if (tempOutScale > Setup.DestinationSettings.OutputScale.Max)
@@ -154,35 +154,35 @@ namespace Galretia.Logic.Settings.Preset
                     tempOutScale = Setup.DestinationSettings.OutputScale.Max;
                 }
                 UpdatePresetIdValueDict(ref presetIdValueDict, Setup.DestinationSettings.OutputScale.ParameterID, tempOutScale);
-                scaleOut = (double)tem;
+                scaleOut = (double)loaded;
                 // A stored output scale forces the output method to KeepOriginalSize, whatever output
                 // method the profile holds, so the output size and offset below are not loaded.
                 smAfterOut = SizeMethodType.KeepOriginalSize;
             }
             if (SizeMethodType.KeepOriginalSize != smAfterOut)
             {
-                tem = Setup.DestinationSettings.OutputLength.LoadSetting(profile, "Destination settings");
-                if (tem != null)
+                loaded = Setup.DestinationSettings.OutputLength.LoadSetting(profile, "Destination settings");
+                if (loaded != null)
                 {
-                    lOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.hd96_coordinates);
+                    lOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)loaded, unitType.hd96_coordinates);
                     UpdatePresetIdValueDict(ref presetIdValueDict, Setup.DestinationSettings.OutputLength.ParameterID, lOut);
                 }
-                tem = Setup.DestinationSettings.OutputYOffset.LoadSetting(profile, "Destination settings");
-                if (tem != null)
+                loaded = Setup.DestinationSettings.OutputYOffset.LoadSetting(profile, "Destination settings");
+                if (loaded != null)
                 {
-                    yOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.hd96_coordinates);
+                    yOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)loaded, unitType.hd96_coordinates);
                     UpdatePresetIdValueDict(ref presetIdValueDict, Setup.DestinationSettings.OutputYOffset.ParameterID, yOut);
                 }
-                tem = Setup.DestinationSettings.OutputWidth.LoadSetting(profile, "Destination settings");
-                if (tem != null)
+                loaded = Setup.DestinationSettings.OutputWidth.LoadSetting(profile, "Destination settings");
+                if (loaded != null)
                 {
-                    wOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.hd96_coordinates);
+                    wOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)loaded, unitType.hd96_coordinates);
                     UpdatePresetIdValueDict(ref presetIdValueDict, Setup.DestinationSettings.OutputWidth.ParameterID, wOut);
                 }
-                tem = Setup.DestinationSettings.OutputXOffset.LoadSetting(profile, "Destination settings");
-                if (tem != null)
+                loaded = Setup.DestinationSettings.OutputXOffset.LoadSetting(profile, "Destination settings");
+                if (loaded != null)
                 {
-                    xOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)tem, unitType.hd96_coordinates);
+                    xOut = Primitives.GalretiaUnits.Scan.ConvertToCurrent((double)loaded, unitType.hd96_coordinates);
                     UpdatePresetIdValueDict(ref presetIdValueDict, Setup.DestinationSettings.OutputXOffset.ParameterID, xOut);
                 }
             }
