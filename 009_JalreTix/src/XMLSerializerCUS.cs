@@ -75,8 +75,6 @@ public class XMLSerializerCUS{
                 // takes the field name, not the attribute's ElementName.
                 if (fi.FieldType.GetCustomAttributes(typeof(XmlRootAttribute), false).Length == 1)
                 {
-                    XmlRootAttribute xmlRootAttribute = (XmlRootAttribute)(fi.FieldType.GetCustomAttributes(typeof(XmlRootAttribute), false)[0]);
-
                     writer.WriteStartElement(fi.Name);
 
                     WriteFields(writer, fi.GetValue(obj));

@@ -83,7 +83,7 @@ namespace IxroRo
 		{
 			object shown = this.hashShowHelp[ctl];
 			// An unset entry counts as false.
-			return (shown != null && ((bool)shown) == true);
+			return (shown != null && (bool)shown);
 		}
 
 		// Go up the tree and look for a help url

@@ -141,7 +141,6 @@ namespace IxroRo
                 {
                     if (fi.FieldType.GetCustomAttributes(typeof(XmlRootAttribute), false).Length == 1)
                     {
-                        XmlRootAttribute xr = (XmlRootAttribute)fi.FieldType.GetCustomAttributes(typeof(XmlRootAttribute), false)[0];
                         writer.WriteStartElement(fi.Name);
                         WriteFields(writer, fi.GetValue(obj));
                     }
@@ -187,7 +186,6 @@ namespace IxroRo
                 {
                     if (fi.FieldType.GetCustomAttributes(typeof(XmlRootAttribute), false).Length == 1)
                     {
-                        XmlRootAttribute xr = (XmlRootAttribute)fi.FieldType.GetCustomAttributes(typeof(XmlRootAttribute), false)[0];
                         reader.ReadToFollowing(fi.Name);
                         ReadFields(reader, fi.GetValue(obj));
                     }

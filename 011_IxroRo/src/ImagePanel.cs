@@ -32,7 +32,7 @@ namespace IxroRo
         /// </summary>
         private ImagePanelItemMaster masterItem = new ImagePanelItemMaster();
         private ImagePanelItemList imageItems = new ImagePanelItemList();
-        private float scaleFactor = (float)1.0;
+        private float scaleFactor = 1.0f;
         private PanelItemActionDelgate itemActionHandler;
         private PanelFitting fitting;
         private ImagePanelItem currentItem;

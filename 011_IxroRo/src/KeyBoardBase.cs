@@ -69,7 +69,7 @@ namespace IxroRo
                 // NOACTIVATE keeps focus on the edited control so that SendKeys reaches it and not
                 // this window. TOPMOST keeps the keyboard above the application. Mono leaves a
                 // POPUP without caption to itself, so no window manager activates it either.
-                const int WS_EX_NOACTIVATE = unchecked((int)0x08000000);
+                const int WS_EX_NOACTIVATE = 0x08000000;
                 const int WS_EX_TOPMOST = 0x00000008;
                 const int WS_POPUP = unchecked((int)0x80000000);
 

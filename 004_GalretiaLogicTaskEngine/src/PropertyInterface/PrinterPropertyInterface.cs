@@ -426,7 +426,7 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
 			else			//No presetfile found (eg, Hot Folder or "real printer").
 				return preset;
 
-			path = Path.Combine(path, preset + ".xml");
+			path = Path.Combine(path, preset + presetExtension);
 			var profile = ReadPreset(path);
 
 			object printer = profile.Properties[tagPrinter];

@@ -721,7 +721,7 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
             {
                 if (!CheckReadyForWrite(ref isReadyChecked)) { return false; }
 
-                if (!SetValue("galretiaScannerProp_propScanSpeedAbs", (double)ScanSpeedLimitAbs.Value, false))
+                if (!SetValue("galretiaScannerProp_propScanSpeedAbs", ScanSpeedLimitAbs.Value, false))
                 {
                     return false;
                 }

@@ -884,15 +884,15 @@ namespace Galretia.Logic.Settings.Group
 
         private void SetOffsetDefaults()
         {
-            TopOffset.SetDefault((double)AddvanceDefaul_Val.Top);
+            TopOffset.SetDefault(AddvanceDefaul_Val.Top);
             if (_scannerSpecs != null)
                 TopOffset.SetRawRange(_scannerSpecs.TopMediaOffsetRange.Min, _scannerSpecs.TopMediaOffsetRange.Max, _scannerSpecs.TopMediaOffsetRange.Inc);
 
-            LeftOffset.SetDefault((double)AddvanceDefaul_Val.Side);
+            LeftOffset.SetDefault(AddvanceDefaul_Val.Side);
             if (_scannerSpecs != null)
                 LeftOffset.SetRawRange(_scannerSpecs.LeftMediaOffsetRange.Min, _scannerSpecs.LeftMediaOffsetRange.Max, _scannerSpecs.LeftMediaOffsetRange.Inc);
 
-            BottomOffset.SetDefault((double)AddvanceDefaul_Val.Botttom);
+            BottomOffset.SetDefault(AddvanceDefaul_Val.Botttom);
             if (_scannerSpecs != null)
                 BottomOffset.SetRawRange(_scannerSpecs.BottomMediaOffsetRange.Min, _scannerSpecs.BottomMediaOffsetRange.Max, _scannerSpecs.BottomMediaOffsetRange.Inc);
         }

@@ -545,7 +545,7 @@ namespace Galretia.Logic.Settings.Preset
       IReadOnlyProfile rop = prof;
       List<HistoryAction> historyActions = new List<HistoryAction>();
       Dictionary<int, object> presetIdValueDict = new Dictionary<int, object>();
-      using (XmlBuffer xmlBuf = ((XmlBased)(Xml)rop).Buffer())
+      using (XmlBuffer xmlBuf = ((XmlBased)rop).Buffer())
       {
 
         // Force culture to english for loading the preset because of fileformat specification for doubles and numbers
@@ -640,7 +640,7 @@ namespace Galretia.Logic.Settings.Preset
       IReadOnlyProfile rop = prof;
 
       // Filter all groups
-      using (XmlBuffer xmlBuf = ((XmlBased)(Xml)rop).Buffer())
+      using (XmlBuffer xmlBuf = ((XmlBased)rop).Buffer())
       {
         //  get comment
         string Comment = rop.GetValue("Preset Info", "Comment", "");
@@ -842,7 +842,7 @@ namespace Galretia.Logic.Settings.Preset
       // Prepare storage handler
       IProfile prof = new Xml(presetfilename);
       ((Xml)prof).RootName = "Preset";
-      using (XmlBuffer xmlBuf = ((XmlBased)(Xml)prof).Buffer(true))
+      using (XmlBuffer xmlBuf = ((XmlBased)prof).Buffer(true))
       {
 
         // Write general preset infos
@@ -983,7 +983,7 @@ namespace Galretia.Logic.Settings.Preset
       if (!File.Exists(filename)) return false;
 
       IReadOnlyProfile prof = new Xml(filename);
-      using (XmlBuffer xmlBuf = ((XmlBased)(Xml)prof).Buffer())
+      using (XmlBuffer xmlBuf = ((XmlBased)prof).Buffer())
       {
         // Validate preset file version
         int ver = prof.GetValue("Preset Info", "Version", 0);
