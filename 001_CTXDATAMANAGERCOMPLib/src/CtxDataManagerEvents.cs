@@ -30,31 +30,31 @@ namespace CTXDATAMANAGERCOMPLib {
         /// Every callback returns without effect while its delegate is null. That includes calls
         /// arriving between Advise and the delegate being assigned.
         /// </summary>
-        public void ImageTransferOpen(MiroNex.GalretiaImageHeader a) {
+        public void ImageTransferOpen(MiroNex.GalretiaImageHeader pImgHdr) {
             if ((this.m_ImageTransferOpenDelegate != null)) {
-                this.m_ImageTransferOpenDelegate(a);
+                this.m_ImageTransferOpenDelegate(pImgHdr);
             }
         }
         
         /// <summary>
-        /// b is the first byte of a buffer whose length a gives, passed by reference rather than as
-        /// an array. The handler receives that same reference.
+        /// pBuf is the first byte of a buffer whose length lBufSize gives, passed by reference rather
+        /// than as an array. The handler receives that same reference.
         /// </summary>
-        public void ImageTransfer(int a, ref byte b, string c) {
+        public void ImageTransfer(int lBufSize, ref byte pBuf, string Id) {
             if ((this.m_ImageTransferDelegate != null)) {
-                this.m_ImageTransferDelegate(a, ref b, c);
+                this.m_ImageTransferDelegate(lBufSize, ref pBuf, Id);
             }
         }
         
-        public void ImageTransferFlush(string a) {
+        public void ImageTransferFlush(string Id) {
             if ((this.m_ImageTransferFlushDelegate != null)) {
-                this.m_ImageTransferFlushDelegate(a);
+                this.m_ImageTransferFlushDelegate(Id);
             }
         }
         
-        public void ImageTransferClose(string a) {
+        public void ImageTransferClose(string Id) {
             if ((this.m_ImageTransferCloseDelegate != null)) {
-                this.m_ImageTransferCloseDelegate(a);
+                this.m_ImageTransferCloseDelegate(Id);
             }
         }
         
@@ -100,7 +100,7 @@ namespace CTXDATAMANAGERCOMPLib {
         /// </summary>
         private void Init() {
             System.Runtime.InteropServices.ComTypes.IConnectionPoint pCP = null;
-            System.Guid g = new System.Guid(new byte[] {
+            System.Guid guid = new System.Guid(new byte[] {
                         160,
                         158,
                         88,
@@ -117,7 +117,7 @@ namespace CTXDATAMANAGERCOMPLib {
                         145,
                         50,
                         79});
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref g, out pCP);
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref guid, out pCP);
             this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(pCP));
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
@@ -127,7 +127,7 @@ namespace CTXDATAMANAGERCOMPLib {
         /// and two calls per event. Locking on this serialises adds and removes across all four
         /// events.
         /// </summary>
-        public void add_ImageTransferOpen(ICtxImageSink_ImageTransferOpenEventHandler h) {
+        public void add_ImageTransferOpen(ICtxImageSink_ImageTransferOpenEventHandler handler) {
             try {
                 System.Threading.Monitor.Enter(this);
                 if ((this.m_ConnectionPoint == null)) {
@@ -139,7 +139,7 @@ namespace CTXDATAMANAGERCOMPLib {
                 // and no cookie goes unstored.
                 this.m_ConnectionPoint.Advise(s, out cookie);
                 s.m_dwCookie = cookie;
-                s.m_ImageTransferOpenDelegate = h;
+                s.m_ImageTransferOpenDelegate = handler;
                 this.m_aEventSinkHelpers.Add(s);
             }
             finally {
@@ -148,10 +148,10 @@ namespace CTXDATAMANAGERCOMPLib {
         }
         
         /// <summary>
-        /// Only the first helper whose delegate equals h is removed, so each add needs its own
+        /// Only the first helper whose delegate equals handler is removed, so each add needs its own
         /// remove. An unknown handler, or a call before any add, changes nothing.
         /// </summary>
-        public void remove_ImageTransferOpen(ICtxImageSink_ImageTransferOpenEventHandler h) {
+        public void remove_ImageTransferOpen(ICtxImageSink_ImageTransferOpenEventHandler handler) {
             try {
                 System.Threading.Monitor.Enter(this);
                 if ((this.m_aEventSinkHelpers != null)) {
@@ -159,7 +159,7 @@ namespace CTXDATAMANAGERCOMPLib {
                     for (int i = 0; (i < cnt); i = (i + 1)) {
                         ICtxImageSink_SinkHelper s = ((ICtxImageSink_SinkHelper)(this.m_aEventSinkHelpers[i]));
                         if (((s.m_ImageTransferOpenDelegate != null) 
-                                    && s.m_ImageTransferOpenDelegate.Equals(h))) {
+                                    && s.m_ImageTransferOpenDelegate.Equals(handler))) {
                             // The helper leaves the list before Unadvise, so it is dropped here
                             // even if Unadvise throws.
                             this.m_aEventSinkHelpers.RemoveAt(i);
@@ -185,7 +185,7 @@ namespace CTXDATAMANAGERCOMPLib {
             }
         }
         
-        public void add_ImageTransfer(ICtxImageSink_ImageTransferEventHandler h) {
+        public void add_ImageTransfer(ICtxImageSink_ImageTransferEventHandler handler) {
             try {
                 System.Threading.Monitor.Enter(this);
                 if ((this.m_ConnectionPoint == null)) {
@@ -195,7 +195,7 @@ namespace CTXDATAMANAGERCOMPLib {
                 int cookie = 0;
                 this.m_ConnectionPoint.Advise(s, out cookie);
                 s.m_dwCookie = cookie;
-                s.m_ImageTransferDelegate = h;
+                s.m_ImageTransferDelegate = handler;
                 this.m_aEventSinkHelpers.Add(s);
             }
             finally {
@@ -203,7 +203,7 @@ namespace CTXDATAMANAGERCOMPLib {
             }
         }
         
-        public void remove_ImageTransfer(ICtxImageSink_ImageTransferEventHandler h) {
+        public void remove_ImageTransfer(ICtxImageSink_ImageTransferEventHandler handler) {
             try {
                 System.Threading.Monitor.Enter(this);
                 if ((this.m_aEventSinkHelpers != null)) {
@@ -211,7 +211,7 @@ namespace CTXDATAMANAGERCOMPLib {
                     for (int i = 0; (i < cnt); i = (i + 1)) {
                         ICtxImageSink_SinkHelper s = ((ICtxImageSink_SinkHelper)(this.m_aEventSinkHelpers[i]));
                         if (((s.m_ImageTransferDelegate != null) 
-                                    && s.m_ImageTransferDelegate.Equals(h))) {
+                                    && s.m_ImageTransferDelegate.Equals(handler))) {
                             this.m_aEventSinkHelpers.RemoveAt(i);
                             this.m_ConnectionPoint.Unadvise(s.m_dwCookie);
                             if ((cnt > 1)) {
@@ -230,7 +230,7 @@ namespace CTXDATAMANAGERCOMPLib {
             }
         }
         
-        public void add_ImageTransferFlush(ICtxImageSink_ImageTransferFlushEventHandler h) {
+        public void add_ImageTransferFlush(ICtxImageSink_ImageTransferFlushEventHandler handler) {
             try {
                 System.Threading.Monitor.Enter(this);
                 if ((this.m_ConnectionPoint == null)) {
@@ -240,7 +240,7 @@ namespace CTXDATAMANAGERCOMPLib {
                 int cookie = 0;
                 this.m_ConnectionPoint.Advise(s, out cookie);
                 s.m_dwCookie = cookie;
-                s.m_ImageTransferFlushDelegate = h;
+                s.m_ImageTransferFlushDelegate = handler;
                 this.m_aEventSinkHelpers.Add(s);
             }
             finally {
@@ -248,7 +248,7 @@ namespace CTXDATAMANAGERCOMPLib {
             }
         }
         
-        public void remove_ImageTransferFlush(ICtxImageSink_ImageTransferFlushEventHandler h) {
+        public void remove_ImageTransferFlush(ICtxImageSink_ImageTransferFlushEventHandler handler) {
             try {
                 System.Threading.Monitor.Enter(this);
                 if ((this.m_aEventSinkHelpers != null)) {
@@ -256,7 +256,7 @@ namespace CTXDATAMANAGERCOMPLib {
                     for (int i = 0; (i < cnt); i = (i + 1)) {
                         ICtxImageSink_SinkHelper s = ((ICtxImageSink_SinkHelper)(this.m_aEventSinkHelpers[i]));
                         if (((s.m_ImageTransferFlushDelegate != null) 
-                                    && s.m_ImageTransferFlushDelegate.Equals(h))) {
+                                    && s.m_ImageTransferFlushDelegate.Equals(handler))) {
                             this.m_aEventSinkHelpers.RemoveAt(i);
                             this.m_ConnectionPoint.Unadvise(s.m_dwCookie);
                             if ((cnt > 1)) {
@@ -275,7 +275,7 @@ namespace CTXDATAMANAGERCOMPLib {
             }
         }
         
-        public void add_ImageTransferClose(ICtxImageSink_ImageTransferCloseEventHandler h) {
+        public void add_ImageTransferClose(ICtxImageSink_ImageTransferCloseEventHandler handler) {
             try {
                 System.Threading.Monitor.Enter(this);
                 if ((this.m_ConnectionPoint == null)) {
@@ -285,7 +285,7 @@ namespace CTXDATAMANAGERCOMPLib {
                 int cookie = 0;
                 this.m_ConnectionPoint.Advise(s, out cookie);
                 s.m_dwCookie = cookie;
-                s.m_ImageTransferCloseDelegate = h;
+                s.m_ImageTransferCloseDelegate = handler;
                 this.m_aEventSinkHelpers.Add(s);
             }
             finally {
@@ -293,7 +293,7 @@ namespace CTXDATAMANAGERCOMPLib {
             }
         }
         
-        public void remove_ImageTransferClose(ICtxImageSink_ImageTransferCloseEventHandler h) {
+        public void remove_ImageTransferClose(ICtxImageSink_ImageTransferCloseEventHandler handler) {
             try {
                 System.Threading.Monitor.Enter(this);
                 if ((this.m_aEventSinkHelpers != null)) {
@@ -301,7 +301,7 @@ namespace CTXDATAMANAGERCOMPLib {
                     for (int i = 0; (i < cnt); i = (i + 1)) {
                         ICtxImageSink_SinkHelper s = ((ICtxImageSink_SinkHelper)(this.m_aEventSinkHelpers[i]));
                         if (((s.m_ImageTransferCloseDelegate != null) 
-                                    && s.m_ImageTransferCloseDelegate.Equals(h))) {
+                                    && s.m_ImageTransferCloseDelegate.Equals(handler))) {
                             this.m_aEventSinkHelpers.RemoveAt(i);
                             this.m_ConnectionPoint.Unadvise(s.m_dwCookie);
                             if ((cnt > 1)) {
@@ -367,7 +367,7 @@ namespace CTXDATAMANAGERCOMPLib {
         /// </summary>
         private void Init() {
             System.Runtime.InteropServices.ComTypes.IConnectionPoint pCP = null;
-            System.Guid g = new System.Guid(new byte[] {
+            System.Guid guid = new System.Guid(new byte[] {
                         188,
                         138,
                         142,
@@ -384,7 +384,7 @@ namespace CTXDATAMANAGERCOMPLib {
                         124,
                         217,
                         98});
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref g, out pCP);
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref guid, out pCP);
             this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(pCP));
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
