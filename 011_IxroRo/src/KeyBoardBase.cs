@@ -403,6 +403,13 @@ namespace IxroRo
                 switch ((AsyncEnum)e.ProgressPercentage)
                 {
                     case AsyncEnum.CloseKeyboard:
+                        // Mono ignores a close while the form is disabled, as it is just after being
+                        // shown (OnShown); the close then waits until the form is enabled again.
+                        if (!this.Enabled)
+                        {
+                            this.BeginInvoke((MethodInvoker)this.Close);
+                            break;
+                        }
                         this.Close();
                         break;
 
