@@ -75,8 +75,6 @@ public class XMLSerializerCUS{
                 // takes the field name, not the attribute's ElementName.
                 if (fi.FieldType.GetCustomAttributes(typeof(XmlRootAttribute), false).Length == 1)
                 {
-                    XmlRootAttribute xmlRootAttribute = (XmlRootAttribute)(fi.FieldType.GetCustomAttributes(typeof(XmlRootAttribute), false)[0]);
-
                     writer.WriteStartElement(fi.Name);
 
                     WriteFields(writer, fi.GetValue(obj));
@@ -94,9 +92,7 @@ public class XMLSerializerCUS{
                         writer.WriteStartElement(fi.Name);
                     }
 
-                    // Each GetValue call reads the field again; a null string field throws at
-                    // ToString, which aborts the rest of this object's fields through the catch
-                    // below.
+                    // Each GetValue call reads the field again; a null field is written empty.
                     if (fi.GetValue(obj) is DateTime)
                     {
                         // The "u" format writes a sortable universal time ending in Z, which
@@ -111,7 +107,7 @@ public class XMLSerializerCUS{
                     }
                     else
                     {
-                        writer.WriteString(fi.GetValue(obj).ToString());
+                        writer.WriteString(Convert.ToString(fi.GetValue(obj)));
                     }
                 }
 

@@ -141,7 +141,6 @@ namespace IxroRo
                 {
                     if (fi.FieldType.GetCustomAttributes(typeof(XmlRootAttribute), false).Length == 1)
                     {
-                        XmlRootAttribute xr = (XmlRootAttribute)fi.FieldType.GetCustomAttributes(typeof(XmlRootAttribute), false)[0];
                         writer.WriteStartElement(fi.Name);
                         WriteFields(writer, fi.GetValue(obj));
                     }
@@ -149,8 +148,8 @@ namespace IxroRo
                     {
                         if (fi.GetCustomAttributes(typeof(XmlElementAttribute), false).Length == 1)
                         {
-                            XmlElementAttribute xa = (XmlElementAttribute)fi.GetCustomAttributes(typeof(XmlElementAttribute), false)[0];
-                            writer.WriteStartElement(xa.ElementName);
+                            XmlElementAttribute elementAttribute = (XmlElementAttribute)fi.GetCustomAttributes(typeof(XmlElementAttribute), false)[0];
+                            writer.WriteStartElement(elementAttribute.ElementName);
                         }
                         else
                         {
@@ -163,7 +162,7 @@ namespace IxroRo
                             if ((fi.GetValue(obj) is double) || (fi.GetValue(obj) is float))
                             writer.WriteString(string.Format("{0:F2}", fi.GetValue(obj)));
                         else
-                            writer.WriteString(fi.GetValue(obj).ToString());
+                            writer.WriteString(Convert.ToString(fi.GetValue(obj)));
                     }
                     writer.WriteEndElement();
                 }
@@ -187,7 +186,6 @@ namespace IxroRo
                 {
                     if (fi.FieldType.GetCustomAttributes(typeof(XmlRootAttribute), false).Length == 1)
                     {
-                        XmlRootAttribute xr = (XmlRootAttribute)fi.FieldType.GetCustomAttributes(typeof(XmlRootAttribute), false)[0];
                         reader.ReadToFollowing(fi.Name);
                         ReadFields(reader, fi.GetValue(obj));
                     }
@@ -195,8 +193,8 @@ namespace IxroRo
                     {
                         if (fi.GetCustomAttributes(typeof(XmlElementAttribute), false).Length == 1)
                         {
-                            XmlElementAttribute xa = (XmlElementAttribute)fi.GetCustomAttributes(typeof(XmlElementAttribute), false)[0];
-                            reader.ReadToFollowing(xa.ElementName);
+                            XmlElementAttribute elementAttribute = (XmlElementAttribute)fi.GetCustomAttributes(typeof(XmlElementAttribute), false)[0];
+                            reader.ReadToFollowing(elementAttribute.ElementName);
                         }
                         else
                             reader.ReadToFollowing(fi.Name);
@@ -209,6 +207,9 @@ namespace IxroRo
                             else
                                 if (fi.FieldType.Equals(typeof(DateTime)))
                                 fi.SetValue(obj, DateTime.Parse(reader.Value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal));
+                            else
+                                if (fi.FieldType.IsEnum)
+                                fi.SetValue(obj, Enum.Parse(fi.FieldType, reader.Value));
                             else
 
                                 fi.SetValue(obj, Convert.ChangeType(reader.Value, fi.FieldType));

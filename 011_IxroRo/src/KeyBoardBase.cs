@@ -69,7 +69,7 @@ namespace IxroRo
                 // NOACTIVATE keeps focus on the edited control so that SendKeys reaches it and not
                 // this window. TOPMOST keeps the keyboard above the application. Mono leaves a
                 // POPUP without caption to itself, so no window manager activates it either.
-                const int WS_EX_NOACTIVATE = unchecked((int)0x08000000);
+                const int WS_EX_NOACTIVATE = 0x08000000;
                 const int WS_EX_TOPMOST = 0x00000008;
                 const int WS_POPUP = unchecked((int)0x80000000);
 
@@ -166,14 +166,14 @@ namespace IxroRo
             {
                 return;
             }
-            Control tmp = this.DestinationControl;
+            Control destination = this.DestinationControl;
 
-            SliderControl slider = tmp as SliderControl;
-            NumericUpDown numericUpDown = tmp as NumericUpDown;
-            ComboBox comboBox = tmp as ComboBox;
-            TextBox textBox = tmp as TextBox;
-            PropertyGridEx.PropertyGridEx propPropertyGridEx = tmp as PropertyGridEx.PropertyGridEx;
-            DropDownMenuNumeric dropDownMenuNumeric = tmp as DropDownMenuNumeric;
+            SliderControl slider = destination as SliderControl;
+            NumericUpDown numericUpDown = destination as NumericUpDown;
+            ComboBox comboBox = destination as ComboBox;
+            TextBox textBox = destination as TextBox;
+            PropertyGridEx.PropertyGridEx propPropertyGridEx = destination as PropertyGridEx.PropertyGridEx;
+            DropDownMenuNumeric dropDownMenuNumeric = destination as DropDownMenuNumeric;
 
             if (comboBox != null || textBox != null || propPropertyGridEx != null || dropDownMenuNumeric != null ||
                 numericUpDown != null || slider != null)
@@ -322,9 +322,9 @@ namespace IxroRo
 
                 case KeyButtonFunction.Alpha:
                 case KeyButtonFunction.Cancel:
-                    // Text is passed unescaped, so SendKeys special characters in it act as
-                    // modifiers or groups.
-                    SendKeys.SendWait(key.Text);
+                    // Alpha text is typed literally. Cancel text is passed unescaped, so SendKeys
+                    // special characters in it act as modifiers or groups.
+                    SendKeys.SendWait(key.Function == KeyButtonFunction.Alpha ? EscapeSendKeysText(key.Text) : key.Text);
                     break;
 
                 // Commits the slider value, using Reset for blank or unparsable text. The keyboard
@@ -351,6 +351,21 @@ namespace IxroRo
                     KeyboardSingleton.CloseKeyboard();
                     break;
             }
+        }
+
+        private static string EscapeSendKeysText(string text)
+        {
+            if (text == null)
+                return text;
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            foreach (char c in text)
+            {
+                if ("+^%~(){}[]".IndexOf(c) >= 0)
+                    sb.Append('{').Append(c).Append('}');
+                else
+                    sb.Append(c);
+            }
+            return sb.ToString();
         }
 
         /// <summary>
@@ -388,6 +403,13 @@ namespace IxroRo
                 switch ((AsyncEnum)e.ProgressPercentage)
                 {
                     case AsyncEnum.CloseKeyboard:
+                        // Mono ignores a close while the form is disabled, as it is just after being
+                        // shown (OnShown); the close then waits until the form is enabled again.
+                        if (!this.Enabled)
+                        {
+                            this.BeginInvoke((MethodInvoker)this.Close);
+                            break;
+                        }
                         this.Close();
                         break;
 

@@ -180,35 +180,34 @@ namespace IxroRo
         protected override void OnMouseDown(MouseEventArgs mevent)
         {
             base.OnMouseDown(mevent);
-            // A press that arrives while the timer still runs only stops the timer; it does not
-            // reset the counter or the delay, and the timer is restarted just below.
+            // A press that arrives while the timer still runs ends the previous press first; the
+            // new press then starts fresh below.
             if (repeatTimer.Enabled)
             {
                 //patch to fix repeatbutton always firing 2 mouse clicks.
-                repeatTimer.Enabled = false;
+                RepeatClickDone();
             }
-            else
             {
                 // check for system settings each time the user presses the button
                 if (useSystemRepeatSettings == true)
                 {
                     // SystemParametersInfo writes each queried setting into this one variable,
                     // which is reused for the delay and then the repeat speed.
-                    int n1 = 0; // temp indeger
+                    int intVal = 0;
 
                     // update the delay 
-                    if (HelperClassesWin.SystemParametersInfo(22, 0, ref n1, 0))
+                    if (HelperClassesWin.SystemParametersInfo((uint)HelperClassesWin.SPI.SPI_GETKEYBOARDDELAY, 0, ref intVal, (uint)HelperClassesWin.SPIF.None))
                     {
                         // set keyboard delay property
-                        repeatDelay = (n1 + 1) * 250;
+                        repeatDelay = (intVal + 1) * 250;
                     }
 
                     // update the key repeat setting
-                    if (HelperClassesWin.SystemParametersInfo(10, 0, ref n1, 0))
+                    if (HelperClassesWin.SystemParametersInfo((uint)HelperClassesWin.SPI.SPI_GETKEYBOARDSPEED, 0, ref intVal, (uint)HelperClassesWin.SPIF.None))
                     {
                         // set key repeat interval property
                         repeatInterval = Convert.ToInt32(1000d /
-                          (2.5 + n1 / 31d * 27.5)
+                          (2.5 + intVal / 31d * 27.5)
                          );
                     }
                 }

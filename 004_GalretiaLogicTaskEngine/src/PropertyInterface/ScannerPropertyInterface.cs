@@ -721,7 +721,7 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
             {
                 if (!CheckReadyForWrite(ref isReadyChecked)) { return false; }
 
-                if (!SetValue("galretiaScannerProp_propScanSpeedAbs", (double)ScanSpeedLimitAbs.Value, false))
+                if (!SetValue("galretiaScannerProp_propScanSpeedAbs", ScanSpeedLimitAbs.Value, false))
                 {
                     return false;
                 }
@@ -1251,12 +1251,12 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
         {
             // Retrieve scanner name
             string tempScannerName = (string)GetValue("galretiaScannerProp_propScanner");
-            bool newname = !tempScannerName.Equals(ScannerName);
+            bool scannerChanged = !tempScannerName.Equals(ScannerName);
 
             // Assign the name now so other functions can use it while we intialize
             ScannerName = tempScannerName;
 
-            if (newname)
+            if (scannerChanged)
             {
                 Initialize();
             }
@@ -1608,7 +1608,7 @@ namespace Galretia.Logic.TaskEngine.PropertyInterface
                     // These scanners have a sep. vert adjustment ratio than others do
                     // The vert adjustment should be Limiited to +-5% otherwise we will have 
                     // Mechanical issue with cable wearout
-                    VerticalAdjustmentFactor.Default = (int)GetDefault("galretiaScannerProp_propVertAdjFactor");
+                    VerticalAdjustmentFactor.Default = (int)GetDefault("galretiaScannerProp_propVertAdjFactor") / 1000.0;
                     break;
                 default:
                     VerticalAdjustmentFactor.Default = 0.0; //no default listed

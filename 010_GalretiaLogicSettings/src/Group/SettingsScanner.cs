@@ -212,7 +212,7 @@ namespace Galretia.Logic.Settings.Group
             ParamsWithNullArg = new ISettingPersistance[] {
                     Smoothen, UnsharpIntensity, UnsharpRadius, UnsharpThreshold, Gamma, Holefilling, Despeckle,
                     BwThreshold, BwAdaptiveLevel, BwAdaptiveLevel2012, BWAMethod, WhitePoint, BlackPoint, AutoWhitePoint, AutoBlackPoint, Saturation, BalanceR, BalanceG, BalanceB, Brightness, Contrast, EnhanceGray, EnhanceWhite,
-                    EnhanceBlack, AutoEnhanceWhite, AutoEnhanceBlack, AutoAlign, Align, FixedRotation, Invert, Mirror, IndexedColorShowInViewer, AutoIndexedColor, AutoIndexedWantedNumberOfColor,
+                    EnhanceBlack, AutoEnhanceWhite, AutoEnhanceBlack, AutoAlign, Align, FixedRotation, FillColor, Invert, Mirror, IndexedColorShowInViewer, AutoIndexedColor, AutoIndexedWantedNumberOfColor,
                     EjectMethod, SoftLoad, FastLoad, ALE, EHA, HighQuality,AutoPaperLoad, AutoPaperLoadDelay, StitchCorrections[0], StitchCorrections[1], StitchCorrections[2],
                     StitchCorrections[3], StitchCorrections[4], StitchCorrections[5], StitchCorrections[6], VerticalAdjustmentFactor, HorizontalAdjustmentFactor, TopOffset, LeftOffset, BottomOffset,
                     ScanSpeedLimits[ConnectionType.Usb], ScanSpeedLimits[ConnectionType.Firewire], ScanSpeedLimits[ConnectionType.Ethernet],
@@ -884,15 +884,15 @@ namespace Galretia.Logic.Settings.Group
 
         private void SetOffsetDefaults()
         {
-            TopOffset.SetDefault((double)AddvanceDefaul_Val.Top);
+            TopOffset.SetDefault(AddvanceDefaul_Val.Top);
             if (_scannerSpecs != null)
                 TopOffset.SetRawRange(_scannerSpecs.TopMediaOffsetRange.Min, _scannerSpecs.TopMediaOffsetRange.Max, _scannerSpecs.TopMediaOffsetRange.Inc);
 
-            LeftOffset.SetDefault((double)AddvanceDefaul_Val.Side);
+            LeftOffset.SetDefault(AddvanceDefaul_Val.Side);
             if (_scannerSpecs != null)
                 LeftOffset.SetRawRange(_scannerSpecs.LeftMediaOffsetRange.Min, _scannerSpecs.LeftMediaOffsetRange.Max, _scannerSpecs.LeftMediaOffsetRange.Inc);
 
-            BottomOffset.SetDefault((double)AddvanceDefaul_Val.Botttom);
+            BottomOffset.SetDefault(AddvanceDefaul_Val.Botttom);
             if (_scannerSpecs != null)
                 BottomOffset.SetRawRange(_scannerSpecs.BottomMediaOffsetRange.Min, _scannerSpecs.BottomMediaOffsetRange.Max, _scannerSpecs.BottomMediaOffsetRange.Inc);
         }
