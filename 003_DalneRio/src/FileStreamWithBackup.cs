@@ -66,9 +66,7 @@ namespace DalneRio {
 			case FileMode.Create:
 			case FileMode.Truncate:
 				// The create modes start fresh, so the old backup is removed as well.
-				if (System.IO.File.Exists (_fileBackup)) {
-					System.IO.File.Delete (_fileBackup);
-				}
+				DeleteFiles ();
 				break;
 			case FileMode.Open:
 			case FileMode.OpenOrCreate:
@@ -82,12 +80,10 @@ namespace DalneRio {
 		}
 
 		/// <summary>
-		/// Deletes all (expected) child log files.
+		/// Deletes all (expected) child log files. The log file itself is already open, emptied by
+		/// the create modes.
 		/// </summary>
 		private void DeleteFiles () {
-			if (System.IO.File.Exists (_file)) {
-				System.IO.File.Delete (_file);
-			}
 			if (System.IO.File.Exists (_fileBackup)) {
 				System.IO.File.Delete (_fileBackup);
 			}
