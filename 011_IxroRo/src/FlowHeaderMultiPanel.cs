@@ -72,7 +72,7 @@ namespace IxroRo
 			foreach (Control myControl in this.MainPanel.Controls)
 			{
 				thePanel = myControl as FlowContainedPanel;
-				if (thePanel.AllowPanel)
+				if (thePanel != null && thePanel.AllowPanel)
 					this.DropDownPanelSelector.MenuItemsAdd(thePanel.Text);
 
 			}

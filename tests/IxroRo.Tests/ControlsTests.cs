@@ -408,6 +408,10 @@ namespace IxroRo.Tests
                 Assert.Equal(new[] { true, false }, new[] { first.Visible, second.Visible });
                 multi.SelectedPanel = 1;
                 Assert.Equal(new object[] { 1, "Second", false, true }, new object[] { args.SelectedPanel, args.SelectedString, first.Visible, second.Visible });
+                // A control added after creation is passed over when the menu is filled again.
+                multi.PanelMain.Controls.Add(new Label());
+                multi.UpdateDropDown();
+                Assert.Equal(1, multi.SelectedPanel);
             });
         }
 
