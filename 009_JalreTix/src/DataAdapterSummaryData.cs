@@ -19,8 +19,7 @@ namespace JalreTix
         public class DataAdapterSummaryDataSystem
         {
             /// <summary>
-            /// Strings start empty rather than null because a null field would stop serialization
-            /// of the remaining fields.
+            /// Strings start empty; a null field is written as an empty element.
             /// </summary>
             public string CUSFileVersion = "";
             /// <summary>

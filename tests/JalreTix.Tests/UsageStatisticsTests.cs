@@ -136,5 +136,16 @@ namespace JalreTix.Tests
                 Directory.Delete(dir, true);
             }
         }
+
+        [Fact]
+        public void ANullStringIsWrittenEmptyAndTheFieldsAfterItAreKept()
+        {
+            var data = new DataAdapterSummaryData();
+            data.SystemData.CurrentOS = null;
+            data.SystemData.CurrentOSBitDepth = 64;
+            var xml = XDocument.Parse(Helpers.SerializeObject(data, typeof(DataAdapterSummaryData)).TrimStart('\uFEFF'));
+            Assert.Equal("", xml.Descendants().Single(x => x.Name.LocalName == "CurrentOS").Value);
+            Assert.Equal("64", xml.Descendants().Single(x => x.Name.LocalName == "CurrentOSBitDepth").Value);
+        }
     }
 }
